@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class Game_Input : MonoBehaviour {
+
+	public static Vector2 mouse_delta;
+
+	public static Vector2 touch_delta;
+
+	public static Vector2 last_pos;
+
+	bool has_touch;
+
+
+	void Update(){
+		if( Input.touchCount > 0 ){
+
+			Touch touch = Input.GetTouch( 0 );
+			has_touch = true;
+			
+			// Begin and end frames leave touch_delta at its last value.
+			if( touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Began ){
+				
+			}
+			else if( touch.phase == TouchPhase.Moved ){
+				touch_delta = touch.deltaPosition;
+			}
+			last_pos = touch.position;
+			
+			Log.Message( "last pos "+last_pos.x+", "+last_pos.y );
+		}
+
+		// Once a touch is seen, has_touch stays true, so mouse input is never read again on this
+		// component.
+		if( has_touch == false ){
+			last_pos = Input.mousePosition;
+			mouse_delta.x = Input.GetAxis("Mouse X");
+			mouse_delta.y = Input.GetAxis("Mouse Y");
+		}
+
+	}
+
+	public static Vector2 Get_Delta(){
+		// Both deltas are summed, so a stale touch_delta is added to mouse movement.
+		return touch_delta + mouse_delta;
+	}
+}

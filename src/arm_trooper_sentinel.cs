@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class ARM_Trooper_Sentinel : ARM_Trooper
+{
+
+	public string sfx_mortar_fire;
+	// Use this for initialization
+	void Start () 
+	{
+		Log.Message("Arm_Trooper_Sentinel::Start()");
+		Base_Trooper_Start();
+	}
+	
+	void Wield_Delegate(tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clip) 
+	{ 
+
+		animator.AnimationCompleted = null;
+		is_resurrecting = true;
+		// This sets up a respawn wait when the clip finishes, but nothing in the shown code
+		// assigns this handler.
+		resurrect_timer = parent_tower.reinforce_time;
+		
+	}
+
+	// Update is called once per frame
+	void Update () 
+	{
+		Trooper_Update();
+	}
+}
