@@ -36,7 +36,7 @@ public class ARM_Tower_Atomizer : ARM_Tower
 		{
 			// The shooter starts facing east at angle 0, which matches the sweep below that steps
 			// from 0.
-			s.current_dir = ARM_Globals.enum_dir.E;
+			s.current_dir = enum_dir.E;
 			s.current_angle = 0;
 			s.Update_Animation ();
 		}
@@ -204,7 +204,7 @@ public class ARM_Tower_Atomizer : ARM_Tower
 						// Keeps the angle in 0..315 in steps of 45, eight headings.
 						s.current_angle -= 360;
 					}
-					ARM_Globals.enum_dir dir = s.Get_Dir_From_Angle (s.current_angle);
+					enum_dir dir = s.Get_Dir_From_Angle (s.current_angle);
 					s.current_dir = dir;
 					s.Update_Animation ();
 				}

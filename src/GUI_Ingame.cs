@@ -1315,7 +1315,7 @@ public class GUI_Ingame : MonoBehaviour
 			gm.text_details_title.GetComponent<tk2dTextMesh>().text = Translator.Instance.Get_Text("tower_" + tower.type);
 		}
 		
-		if(tower.type == ARM_tower_type.empty)
+		if(tower.type == Building_Type.empty)
 		{
 			gm.text_details_desc.GetComponent<tk2dTextMesh>().text = Translator.Instance.Get_Text("tower_desc_" + 
 				gm.current_tower.type);
@@ -1334,7 +1334,7 @@ public class GUI_Ingame : MonoBehaviour
 			{
 				string text_id = "tower_desc_" + gm.current_tower.type;
 				
-				if(tower.type == ARM_tower_type.empty && tower.no_barracks == true)
+				if(tower.type == Building_Type.empty && tower.no_barracks == true)
 					text_id = "tower_desc_" + gm.current_tower.type + "_no_barracks";	
 				
 				desc_text += Translator.Instance.Get_Text(text_id);

@@ -257,9 +257,9 @@ public class Game_Manager : MonoBehaviour {
 	
 	void Update()
 	{
-		// Nothing runs, including the Escape handling, until the loader reports Done. Level and
-		// GUI references are only set up after that.
-		if (loader.state != Load_State.Done)
+		// Nothing runs, including the Escape handling, while the loader is busy; None is its
+		// idle state, before and after a load.
+		if (loader.state != Loader_State.None)
 		{
 			return;
 		}
@@ -878,7 +878,7 @@ public class Game_Manager : MonoBehaviour {
 					GUI_ingame.Show_Tutorial("tutorial_af3_1_click_tower", right_pos, false);
 					GUI_ingame.collider_tutorial.SetActive(true);
 					GUI_ingame.collider_tutorial.transform.localPosition = new Vector3(1610f, 730f, layer_difference);
-					GUI_ingame.Show_Tutorial_Arrow(new Vector3(1465f, 720f, 0f));
+					GUI_ingame.Show_Tutorial_Arrow(new Vector3(1465f, 720f, 0f), 0);
 				}
 			}
 			

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The two build trees a tower belongs to.
+/// </summary>
+public enum Building_Tree {
+	military,
+	tech
+}
