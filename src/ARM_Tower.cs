@@ -332,7 +332,7 @@ public class ARM_Tower : ARM_Spatial_Object
 			gm.current_tower = this;
 
 			// Show range circle
-			if (type!=Building_Type.tech_lab)
+			if (type!=Building_Type.tech_lab && range_circle)
 			{
 				tk2dSprite spr = range_circle.GetComponent<tk2dSprite>();
 				Vector3 s = new Vector3(Get_Fire_Or_Deployment_Range()/256f,Get_Fire_Or_Deployment_Range()/256f,0);

@@ -32,11 +32,11 @@ namespace UnityEngine {
 			if (!IsNull(obj)) World.pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 
-		// The root of the object survives scene loads.
+		// A root object survives scene loads; on a child it does nothing.
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject go = target as GameObject;
 			if ((object)go == null && target is Component c) go = c.gameObject;
-			if (!IsNull(go)) go.transform.root.gameObject.keep = true;
+			if (!IsNull(go) && (object)go.transform.parent == null) go.keep = true;
 		}
 
 		// Active scene objects only, no assets.
@@ -45,7 +45,13 @@ namespace UnityEngine {
 			return all.Count > 0 ? all[0] : null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return World.FindAll(type, false).ToArray(); }
+		// The array's element type is the type asked for, so "as T[]" works.
+		public static Object[] FindObjectsOfType(Type type) {
+			List<Object> all = World.FindAll(type, false);
+			Object[] result = (Object[])Array.CreateInstance(type, all.Count);
+			all.CopyTo(result);
+			return result;
+		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return World.FindAll(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
 
 		public static Object Instantiate(Object original) { return Clone(original, null, null); }

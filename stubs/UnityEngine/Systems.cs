@@ -24,7 +24,6 @@ namespace UnityEngine {
 		}
 		public static void OpenURL(string url) {
 			EngineHost.OpenedUrls.Add(url);
-			Console.WriteLine("Open URL: " + url);
 		}
 		public static void Quit() { EngineHost.QuitRequested = true; }
 

@@ -1,0 +1,132 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The engine's part: registers the scenes and prefabs, loads the first scene, and turns typed
+/// commands into the player's input.
+/// </summary>
+public static class Host {
+	public const float Step = 1f / 30f;
+	static int urls_told;
+	static bool quit_told;
+
+	/// <summary>
+	/// PlayerPrefs live in prefsFolder. Call after EngineHost.Reset for a clean world.
+	/// </summary>
+	public static void Start(string prefsFolder) {
+		Directory.CreateDirectory(prefsFolder);
+		EngineHost.PrefsFolder = prefsFolder;
+		urls_told = EngineHost.OpenedUrls.Count;
+		quit_told = false;
+		Prefabs.Register();
+		Scenes.Register();
+		Application.LoadLevel(Scenes.First);
+	}
+
+	public const string Help = "commands: click NAME, key NAME, wait SECONDS, drag NAME VALUE (0..1), show, buttons, quit";
+
+	/// <summary>
+	/// Runs one typed command; what it shows, or why it did nothing, goes to output.
+	/// </summary>
+	public static void Command(string line, TextWriter output) {
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return;
+		string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
+		float seconds;
+		switch (words[0]) {
+			case "click": {
+				GameObject go = Active(arg, output);
+				if (go == null) return;
+				tk2dUIItem item = go.GetComponent<tk2dUIItem>();
+				if (item != null) item.SimulateClick();
+				else go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+				EngineHost.Frame(Step);
+				break;
+			}
+			case "key": {
+				KeyCode key;
+				if (!Enum.TryParse(arg, true, out key) || !Enum.IsDefined(typeof(KeyCode), key)) {
+					output.WriteLine("unknown key: " + arg);
+					return;
+				}
+				EngineHost.PressKey(key);
+				EngineHost.Frame(Step);
+				break;
+			}
+			case "wait":
+				if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0f) {
+					output.WriteLine("wait needs a number of seconds");
+					return;
+				}
+				EngineHost.Run(seconds);
+				break;
+			case "drag": {
+				string[] nv = arg.Split(' ');
+				float value;
+				if (nv.Length != 2 || !float.TryParse(nv[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value)) {
+					output.WriteLine("drag needs a slider name and a value from 0 to 1");
+					return;
+				}
+				GameObject go = Active(nv[0], output);
+				if (go == null) return;
+				tk2dUIDragItem_EX drag = go.GetComponentInChildren<tk2dUIDragItem_EX>();
+				if (drag == null) {
+					output.WriteLine(nv[0] + " is not a slider");
+					return;
+				}
+				drag.Drag_To(value);
+				EngineHost.Frame(Step);
+				break;
+			}
+			case "show":
+				// The screen in words: every active text mesh, in scene order.
+				foreach (GameObject go in EngineHost.AllObjects)
+					if (go.activeInHierarchy) {
+						tk2dTextMesh tm = go.GetComponent<tk2dTextMesh>();
+						if (tm != null && tm.enabled) output.WriteLine(go.name + ": " + tm.text.Replace("\n", " / "));
+					}
+				break;
+			case "buttons":
+				output.WriteLine(string.Join(" ", EngineHost.AllObjects.Where(Clickable).Select(g => g.name)));
+				break;
+			case "quit":
+				break;
+			default:
+				output.WriteLine("unknown command: " + words[0] + " (" + Help + ")");
+				return;
+		}
+		Tell(output);
+	}
+
+	// What the game asked of the platform since the last command.
+	static void Tell(TextWriter output) {
+		for (; urls_told < EngineHost.OpenedUrls.Count; urls_told++)
+			output.WriteLine("opened URL: " + EngineHost.OpenedUrls[urls_told]);
+		if (EngineHost.QuitRequested && !quit_told) {
+			quit_told = true;
+			output.WriteLine("The game quit.");
+		}
+	}
+
+	static GameObject Active(string name, TextWriter output) {
+		GameObject go = name.Length > 0 ? GameObject.Find(name) : null;
+		if (go == null) output.WriteLine("no active object named " + name);
+		return go;
+	}
+
+	// An active object with an enabled UI item, or a script that takes a click.
+	static bool Clickable(GameObject go) {
+		if (!go.activeInHierarchy) return false;
+		tk2dUIItem item = go.GetComponent<tk2dUIItem>();
+		if (item != null) return item.enabled;
+		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+			for (Type t = mb.GetType(); mb.enabled && t != typeof(MonoBehaviour); t = t.BaseType)
+				if (t.GetMethod("OnMouseUpAsButton", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null)
+					return true;
+		return false;
+	}
+}
