@@ -160,6 +160,7 @@ namespace UnityEngine {
 		internal object wait;
 		internal float until;
 		internal bool done;
+		internal int frame; // the frame it last ran in
 	}
 
 	public sealed class HideInInspector : Attribute { }

@@ -123,6 +123,7 @@ namespace UnityEngine {
 
 		static void Advance(Coroutine co) {
 			object y;
+			co.frame = Time.frameCount;
 			try {
 				if (!co.routine.MoveNext()) { co.done = true; return; }
 				y = co.routine.Current;
@@ -166,7 +167,8 @@ namespace UnityEngine {
 			foreach (MonoBehaviour mb in all) if (mb.started && Runs(mb)) Call(mb, "Update");
 
 			foreach (Coroutine co in coroutines.ToArray()) {
-				if (co.done) continue;
+				// One that already ran this frame (started during it) waits for the next.
+				if (co.done || co.frame == Time.frameCount) continue;
 				if (co.owner.destroyed || !co.owner.go.Live) co.done = true;
 				else if (Ready(co)) Advance(co);
 			}
