@@ -27,7 +27,7 @@ public static class Host {
 		Application.LoadLevel(Scenes.First);
 	}
 
-	public const string Help = "commands: click NAME, key NAME, wait SECONDS, drag NAME VALUE (0..1), show, buttons, quit";
+	public const string Help = "commands: click NAME, key NAME, wait SECONDS, drag NAME VALUE (0..1), mousedrag NAME DX DY, show, buttons, quit";
 
 	/// <summary>
 	/// Runs one typed command; what it shows, or why it did nothing, goes to output.
@@ -79,6 +79,30 @@ public static class Host {
 					return;
 				}
 				drag.Drag_To(value);
+				EngineHost.Frame(Step);
+				break;
+			}
+			case "mousedrag": {
+				// The mouse is pressed on the object and moved by DX, DY pixels over ten frames; as
+				// the engine does while the button is held, OnMouseDrag comes before each frame's
+				// scripts (so it sees the movement of the frame before).
+				string[] nxy = arg.Split(' ');
+				float dx = 0f, dy = 0f;
+				if (nxy.Length != 3 || !float.TryParse(nxy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+					|| !float.TryParse(nxy[2], NumberStyles.Float, CultureInfo.InvariantCulture, out dy)) {
+					output.WriteLine("mousedrag needs an object name and the mouse movement DX DY in pixels");
+					return;
+				}
+				GameObject go = Active(nxy[0], output);
+				if (go == null) return;
+				EngineHost.MouseButton = true;
+				EngineHost.Frame(Step);
+				for (int i = 0; i <= 10; i++) {
+					if (i < 10) EngineHost.MousePosition += new Vector3(dx, dy, 0f) / 10f;
+					go.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
+					EngineHost.Frame(Step);
+				}
+				EngineHost.MouseButton = false;
 				EngineHost.Frame(Step);
 				break;
 			}

@@ -297,6 +297,8 @@ public static class Scenes {
 		// World
 		"tk2dCamera World|tk2dCamera",
 		"World",
+		// The map background: a tap on it and a drag over it (ARM_BG).
+		"BG|ARM_BG",
 		"TileMap_Road|tk2dTileMap",
 		"Input|Game_Input",
 		"Enemies",
