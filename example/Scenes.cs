@@ -202,6 +202,8 @@ public static class Scenes {
 			yield return ml + "/Map_Location_Gfx|S";
 			for (int s = 1; s <= 3; s++) yield return ml + "/Map_Location_Gfx/star " + s + "|S";
 			yield return ml + "/Map_Location_Gfx/additive|S";
+			// The dashed trail leading to the location, shown as it opens.
+			for (int d = 1; d <= 3; d++) yield return ml + "/dash " + d + "|S";
 		}
 		string[] ids = ((GameObject)Resources.Load("ARM_Vars")).GetComponent<ARM_Vars>().upgrade_type_list;
 		for (int i = 0; i < ids.Length; i++) {
