@@ -254,7 +254,8 @@ public static class Scenes {
 		G + "Panel_Tutorial/Button_Skip_Tutorial/Text_Skip_Tutorial|$ingame_skip_tutorial",
 		G + "Collider_Tutorial",
 		G + "Container_Tutorial_Arrow/Sprite_Tutorial_Arrow|S",
-		// Victory (its first child holds the stars) and defeat
+		// Victory (its first child, a sprite, holds the stars) and defeat (a sprite first)
+		G + "Panel_Victory/Stars|S",
 		G + "Panel_Victory/Stars/Star_1|S",
 		G + "Panel_Victory/Stars/Star_2|S",
 		G + "Panel_Victory/Stars/Star_3|S",
@@ -263,6 +264,7 @@ public static class Scenes {
 		G + "Panel_Victory/Button_Victory_Next/Text_Victory_Next|$menu_map",
 		G + "Panel_Victory/Button_Victory_Restart|@Restart_Click",
 		G + "Panel_Victory/Button_Victory_Restart/Text_Victory_Restart|$ingame_restart",
+		G + "Panel_Defeat/Sprite_Defeat|S",
 		G + "Panel_Defeat/Text_Defeat|$ingame_defeat",
 		G + "Panel_Defeat/Button_Defeat_Restart|@Restart_Click",
 		G + "Panel_Defeat/Button_Defeat_Restart/Text_Defeat_Restart|$ingame_restart",
@@ -351,7 +353,7 @@ public static class Scenes {
 		yield return "Waypoints/Waypoint_End|Waypoint #Waypoint end=true pos=900,0";
 		// Build spots on open ground beside the path; child 0 is the build marker.
 		for (int i = 1; i <= 3; i++) {
-			yield return "Towers/Spot_" + i + "|ARM_Tower #Tower type=terrain pos=" + (i * 450 - 900) + "," + (i % 2 == 0 ? -120 : 120);
+			yield return "Towers/Spot_" + i + "|ARM_Tower #Tower type=empty pos=" + (i * 450 - 900) + "," + (i % 2 == 0 ? -120 : 120);
 			yield return "Towers/Spot_" + i + "/build_marker|S";
 		}
 	}

@@ -529,7 +529,7 @@ public class ARM_Buildmenu : MonoBehaviour
         // Empty ground: cell 0 offers a depot and cell 3 a tech lab. On mobile, once the hitech
         // pack is unlocked, cells 1 and 2 also offer railgunners and a pulse cannon built
         // directly.
-        if (man.current_tower.type == Building_Type.terrain)
+        if (man.current_tower.type == Building_Type.empty)
         {
             int[] cells = new int[] { 0, 3 };
             if (is_mobile && arm_vars.shop_items.unlocked_hitech_pack) cells = new int[] { 0, 1, 2, 3 };
@@ -4875,7 +4875,7 @@ public class ARM_Buildmenu : MonoBehaviour
         int cell = 3;
         // On empty ground railgunners sit in cell 1, where Open places them; elsewhere they sit in
         // cell 3.
-        if (man.current_tower.type == Building_Type.terrain) cell = 1;
+        if (man.current_tower.type == Building_Type.empty) cell = 1;
 
 
         if (icon_selected.activeSelf == false || selected_cell != cell)
@@ -5464,7 +5464,7 @@ public class ARM_Buildmenu : MonoBehaviour
         Game_Manager man = Game_Manager.Get_Instance();
         int cell = 5;
         // On empty ground the pulse cannon sits in cell 2; from the science lab it sits in cell 5.
-        if (man.current_tower.type == Building_Type.terrain) cell = 2;
+        if (man.current_tower.type == Building_Type.empty) cell = 2;
         if (icon_selected.activeSelf == false || selected_cell != cell)
         {
             icon_selected.SetActive(true);
