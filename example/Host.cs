@@ -27,7 +27,7 @@ public static class Host {
 		Application.LoadLevel(Scenes.First);
 	}
 
-	public const string Help = "commands: click NAME, key NAME, wait SECONDS, drag NAME VALUE (0..1), show, buttons, quit";
+	public const string Help = "commands: click NAME [at X,Y], key NAME, wait SECONDS, drag NAME VALUE (0..1), show, buttons, quit";
 
 	/// <summary>
 	/// Runs one typed command; what it shows, or why it did nothing, goes to output.
@@ -39,6 +39,19 @@ public static class Host {
 		float seconds;
 		switch (words[0]) {
 			case "click": {
+				// "click NAME at X,Y": the pointer first moves to that screen point for a frame.
+				int at = arg.LastIndexOf(" at ");
+				if (at > 0) {
+					string[] xy = arg.Substring(at + 4).Split(',');
+					float x, y;
+					if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) {
+						output.WriteLine("click at needs screen pixels X,Y");
+						return;
+					}
+					arg = arg.Substring(0, at);
+					EngineHost.MousePosition = new Vector3(x, y, 0f);
+					EngineHost.Frame(Step);
+				}
 				GameObject go = Active(arg, output);
 				if (go == null) return;
 				tk2dUIItem item = go.GetComponent<tk2dUIItem>();

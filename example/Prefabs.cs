@@ -106,6 +106,8 @@ public static class Prefabs {
 				string placeholder = unit.StartsWith("shooter") ? "|off" : "|ARM_Trooper off";
 				for (int i = 0; i < 3; i++) lines.Add(unit + "+" + placeholder);
 			}
+			// The microwave caster's beam end rides beside its shooters (an instant shot: it stays).
+			if (bt == Building_Type.microwave_caster) lines.Add("microwave_cast|ARM_Bullet S is_instant=true");
 			Make("Towers/" + name, lines);
 		}
 		// Units fire projectiles named after them.

@@ -26,7 +26,7 @@ public static class Scenes {
 		EngineHost.RegisterScene("scene_menu", () => Build.Objects(null, "GUI", Menu_Lines()));
 		foreach (Level level in levels) {
 			Level l = level;
-			EngineHost.RegisterScene("scene_" + l.id, () => Build.Objects(null, "GUI", Level_Lines(l)));
+			EngineHost.RegisterScene("scene_" + l.id, () => Road(Build.Objects(null, "GUI", Level_Lines(l))));
 		}
 	}
 
@@ -297,7 +297,10 @@ public static class Scenes {
 		// World
 		"tk2dCamera World|tk2dCamera",
 		"World",
-		"TileMap_Road|tk2dTileMap",
+		// The road under the shared path (y = 0, x -1000..1000), in tiles 100 wide (see Road);
+		// taps on the map background target abilities and rally points there.
+		"TileMap_Road|tk2dTileMap width=20 height=1 pos=-1000,-50",
+		"BG|ARM_BG",
 		"Input|Game_Input",
 		"Enemies",
 		"Troopers",
@@ -349,11 +352,23 @@ public static class Scenes {
 		yield return "Waypoints/Waypoint_1|Waypoint #Waypoint pos=-300,0";
 		yield return "Waypoints/Waypoint_2|Waypoint #Waypoint pos=300,0";
 		yield return "Waypoints/Waypoint_End|Waypoint #Waypoint end=true pos=900,0";
+		// The city boss's stage: the pyramids it moves and the light overlay it toggles.
+		if (l.type == "city") {
+			foreach (string p in new[] { "Eye", "SW", "SE", "NE", "NW", "N" })
+				yield return "Core_Pyramid_" + p + "|pos=600,200 ARM_Spatial_Object S";
+			yield return "light_mask|S";
+		}
 		// Build spots on open ground beside the path; child 0 is the build marker.
 		for (int i = 1; i <= 3; i++) {
 			yield return "Towers/Spot_" + i + "|ARM_Tower #Tower type=terrain pos=" + (i * 450 - 900) + "," + (i % 2 == 0 ? -120 : 120);
 			yield return "Towers/Spot_" + i + "/build_marker|S";
 		}
+	}
+
+	static void Road(Dictionary<string, GameObject> made) {
+		tk2dTileMap map = made["TileMap_Road"].GetComponent<tk2dTileMap>();
+		map.tileSize = new Vector2(100f, 100f);
+		map.Layers = new[] { new tk2dRuntime.TileMap.Layer { tiles = new int[map.width * map.height] } };
 	}
 
 	// Build menu icons and their handlers: a building's icon builds or transforms into it

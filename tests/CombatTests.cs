@@ -1,0 +1,152 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 12 (build menu), 13 (combat) and 14 (abilities), played in a level started from the menu.
+public class CombatTests : GameTest {
+	static readonly string[] Start = { "wait 6", "click Button_Start", "wait 1" };
+	static readonly string[] Level = { "wait 1", "click Button_Start_Level", "wait 6", "click Button_Skip_Tutorial" };
+
+	static Game_Manager Gm { get { return Game_Manager.Get_Instance(); } }
+
+	static T Prefab<T>(string path) where T : Component {
+		return ((GameObject)Resources.Load(path)).GetComponent<T>();
+	}
+
+	// Starts level n from the map (the map's own unlock-all button opens levels past the first).
+	string Play_Level(int n, params string[] before) {
+		string s = Play(Start.Concat(before).Concat(new[] { "click Button_Hax", "click Map_Location_" + n }).Concat(Level).ToArray());
+		Assert.Equal(n, Gm.current_level_num);
+		return s;
+	}
+
+	// A click on a building, then two on a build menu icon: the first selects, the second confirms.
+	void Pick(string building, string icon) {
+		Run("click " + building, "click " + icon, "click " + icon);
+	}
+
+	// Screen point of a world point, through the world camera.
+	static string At(float x, float y) {
+		Vector3 p = Game_Manager.camera_world.camera.WorldToScreenPoint(new Vector3(x, y, 0f));
+		return " at " + p.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + p.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	[Fact]
+	public void Build_menu_builds_upgrades_transforms_and_sells() {
+		Play_Level(1);
+		Prefab<ARM_Tower>("Towers/tower_depot").scrap_used = 150;
+		Run("click Spot_1");
+		// Open ground offers the depot; level 1 locks the tech lab.
+		Assert.NotNull(GameObject.Find("icon_depot"));
+		Assert.Null(GameObject.Find("icon_tech_lab"));
+		Assert.NotNull(GameObject.Find("icon_locked_4"));
+		Run("click icon_depot", "click icon_depot");
+		ARM_Tower_Depot depot = GameObject.Find("tower_depot").GetComponent<ARM_Tower_Depot>();
+		Assert.Equal(50f, Gm.scrap);
+		// Too little scrap: refused, the spot stays open.
+		Pick("Spot_2", "icon_depot");
+		Assert.Equal(50f, Gm.scrap);
+		Assert.NotNull(GameObject.Find("Spot_2"));
+		Pick("tower_depot", "icon_scanner");
+		Assert.True(depot.upgrade_scanner);
+		Assert.Equal(50f - ARM_Vars.Get_Instance().uc_scanner, Gm.scrap);
+		Pick("tower_depot", "icon_outpost");
+		Assert.NotNull(GameObject.Find("tower_outpost"));
+		// Sold before the waves run: all of the spend comes back.
+		Pick("tower_outpost", "icon_demolish");
+		Assert.Null(GameObject.Find("tower_outpost"));
+		Assert.Equal(200f, Gm.scrap);
+		// Once they run: half of it.
+		Run("click Button_Next_Wave");
+		Pick("Spot_2", "icon_depot");
+		float scrap = Gm.scrap;
+		Pick("tower_depot", "icon_demolish");
+		Assert.Equal(scrap + 75f, Gm.scrap);
+	}
+
+	[Fact]
+	public void Pack_towers_stay_locked_and_barracks_take_a_rally_point() {
+		Play_Level(2);
+		Pick("Spot_1", "icon_depot");
+		Pick("tower_depot", "icon_fortifications");
+		Pick("tower_depot", "icon_barracks");
+		Pick("tower_barracks", "icon_replicator");
+		// The armoury is in the military pack, which the store does not count as owned.
+		Run("click tower_barracks");
+		Assert.NotNull(GameObject.Find("icon_buy_5"));
+		Run("click icon_armoury", "click icon_armoury");
+		Assert.NotNull(GameObject.Find("Dialog_Ingame"));
+		Assert.NotNull(GameObject.Find("tower_barracks"));
+		Run("click Button_Dialog_Cancel");
+		// The rally point goes where the road is tapped, within the barracks' reach.
+		ARM_Tower barracks = GameObject.Find("tower_barracks").GetComponent<ARM_Tower>();
+		Run("click tower_barracks", "click icon_waypoint", "click BG" + At(-450f, 0f));
+		Assert.False(Gm.setting_waypoint);
+		Assert.True(Vector3.Distance(new Vector3(-450f, 0f, 0f), barracks.deployment_pos) < 2f);
+	}
+
+	[Fact]
+	public void Towers_shoot_robots_in_range_and_kills_pay_scrap() {
+		Play_Level(1);
+		Prefab<ARM_Robot>("Robots/robot_probebot").value = 5;
+		Prefab<ARM_Tower>("Towers/tower_depot").mod_range = 0f;
+		Pick("Spot_1", "icon_depot");
+		Run("click Button_Next_Wave");
+		float scrap = Gm.scrap;
+		ARM_Shooter scout = GameObject.Find("tower_depot").GetComponentInChildren<ARM_Shooter>();
+		Run("wait 2");
+		// The first robot is still out of reach, then comes into it and is shot down.
+		Assert.Null(scout.target);
+		Run("wait 11");
+		Assert.True(scout.fired);
+		Assert.True(Gm.scrap > scrap && (Gm.scrap - scrap) % 5f == 0f);
+		Assert.Contains(Gm.level.robot_list, r => r.dying);
+	}
+
+	[Fact]
+	public void Damage_goes_through_shields_armour_and_hp_with_stun_fire_EMP_and_instakill() {
+		Play_Level(1);
+		ARM_Level level = Gm.level;
+		ARM_Robot r = level.Spawn_Robot("guardbot");
+		r.shields = 5f; r.armour = 8f; r.hp = 10f;
+		r.Take_Damage(4f);
+		Assert.Equal(new[] { 1f, 8f, 10f }, new[] { r.shields, r.armour, r.hp });
+		// Shields give way; armour takes three quarters and holds the rest back.
+		r.Take_Damage(4f);
+		Assert.Equal(new[] { 5f, 10f }, new[] { r.armour, r.hp });
+		// Armour halves a stun.
+		r.Stun(2f);
+		Assert.Equal(1f, r.stun_timer);
+		Assert.True(r.sprite_stun.gameObject.activeSelf);
+		r.Take_Damage(8f);
+		Assert.Equal(new[] { -1f, 2f }, new[] { r.armour, r.hp });
+		// Fire burns about one hp a second.
+		r.is_on_fire = true; r.fire_amount = 3f;
+		Run("wait 1");
+		Assert.InRange(r.hp, 0.9f, 1.1f);
+		// Flying robots only for shooters that may aim at them.
+		ARM_Robot flyer = level.Spawn_Robot("gunhawk");
+		flyer.is_flying = true; flyer.distance_moved = 1f;
+		r.is_on_fire = false; r.no_aim = true;
+		Assert.Null(level.Get_Closest_Enemy_Target(flyer.logical_pos, 10f, 0f, true));
+		Assert.Same(flyer, level.Get_Closest_Enemy_Target(flyer.logical_pos, 10f, 0f, false));
+		// An EMP round hits shields twice as hard; an instakill round ten times, and counts.
+		ARM_Bullet Shot(Action<ARM_Bullet> set, ARM_Robot at) {
+			ARM_Bullet b = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Projectiles/projectile_instakill"))).GetComponent<ARM_Bullet>();
+			b.is_instant = true; b.use_own_damage = true; b.own_damage = 1f;
+			set(b);
+			b.Init(at);
+			return b;
+		}
+		ARM_Robot s = level.Spawn_Robot("probebot");
+		s.shields = 10f;
+		Shot(b => b.EMP_round = true, s);
+		Assert.Equal(8f, s.shields);
+		Shot(b => b.instakill = true, flyer);
+		Assert.True(flyer.is_falling);
+		Run("wait 1");
+		Assert.Equal(1, NinjaPrefs.GetInt("stat_instakills"));
+	}
+}
