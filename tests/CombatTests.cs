@@ -149,4 +149,72 @@ public class CombatTests : GameTest {
 		Run("wait 1");
 		Assert.Equal(1, NinjaPrefs.GetInt("stat_instakills"));
 	}
+
+	[Fact]
+	public void Robots_with_their_own_classes_spawn_walk_and_act() {
+		Play_Level(3);
+		Prefab<ARM_Robot_Captainbot>("Robots/robot_captainbot").boost_reload = 1f;
+		string[] ids = { "assaultbot", "captainbot", "engineerbot", "gorg", "mother_core", "vorg", "xorg", "zorg" };
+		var console = new StringWriter();
+		TextWriter was = Console.Out;
+		Console.SetOut(console);
+		try {
+			foreach (string id in ids) Gm.level.Spawn_Robot(id, "A");
+			ARM_Robot[] robots = Gm.level.robot_list.ToArray();
+			Vector3[] from = robots.Select(r => r.logical_pos).ToArray();
+			Run("wait 6");
+			Assert.DoesNotContain("Error:", console.ToString());
+			for (int i = 0; i < robots.Length; i++)
+				Assert.True(Vector3.Distance(from[i], robots[i].logical_pos) > 50f, robots[i].name + " did not walk");
+		} finally {
+			Console.SetOut(was);
+		}
+		// The captain beams a speed boost into the robots around it; the mother core calls in more.
+		Assert.Contains(Gm.level.robot_list, r => r.speed_boost > 0f);
+		Assert.True(Gm.level.robot_list.Count > ids.Length);
+	}
+
+	[Fact]
+	public void Barrage_and_reinforcements_charge_fire_at_the_tapped_road_and_use_up_charges() {
+		// Both abilities' upgrades bought with stars on the map first.
+		Play_Level(1, "click Button_Hax", "click Button_Upgrades", "click Upgrade_orbital_bombardment", "click Button_Buy_Upgrade",
+			"click Upgrade_orbital_deployment", "click Button_Buy_Upgrade", "click Button_Upgrades_Close");
+		ARM_Bullet warhead = Prefab<ARM_Bullet>("Projectiles/projectile_missile");
+		warhead.altitude = 300f; warhead.explode_when_ground_hit = true; warhead.splash_range = 5000f; warhead.use_own_damage = true;
+		// Its smoke trail: a particle emitter that follows it.
+		GameObject trail = EngineHost.CreatePrefab("Particles/trail", "trail");
+		trail.AddComponent<ParticleSystem>();
+		trail.AddComponent<Emitter>();
+		warhead.emitter_str = "trail";
+		GUI_Ingame gui = Gm.GUI_ingame;
+		// Still charging: the buttons take no clicks.
+		Run("click Button_Ability_Barrage");
+		Assert.False(Gm.target_barrage);
+		Run("click Button_Next_Wave", "click TButton_FF", "wait 31");
+		Assert.True(gui.ability_barrage.is_enabled && gui.ability_deploy.is_enabled);
+		float scrap = Gm.scrap;
+		ARM_Robot robot = Gm.level.robot_list.First(r => !r.dying);
+		float hp = robot.hp;
+		Run("click Button_Ability_Barrage", "click BG" + At(0f, 0f), "wait 0.1");
+		Emitter smoke = EngineHost.AllObjects.Select(g => g.GetComponent<Emitter>()).Single(e => e != null);
+		Assert.Equal(smoke.parent.transform.position, smoke.transform.position);
+		Run("wait 1");
+		Assert.Null(smoke.parent);
+		Assert.Equal(scrap - Gm.barrage_cost, Gm.scrap);
+		Assert.False(gui.ability_barrage.is_enabled);
+		Assert.True(robot.hp < hp);
+		Assert.Equal(1, NinjaPrefs.GetInt("stat_bombardment_used"));
+		// Off the road the drop is denied and nothing is used.
+		int deploys = Gm.deploys_left;
+		Run("click Button_Ability_Deploy", "click BG" + At(0f, 400f));
+		Assert.Equal(deploys, Gm.deploys_left);
+		Assert.True(Gm.target_deploy);
+		Run("click BG" + At(200f, 0f));
+		Assert.Equal(deploys - 1, Gm.deploys_left);
+		Assert.Contains(EngineHost.AllObjects, g => g.GetComponent<ARM_Trooper_Reinforcement>() != null);
+		Assert.False(gui.ability_deploy.is_enabled);
+		// The trail is removed once its last particles are gone.
+		Run("wait 6");
+		Assert.True(smoke == null);
+	}
 }
