@@ -15,15 +15,21 @@ public static class Host {
 	static bool quit_told;
 
 	/// <summary>
-	/// PlayerPrefs live in prefsFolder. Call after EngineHost.Reset for a clean world.
+	/// PlayerPrefs live in prefsFolder. Call after EngineHost.Reset for a clean world. A frame-rate
+	/// cap above 0 keeps the game's Frame_Rate_Limiter in the world with that rate.
 	/// </summary>
-	public static void Start(string prefsFolder) {
+	public static void Start(string prefsFolder, int fps = 0) {
 		Directory.CreateDirectory(prefsFolder);
 		EngineHost.PrefsFolder = prefsFolder;
 		urls_told = EngineHost.OpenedUrls.Count;
 		quit_told = false;
 		Prefabs.Register();
 		Scenes.Register();
+		if (fps > 0) {
+			GameObject limiter = new GameObject("Frame_Rate_Limiter");
+			limiter.AddComponent<Frame_Rate_Limiter>().desiredFPS = fps;
+			UnityEngine.Object.DontDestroyOnLoad(limiter);
+		}
 		Application.LoadLevel(Scenes.First);
 	}
 

@@ -67,7 +67,7 @@ public class EngineJobTests : GameTest {
 	[Fact]
 	public void Frame_rate_limiter_turns_vsync_off_and_holds_each_frame() {
 		QualitySettings.vSyncCount = 1;
-		new GameObject("Limiter").AddComponent<Frame_Rate_Limiter>().desiredFPS = 20;
+		Host.Start(prefs_folder, 20);
 		Assert.Equal(0, QualitySettings.vSyncCount);
 
 		Stopwatch watch = Stopwatch.StartNew();
