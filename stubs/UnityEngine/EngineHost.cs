@@ -9,8 +9,12 @@ namespace UnityEngine {
 	public static class EngineHost {
 		static string prefsFolder;
 
-		// PlayerPrefs file lives here; setting it (re)loads prefs from that folder.
-		public static string PrefsFolder { get { return prefsFolder; } set { prefsFolder = value; PlayerPrefs.Load(value); } }
+		// PlayerPrefs file lives here; setting it writes what changed to the old folder, then
+		// (re)loads prefs from the new one.
+		public static string PrefsFolder {
+			get { return prefsFolder; }
+			set { PlayerPrefs.Flush(); prefsFolder = value; PlayerPrefs.Load(value); }
+		}
 		public static string ResourcesFolder { get; set; } = DefaultResources;
 		static string DefaultResources { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 

@@ -52,7 +52,7 @@ namespace UnityEngine {
 			all.CopyTo(result);
 			return result;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return World.FindAll(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
 
 		public static Object Instantiate(Object original) { return Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }

@@ -200,10 +200,12 @@ namespace UnityEngine {
 		}
 	}
 
-	// Kept in memory and written through to <PrefsFolder>/PlayerPrefs.txt on every change, one
-	// key a line: type (i, f, s), key and value, tab separated and escaped.
+	// Kept in memory and written to <PrefsFolder>/PlayerPrefs.txt on Save and, when changed, at
+	// the end of the frame, one key a line: type (i, f, s), key and value, tab separated and
+	// escaped.
 	public static class PlayerPrefs {
 		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+		static bool changed;
 		const string FileName = "PlayerPrefs.txt";
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
@@ -212,14 +214,18 @@ namespace UnityEngine {
 		public static float GetFloat(string key, float defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
-		public static void SetInt(string key, int value) { prefs[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { prefs[key] = value; Save(); }
-		public static void SetString(string key, string value) { prefs[key] = value ?? ""; Save(); }
+		public static void SetInt(string key, int value) { prefs[key] = value; changed = true; }
+		public static void SetFloat(string key, float value) { prefs[key] = value; changed = true; }
+		public static void SetString(string key, string value) { prefs[key] = value ?? ""; changed = true; }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); Save(); }
-		public static void DeleteAll() { prefs.Clear(); Save(); }
+		public static void DeleteKey(string key) { prefs.Remove(key); changed = true; }
+		public static void DeleteAll() { prefs.Clear(); changed = true; }
+
+		// Writes what changed since the last write (end of frame, and before the folder changes).
+		internal static void Flush() { if (changed) Save(); }
 
 		public static void Save() {
+			changed = false;
 			string folder = EngineHost.PrefsFolder;
 			if (folder == null) return;
 			var sb = new StringBuilder();
@@ -237,6 +243,7 @@ namespace UnityEngine {
 		// Replaces what is in memory with the folder's file (nothing if there is none).
 		internal static void Load(string folder) {
 			prefs.Clear();
+			changed = false;
 			if (folder == null) return;
 			string file = Path.Combine(folder, FileName);
 			if (!File.Exists(file)) return;

@@ -16,7 +16,7 @@ namespace UnityEngine {
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<KeyValuePair<AsyncOperation, string>> asyncLoads = new List<KeyValuePair<AsyncOperation, string>>();
 		static List<MonoBehaviour> deferred; // while a scene is built, Awake waits for the builder to finish
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
 
 		internal static List<GameObject> Subtree(GameObject root) {
@@ -67,12 +67,11 @@ namespace UnityEngine {
 
 		// The engine's message methods may be private and live on a base class.
 		static MethodInfo Lookup(Type type, string name) {
-			string key = type.AssemblyQualifiedName + ":" + name;
 			MethodInfo m;
-			if (methods.TryGetValue(key, out m)) return m;
+			if (methods.TryGetValue((type, name), out m)) return m;
 			for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			methods[key] = m;
+			methods[(type, name)] = m;
 			return m;
 		}
 
@@ -191,6 +190,7 @@ namespace UnityEngine {
 				pendingDestroys.RemoveAll(p => p.Value <= Time.time);
 				foreach (var p in due) DestroyNow(p.Key);
 			}
+			PlayerPrefs.Flush();
 			Input.EndFrame();
 		}
 
