@@ -50,7 +50,7 @@ public static class Host {
 				if (at > 0) {
 					string[] xy = arg.Substring(at + 4).Split(',');
 					float x, y;
-					if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) {
+					if (xy.Length != 2 || !Number(xy[0], out x) || !Number(xy[1], out y)) {
 						output.WriteLine("click at needs screen pixels X,Y");
 						return;
 					}
@@ -77,7 +77,7 @@ public static class Host {
 				break;
 			}
 			case "wait":
-				if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0f) {
+				if (!Number(arg, out seconds) || seconds < 0f) {
 					output.WriteLine("wait needs a number of seconds");
 					return;
 				}
@@ -86,7 +86,7 @@ public static class Host {
 			case "drag": {
 				string[] nv = arg.Split(' ');
 				float value;
-				if (nv.Length != 2 || !float.TryParse(nv[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value)) {
+				if (nv.Length != 2 || !Number(nv[1], out value)) {
 					output.WriteLine("drag needs a slider name and a value from 0 to 1");
 					return;
 				}
@@ -107,8 +107,7 @@ public static class Host {
 				// scripts (so it sees the movement of the frame before).
 				string[] nxy = arg.Split(' ');
 				float dx = 0f, dy = 0f;
-				if (nxy.Length != 3 || !float.TryParse(nxy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
-					|| !float.TryParse(nxy[2], NumberStyles.Float, CultureInfo.InvariantCulture, out dy)) {
+				if (nxy.Length != 3 || !Number(nxy[1], out dx) || !Number(nxy[2], out dy)) {
 					output.WriteLine("mousedrag needs an object name and the mouse movement DX DY in pixels");
 					return;
 				}
@@ -153,6 +152,10 @@ public static class Host {
 			quit_told = true;
 			output.WriteLine("The game quit.");
 		}
+	}
+
+	static bool Number(string s, out float value) {
+		return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 	}
 
 	static GameObject Active(string name, TextWriter output) {

@@ -121,7 +121,7 @@ public static class Prefabs {
 			if (!Projectiles.Contains("projectile_" + bullet)) Projectiles.Add("projectile_" + bullet);
 		}
 		// Robots: debris parts, stun and shield sprites.
-		foreach (string id in ((GameObject)Resources.Load("ARM_Vars")).GetComponent<ARM_Vars>().robot_type_list) {
+		foreach (string id in Vars.robot_type_list) {
 			var lines = new List<string>(Body) { "|" + Class("robot_" + id, "ARM_Robot"), "stun|S", "shields|S",
 				"part+|ARM_Spatial_Object S", "part+|ARM_Spatial_Object S" };
 			lines.AddRange(Healthbar);
@@ -135,6 +135,9 @@ public static class Prefabs {
 		Make("Button_New_Tower", new[] { "|@New_Tower_Icon_Clicked", "Button_Base/Text_New|T", "Button_Base/Sprite_Tower|S" });
 		Make("Button_New_Robot", new[] { "|@New_Robot_Icon_Clicked", "Button_Base/Text_New|T", "Button_Base/Sprite_Robot|S" });
 	}
+
+	/// <summary>The ARM_Vars prefab's component: the game's lists of robot and upgrade ids.</summary>
+	public static ARM_Vars Vars { get { return (ARM_Vars)Resources.Load("ARM_Vars", typeof(ARM_Vars)); } }
 
 	// ARM_<Title of name> when the game has that class (or the table names it), else the base.
 	static string Class(string name, string fallback) {

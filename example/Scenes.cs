@@ -205,7 +205,7 @@ public static class Scenes {
 			// The dashed trail leading to the location, shown as it opens.
 			for (int d = 1; d <= 3; d++) yield return ml + "/dash " + d + "|S";
 		}
-		string[] ids = ((GameObject)Resources.Load("ARM_Vars")).GetComponent<ARM_Vars>().upgrade_type_list;
+		string[] ids = Prefabs.Vars.upgrade_type_list;
 		for (int i = 0; i < ids.Length; i++) {
 			string u = G + "Panel_Upgrades/Upgrade_" + ids[i];
 			yield return u + "|ARM_Upgrade #Upgrade @Upgrade_Click id=" + ids[i] + " category=" + Upgrade_Categories[Math.Min(i / 6, 2)];
@@ -335,7 +335,7 @@ public static class Scenes {
 		yield return ab + "Deploy/Text_Deploy|$ingame_reinforcements";
 		yield return ab + "Deploy/text_deploy_cap|T";
 		// Robot icons of the details window
-		foreach (string robot in ((GameObject)Resources.Load("ARM_Vars")).GetComponent<ARM_Vars>().robot_type_list)
+		foreach (string robot in Prefabs.Vars.robot_type_list)
 			yield return G + "Panel_Details/icon_" + robot + "|S";
 		// Build menu: six cells with price labels and badges, and an icon per building,
 		// upgrade and action, each sending its handler to the menu.

@@ -39,6 +39,12 @@ public abstract class GameTest : IDisposable {
 		return output.ToString().Substring(start);
 	}
 
+	/// <summary>The text of the active text mesh of that name.</summary>
+	protected static string Text(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().text; }
+
+	/// <summary>Whether an active object of that name is there.</summary>
+	protected static bool On(string name) { return GameObject.Find(name) != null; }
+
 	public void Dispose() {
 		EngineHost.Reset();
 		try { Directory.Delete(prefs_folder, true); } catch (IOException) { }

@@ -6,8 +6,6 @@ public class HudTests : GameTest {
 	static readonly string[] Level_1 = { "wait 6", "click Button_Start", "wait 1", "click Map_Location_1", "wait 1",
 		"click Button_Start_Level", "wait 6", "click Button_Skip_Tutorial", "wait 1" };
 
-	static string Text(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().text; }
-
 	[Fact]
 	public void Clicks_on_an_entry_point_a_tower_and_the_new_unit_icons_fill_the_details_and_the_encyclopedia() {
 		Play(Level_1);

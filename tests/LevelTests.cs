@@ -8,10 +8,6 @@ public class LevelTests : GameTest {
 
 	static Game_Manager GM { get { return Game_Manager.Get_Instance(); } }
 
-	static string Text(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().text; }
-
-	static bool Active(string name) { return GameObject.Find(name) != null; }
-
 	// Job 10: the level takes its map item, waves, entry points, scrap, life, wave, unlocks and prompt.
 	[Fact]
 	public void Level_start_sets_up_the_level_of_the_chosen_map_item() {
@@ -40,7 +36,7 @@ public class LevelTests : GameTest {
 		Assert.Equal("NEW", GameObject.Find("Button_depot/Button_Base/Text_New").GetComponent<tk2dTextMesh>().text);
 		// Level 1's welcome prompt.
 		Assert.Equal(Translator.Instance.Get_Text("tutorial_af1_1_welcome"), Text("Text_Tutorial"));
-		Assert.True(Active("Button_Tutorial_Ok"));
+		Assert.True(On("Button_Tutorial_Ok"));
 	}
 
 	// Job 11: next wave with its early bonus, the timer, spawns, the path, life lost, victory saved.
@@ -51,14 +47,14 @@ public class LevelTests : GameTest {
 		Assert.Equal(1, level.current_wave);
 		ARM_Robot robot = level.robot_list[0];
 		Assert.True(robot.transform.position.x > -900f && robot.transform.position.x < -300f);
-		Assert.False(Active("Entry_Point_A"));
+		Assert.False(On("Entry_Point_A"));
 		// The health bar follows hp.
 		robot.Take_Damage(4f);
 		Assert.Equal(robot.healthbar_width * 0.6f, robot.transform.Find("Healthbar/Sprite_bar").GetComponent<tk2dSprite>().scale.x, 3);
 
 		// After the wave's delay the bar shows; starting early adds the value left as bonus.
 		Run("wait 9");
-		Assert.True(Active("Button_Next_Wave") && Active("Entry_Point_A"));
+		Assert.True(On("Button_Next_Wave") && On("Entry_Point_A"));
 		float bonus = (int)level.current_value;
 		Run("click Button_Next_Wave");
 		Assert.True(bonus > 0f);
@@ -77,12 +73,12 @@ public class LevelTests : GameTest {
 		Assert.Equal(3, level.current_wave);
 		Run("click TButton_FF", "wait 35");
 		Assert.True(Game_Timer.game_over);
-		Assert.True(Active("Panel_Victory"));
+		Assert.True(On("Panel_Victory"));
 		// 14 robots cross: 6 life of 20 gives one star.
 		Assert.Equal(6, GM.life);
-		Assert.True(Active("Star_1") && !Active("Star_2"));
+		Assert.True(On("Star_1") && !On("Star_2"));
 		Run("click Button_Victory_Next", "wait 6");
-		Assert.True(Active("Map_Location_2"));
+		Assert.True(On("Map_Location_2"));
 		// Saved: the prefs read back give the star and the unlock.
 		EngineHost.PrefsFolder = prefs_folder;
 		ARM_Vars vars = ARM_Vars.Get_Instance();
@@ -102,8 +98,8 @@ public class LevelTests : GameTest {
 		Run("wait 2");
 		Assert.Equal(0, GM.life);
 		Assert.True(Game_Timer.game_over && Game_Timer.pause);
-		Assert.True(Active("Panel_Defeat"));
-		Assert.False(Active("Panel_Victory"));
+		Assert.True(On("Panel_Defeat"));
+		Assert.False(On("Panel_Victory"));
 	}
 
 	// Job 15: pause, sound toggles, resume, fast forward, Escape, restart and quit.
@@ -111,7 +107,7 @@ public class LevelTests : GameTest {
 	public void Ingame_menu_pauses_toggles_sound_and_speed_restarts_and_quits() {
 		Play(To_Map.Concat(new[] { "click Button_Start_Level", "wait 6", "click Button_Skip_Tutorial", "click Button_Next_Wave", "wait 1", "click Button_Menu", "wait 1" }).ToArray());
 		ARM_Level level = GM.level;
-		Assert.True(Game_Timer.pause && Active("Panel_Menu"));
+		Assert.True(Game_Timer.pause && On("Panel_Menu"));
 		Vector3 at = level.robot_list[0].transform.position;
 		Run("wait 1");
 		Assert.Equal(at, level.robot_list[0].transform.position);
@@ -121,7 +117,7 @@ public class LevelTests : GameTest {
 		Assert.False(AudioController.GetCurrentMusic().IsPlaying());
 		Assert.False(GameObject.Find("TButton_Sfx").GetComponent<tk2dUIToggleButton>().IsOn);
 		Run("click Button_Resume", "wait 1");
-		Assert.False(Game_Timer.pause || Active("Panel_Menu"));
+		Assert.False(Game_Timer.pause || On("Panel_Menu"));
 		Assert.NotEqual(at, level.robot_list[0].transform.position);
 
 		Run("click TButton_FF", "wait 0.1");
@@ -131,9 +127,9 @@ public class LevelTests : GameTest {
 		Assert.Equal(1f, Time.timeScale);
 
 		Run("key Escape", "wait 1");
-		Assert.True(Game_Timer.pause && Active("Panel_Menu"));
+		Assert.True(Game_Timer.pause && On("Panel_Menu"));
 		Run("key Escape", "wait 1");
-		Assert.False(Game_Timer.pause || Active("Panel_Menu"));
+		Assert.False(Game_Timer.pause || On("Panel_Menu"));
 
 		// Restart: a fresh level before its first wave; the sound choice was saved.
 		Run("click Button_Menu", "wait 1", "click Button_Restart", "wait 6");
@@ -145,7 +141,7 @@ public class LevelTests : GameTest {
 
 		Run("click Button_Menu", "wait 1", "click Button_Quit_Level", "wait 6");
 		Assert.Equal(Game_State.Menu, GM.game_state);
-		Assert.True(Active("Panel_Map") && Active("Map_Location_1"));
+		Assert.True(On("Panel_Map") && On("Map_Location_1"));
 	}
 
 	// Job 18: the prompts follow their triggers with their arrows; OK moves on; skip ends it.
@@ -155,7 +151,7 @@ public class LevelTests : GameTest {
 		GUI_Ingame gui = GM.GUI_ingame;
 		Translator t = Translator.Instance;
 		Assert.Equal(t.Get_Text("tutorial_af1_2_click_position"), Text("Text_Tutorial"));
-		Assert.False(Active("Button_Tutorial_Ok"));
+		Assert.False(On("Button_Tutorial_Ok"));
 		Assert.Equal(new Vector3(600, 750, 0), gui.container_tutorial_arrow.transform.localPosition);
 		// Tapping the building site, then the depot twice, moves it on.
 		Run("click Spot_1");
@@ -164,11 +160,11 @@ public class LevelTests : GameTest {
 		Assert.Equal(t.Get_Text("tutorial_af1_4_click_depot_again"), Text("Text_Tutorial"));
 		Run("click icon_depot");
 		Assert.Equal(t.Get_Text("tutorial_af1_5_depot_done"), Text("Text_Tutorial"));
-		Assert.False(Active("Sprite_Tutorial_Arrow"));
+		Assert.False(On("Sprite_Tutorial_Arrow"));
 		Run("click Button_Tutorial_Ok");
 		Assert.Equal(t.Get_Text("tutorial_af1_6_scrap"), Text("Text_Tutorial"));
 		Assert.Equal("Anchor (UpperLeft)", gui.container_tutorial_arrow.transform.parent.name);
-		Assert.True(Active("Sprite_Tutorial_Arrow"));
+		Assert.True(On("Sprite_Tutorial_Arrow"));
 
 		// Levels 2 and 3 open with their own prompts and arrows.
 		Run("click Button_Menu", "wait 1", "click Button_Quit_Level", "wait 6", "click Map_Location_1", "wait 1");
@@ -188,10 +184,10 @@ public class LevelTests : GameTest {
 
 		// Skip closes it and is kept: the restarted level shows no prompt.
 		Run("click Button_Skip_Tutorial");
-		Assert.False(Active("Panel_Tutorial") || Active("Sprite_Tutorial_Arrow"));
+		Assert.False(On("Panel_Tutorial") || On("Sprite_Tutorial_Arrow"));
 		Assert.Equal(-1, GM.tutorial_phase);
 		Run("click Button_Menu", "wait 1", "click Button_Restart", "wait 6");
-		Assert.False(Active("Panel_Tutorial"));
+		Assert.False(On("Panel_Tutorial"));
 		Assert.False(ARM_Vars.Get_Instance().tutorial_enabled);
 	}
 }

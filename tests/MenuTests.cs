@@ -4,8 +4,6 @@ using Xunit;
 
 // Jobs 4 to 8: main menu, options, map, upgrades and encyclopedia.
 public class MenuTests : GameTest {
-	static string Text(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().text; }
-	static bool On(string name) { return GameObject.Find(name) != null; }
 
 	// Level 1 is started from the map and won by the game's own victory call (full life: three
 	// stars, saved), then the program starts again.

@@ -6,8 +6,6 @@ using Xunit;
 public class ShopTests : GameTest {
 	const string Id = "com.prilalio.alienrobotmonsters.";
 
-	static string Text(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().text; }
-
 	static string[] Level(int num) {
 		return new[] { "wait 1", "click Map_Location_" + num, "wait 1", "click Button_Start_Level", "wait 4" };
 	}
