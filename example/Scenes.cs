@@ -63,14 +63,26 @@ public static class Scenes {
 		"Splash|Script_Splash",
 	};
 
-	// Both GUIs: the GUI camera and the encyclopedia panel.
-	static readonly string[] Common = {
-		"tk2dCamera GUI|tk2dCamera",
-		"tk2dCamera GUI/GUI/Planetopedia|GUI_Planetopedia planetopedia=Panel_Planetopedia",
-		"tk2dCamera GUI/GUI/Planetopedia/Panel_Planetopedia/Planetopedia_Title|T",
-		"tk2dCamera GUI/GUI/Planetopedia/Panel_Planetopedia/Planetopedia_Text|T",
-		"tk2dCamera GUI/GUI/Planetopedia/Panel_Planetopedia/Button_Planetopedia_Close|@Planetopedia:Close_Planetopedia",
-	};
+	// Both GUIs: the GUI camera and the encyclopedia panel, with its page button and an entry per
+	// building (the building types past empty ground) and per robot, each labelled with the unit's name.
+	static IEnumerable<string> Common() {
+		const string P = "tk2dCamera GUI/GUI/Planetopedia/Panel_Planetopedia/";
+		yield return "tk2dCamera GUI|tk2dCamera";
+		yield return "tk2dCamera GUI/GUI/Planetopedia|GUI_Planetopedia planetopedia=Panel_Planetopedia";
+		yield return P + "Planetopedia_Title|T";
+		yield return P + "Planetopedia_Text|T";
+		yield return P + "Button_Planetopedia_Close|@Planetopedia:Close_Planetopedia";
+		yield return P + "Button_Planetopedia_Page|@Planetopedia:Switch_Page";
+		foreach (Building_Type bt in Enum.GetValues(typeof(Building_Type))) {
+			if (bt < Building_Type.depot) continue;
+			yield return P + "Marine_" + bt + "|@Planetopedia:Marine_Click";
+			yield return P + "Marine_" + bt + "/Text_Marine_" + bt + "|$tower_" + bt;
+		}
+		foreach (string robot in Prefabs.Vars.robot_type_list) {
+			yield return P + "Robot_" + robot + "|@Planetopedia:Robot_Click";
+			yield return P + "Robot_" + robot + "/Text_Robot_" + robot + "|$" + robot;
+		}
+	}
 
 	const string G = "tk2dCamera GUI/GUI/";
 
@@ -193,7 +205,7 @@ public static class Scenes {
 	// The boot object comes first: its Start (which makes Main) runs before the other scripts'.
 	static IEnumerable<string> Menu_Lines() {
 		yield return "Boot|Script_Boot game_start_state=Menu";
-		foreach (string line in Common) yield return line;
+		foreach (string line in Common()) yield return line;
 		foreach (string line in Menu) yield return line;
 		// A map location per level (the map's buttons; GUI_Main_Menu finds them in Map_Locations).
 		foreach (Level l in levels) {
@@ -317,7 +329,7 @@ public static class Scenes {
 		// The level collects waypoints, towers and entry points in its Start, before the boot's.
 		yield return "Level|ARM_Level manual_level_num=" + l.num;
 		yield return "Boot|Script_Boot game_start_state=Ingame level_type=" + char.ToUpper(l.type[0]) + l.type.Substring(1);
-		foreach (string line in Common) yield return line;
+		foreach (string line in Common()) yield return line;
 		foreach (string line in Ingame) yield return line;
 		foreach (string a in Abilities) {
 			string b = G + "Anchor_Ability_Button_Container/Ability_Button_Container/Button_Ability_" + a;

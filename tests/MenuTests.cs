@@ -214,6 +214,8 @@ public class MenuTests : GameTest {
 		Play("wait 5", "click Button_Start", "click Button_Planetopedia");
 		GUI_Planetopedia pedia = GUI_Planetopedia.Get_Instance();
 		Assert.True(pedia.Is_Active());
+		Assert.Equal("Marines", Text("Planetopedia_Title"));
+		Assert.False(On("Marine_depot"));
 		Run("key Escape");
 		Assert.False(pedia.Is_Active());
 		Assert.True(GUI_Main_Menu.Get_Instance().panel_map.activeSelf);
@@ -242,5 +244,17 @@ public class MenuTests : GameTest {
 		Assert.False(pedia.Is_Active());
 		Assert.True(On("Panel_Menu"));
 		Assert.True(Game_Timer.pause);
+
+		// From the map, the opened units: level 1's buildings, and on the other page its robots.
+		Run("click Button_Quit_Level", "wait 5", "click Button_Planetopedia");
+		Assert.True(On("Marine_depot"));
+		Assert.False(On("Marine_atomizer") || On("Robot_probebot"));
+		Run("click Marine_depot");
+		Assert.Equal("Depot", Text("Planetopedia_Title"));
+		Assert.StartsWith("A basic tower.", Text("Planetopedia_Text"));
+		Run("click Button_Planetopedia_Page");
+		Assert.Equal("Robots", Text("Planetopedia_Title"));
+		Assert.True(On("Robot_probebot"));
+		Assert.False(On("Marine_depot") || On("Robot_gorg"));
 	}
 }

@@ -526,6 +526,8 @@ namespace Google2u
 			{"menu_map", "Map", "Kartta"},
 			{"menu_upgrades", "Upgrades", "Päivitykset"},
 			{"menu_planetopedia", "Encyclopedia", "Tietosanakirja"},
+			{"planetopedia_marines", "Marines", "Merijalkaväki"},
+			{"planetopedia_robots", "Robots", "Robotit"},
 			{"menu_stars", "Stars", "Tähdet"},
 			{"menu_start_level", "Start level", "Aloita taso"},
 			{"menu_buy", "Buy", "Osta"},
