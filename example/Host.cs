@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// The engine's part: registers the scenes and prefabs, loads the first scene, and turns typed
@@ -13,6 +15,7 @@ public static class Host {
 	public const float Step = 1f / 30f;
 	static int urls_told;
 	static bool quit_told;
+	static HashSet<string> achievements_told = new HashSet<string>();
 
 	/// <summary>
 	/// PlayerPrefs live in prefsFolder. Call after EngineHost.Reset for a clean world. A frame-rate
@@ -23,6 +26,8 @@ public static class Host {
 		EngineHost.PrefsFolder = prefsFolder;
 		urls_told = EngineHost.OpenedUrls.Count;
 		quit_told = false;
+		achievements_told.Clear();
+		New_Achievements();
 		Prefabs.Register();
 		Scenes.Register();
 		if (fps > 0) {
@@ -97,7 +102,7 @@ public static class Host {
 					output.WriteLine(nv[0] + " is not a slider");
 					return;
 				}
-				drag.Drag_To(value);
+				drag.Set_Start_Pos(value);
 				EngineHost.Frame(Step);
 				break;
 			}
@@ -127,7 +132,7 @@ public static class Host {
 			case "show":
 				// The screen in words: every active text mesh, in scene order.
 				foreach (GameObject go in EngineHost.AllObjects)
-					if (go.activeInHierarchy) {
+					if (Seen(go)) {
 						tk2dTextMesh tm = go.GetComponent<tk2dTextMesh>();
 						if (tm != null && tm.enabled) output.WriteLine(go.name + ": " + tm.text.Replace("\n", " / "));
 					}
@@ -148,10 +153,30 @@ public static class Host {
 	static void Tell(TextWriter output) {
 		for (; urls_told < EngineHost.OpenedUrls.Count; urls_told++)
 			output.WriteLine("opened URL: " + EngineHost.OpenedUrls[urls_told]);
+		foreach (string id in New_Achievements())
+			output.WriteLine("achievement unlocked: " + id);
 		if (EngineHost.QuitRequested && !quit_told) {
 			quit_told = true;
 			output.WriteLine("The game quit.");
 		}
+	}
+
+	// Achievements the sign-in service holds complete that were not told yet.
+	static List<string> New_Achievements() {
+		var ids = new List<string>();
+		Social.LoadAchievements(list => {
+			foreach (IAchievement a in list)
+				if (a.completed && achievements_told.Add(a.id)) ids.Add(a.id);
+		});
+		return ids;
+	}
+
+	// Active, and not scaled to nothing anywhere up its parents.
+	static bool Seen(GameObject go) {
+		if (!go.activeInHierarchy) return false;
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.localScale.x == 0f || t.localScale.y == 0f) return false;
+		return true;
 	}
 
 	static bool Number(string s, out float value) {
@@ -166,7 +191,7 @@ public static class Host {
 
 	// An active object with an enabled UI item, or a script that takes a click.
 	static bool Clickable(GameObject go) {
-		if (!go.activeInHierarchy) return false;
+		if (!Seen(go)) return false;
 		tk2dUIItem item = go.GetComponent<tk2dUIItem>();
 		if (item != null) return item.enabled;
 		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())

@@ -100,7 +100,8 @@ public static class Prefabs {
 		// building swaps them for loaded units); open ground has its build marker as child 0.
 		foreach (Building_Type bt in Enum.GetValues(typeof(Building_Type))) {
 			string name = "tower_" + bt, unit;
-			var lines = new List<string> { "|" + Class(name, "ARM_Tower") + " S", "build_marker|S", "range_circle|S",
+			// A building's price (its scrap_used); build spots cost nothing.
+			var lines = new List<string> { "|" + Class(name, "ARM_Tower") + " S" + (bt >= Building_Type.depot ? " scrap_used=60" : ""), "build_marker|S", "range_circle|S",
 				"range_circle_upgrade|S", "deployment_point|S", "rally_point" };
 			if (Tower_Units.TryGetValue(bt.ToString(), out unit)) {
 				string placeholder = unit.StartsWith("shooter") ? "|off" : "|ARM_Trooper off";
@@ -120,9 +121,9 @@ public static class Prefabs {
 			Make((shooter ? "Shooters/" : "Troopers/") + unit, lines);
 			if (!Projectiles.Contains("projectile_" + bullet)) Projectiles.Add("projectile_" + bullet);
 		}
-		// Robots: debris parts, stun and shield sprites.
+		// Robots: the scrap a kill pays, debris parts, stun and shield sprites.
 		foreach (string id in Vars.robot_type_list) {
-			var lines = new List<string>(Body) { "|" + Class("robot_" + id, "ARM_Robot"), "stun|S", "shields|S",
+			var lines = new List<string>(Body) { "|" + Class("robot_" + id, "ARM_Robot") + " value=5", "stun|S", "shields|S",
 				"part+|ARM_Spatial_Object S", "part+|ARM_Spatial_Object S" };
 			lines.AddRange(Healthbar);
 			Make("Robots/robot_" + id, lines);

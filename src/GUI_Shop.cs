@@ -96,6 +96,7 @@ public class GUI_Shop : MonoBehaviour
 						singleton_instance.anchor_lc.AnchorCamera = Game_Manager.camera_GUI.camera;
 						singleton_instance.anchor_mc.AnchorCamera = Game_Manager.camera_GUI.camera;
 						go.GetComponentInChildren<GUI_Shop>().Init ();
+						Game_Manager.Get_Instance ().Translate ();
 					}
 					else
 					{

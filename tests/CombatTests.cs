@@ -36,7 +36,6 @@ public class CombatTests : GameTest {
 	[Fact]
 	public void Build_menu_builds_upgrades_transforms_and_sells() {
 		Play_Level(1);
-		Prefab<ARM_Tower>("Towers/tower_depot").scrap_used = 150;
 		Run("click Spot_1");
 		// Open ground offers the depot; level 1 locks the tech lab.
 		Assert.NotNull(GameObject.Find("icon_depot"));
@@ -44,16 +43,16 @@ public class CombatTests : GameTest {
 		Assert.NotNull(GameObject.Find("icon_locked_4"));
 		Run("click icon_depot", "click icon_depot");
 		ARM_Tower_Depot depot = GameObject.Find("tower_depot").GetComponent<ARM_Tower_Depot>();
-		Assert.Equal(50f, Gm.scrap);
-		// Too little scrap: refused, the spot stays open.
-		Pick("Spot_2", "icon_depot");
-		Assert.Equal(50f, Gm.scrap);
-		Assert.NotNull(GameObject.Find("Spot_2"));
+		Assert.Equal("140", Text("Text_Scrap"));
 		Pick("tower_depot", "icon_scanner");
 		Assert.True(depot.upgrade_scanner);
-		Assert.Equal(50f - ARM_Vars.Get_Instance().uc_scanner, Gm.scrap);
+		Assert.Equal(140f - ARM_Vars.Get_Instance().uc_scanner, Gm.scrap);
 		Pick("tower_depot", "icon_outpost");
 		Assert.NotNull(GameObject.Find("tower_outpost"));
+		// Too little scrap: refused, the spot stays open.
+		Pick("Spot_2", "icon_depot");
+		Assert.Equal(40f, Gm.scrap);
+		Assert.NotNull(GameObject.Find("Spot_2"));
 		// Sold before the waves run: all of the spend comes back.
 		Pick("tower_outpost", "icon_demolish");
 		Assert.Null(GameObject.Find("tower_outpost"));
@@ -63,7 +62,7 @@ public class CombatTests : GameTest {
 		Pick("Spot_2", "icon_depot");
 		float scrap = Gm.scrap;
 		Pick("tower_depot", "icon_demolish");
-		Assert.Equal(scrap + 75f, Gm.scrap);
+		Assert.Equal(scrap + 30f, Gm.scrap);
 	}
 
 	[Fact]
@@ -90,7 +89,6 @@ public class CombatTests : GameTest {
 	[Fact]
 	public void Towers_shoot_robots_in_range_and_kills_pay_scrap() {
 		Play_Level(1);
-		Prefab<ARM_Robot>("Robots/robot_probebot").value = 5;
 		Prefab<ARM_Tower>("Towers/tower_depot").mod_range = 0f;
 		Pick("Spot_1", "icon_depot");
 		Run("click Button_Next_Wave");
@@ -195,12 +193,13 @@ public class CombatTests : GameTest {
 		float scrap = Gm.scrap;
 		ARM_Robot robot = Gm.level.robot_list.First(r => !r.dying);
 		float hp = robot.hp;
-		Run("click Button_Ability_Barrage", "click BG" + At(0f, 0f), "wait 0.1");
+		Run("click Button_Ability_Barrage", "click BG" + At(0f, 0f));
+		Assert.Equal(scrap - Gm.barrage_cost, Gm.scrap);
+		Run("wait 0.1");
 		Emitter smoke = EngineHost.AllObjects.Select(g => g.GetComponent<Emitter>()).Single(e => e != null);
 		Assert.Equal(smoke.parent.transform.position, smoke.transform.position);
 		Run("wait 1");
 		Assert.Null(smoke.parent);
-		Assert.Equal(scrap - Gm.barrage_cost, Gm.scrap);
 		Assert.False(gui.ability_barrage.is_enabled);
 		Assert.True(robot.hp < hp);
 		Assert.Equal(1, NinjaPrefs.GetInt("stat_bombardment_used"));

@@ -58,8 +58,10 @@ public class MenuTests : GameTest {
 	[Fact]
 	public void Options_set_sound_tutorial_language_and_screen_show_credits_and_reset_the_progress() {
 		Win_Level_1();
-		Run("click Button_Options", "click Button_Music", "click Button_Sfx", "click Button_Tutorial",
-			"drag Slider_Music 0.5", "drag Slider_Sfx 0.25");
+		Run("click Button_Options");
+		// The sliders show the saved volumes on opening.
+		Assert.Equal("90% 100%", Text("Text_Music_Volume") + " " + Text("Text_Sfx_Volume"));
+		Run("click Button_Music", "click Button_Sfx", "click Button_Tutorial", "drag Slider_Music 0.5", "drag Slider_Sfx 0.25");
 		Game_Manager gm = Game_Manager.Get_Instance();
 		ARM_Vars vars = ARM_Vars.Get_Instance();
 		Assert.False(gm.option_play_music);

@@ -60,10 +60,13 @@ public class ShopTests : GameTest {
 
 		// The in-game shop's restore brings in the pack the store now counts as owned.
 		Unibiller.SetOwnedForTest(Id + "military_tower_pack", 1);
-		Run("click Button_Dialog_Shop", "wait 1", "click Button_Restore", "wait 1", "click Button_Shop_Ok", "click Button_Shop_Back", "wait 1");
+		Run("click Button_Dialog_Shop", "wait 1");
+		Assert.Equal("Shop", Text("Text_Shop_Title"));
+		Run("click Button_Restore", "wait 1", "click Button_Shop_Ok", "click Button_Shop_Back", "wait 1");
 		Run("click tower_outpost");
 		Assert.Null(GameObject.Find("icon_buy_4"));
-		Run("click icon_sniper_tower", "click icon_sniper_tower", "wait 1");
+		// The transform's price: kills pay the rest of it.
+		Run("click Button_Next_Wave", "wait 20", "click tower_outpost", "click icon_sniper_tower", "click icon_sniper_tower", "wait 1");
 		Assert.NotNull(GameObject.Find("tower_sniper_tower"));
 	}
 
