@@ -26,6 +26,7 @@ public static class Host {
 		EngineHost.PrefsFolder = prefsFolder;
 		urls_told = EngineHost.OpenedUrls.Count;
 		quit_told = false;
+		// What was reported before this start is not told again.
 		achievements_told.Clear();
 		New_Achievements();
 		Prefabs.Register();
@@ -130,7 +131,7 @@ public static class Host {
 				break;
 			}
 			case "show":
-				// The screen in words: every active text mesh, in scene order.
+				// The screen in words: every active text mesh not scaled to nothing, in scene order.
 				foreach (GameObject go in EngineHost.AllObjects)
 					if (Seen(go)) {
 						tk2dTextMesh tm = go.GetComponent<tk2dTextMesh>();
