@@ -73,9 +73,8 @@ public class ARM_Shooter : ARM_Entity
 			}
 			else
 			{
-				// Random.value can return 1.0, which makes (int)(1.0 * 8) = 8 and a direction
-				// value of 9.
-				current_dir = (enum_dir)(1 + (int)(Random.value * 8.0f));
+				// One of the eight directions, 1 to 8.
+				current_dir = (enum_dir)Random.Range(1, 9);
 			}
 
 			// Next idle turn comes 5 to 10 seconds later.
@@ -508,7 +507,7 @@ public class ARM_Shooter : ARM_Entity
 						}
 						else
 						{
-							current_dir = (enum_dir)(1 + (int)(Random.value * 8.0f));
+							current_dir = (enum_dir)Random.Range(1, 9);
 						}
 						idle_anim_timer = 5.0f + (Random.value * 5.0f);
 						Update_Animation();

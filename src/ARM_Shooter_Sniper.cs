@@ -24,8 +24,7 @@ public class ARM_Shooter_Sniper : ARM_Shooter
     {
         float delta =  Game_Timer.Get_Delta();
         
-        // Base_Update runs here and again below when not throwing, so normal firing logic runs
-        // twice on those frames.
+        // Normal firing goes on while a flashbang is thrown, as the sniper has no throw animation.
         base.Base_Update();
         
         // Unchecked cast; the parent must be an ARM_Tower_Sniper_Tower.
@@ -33,8 +32,6 @@ public class ARM_Shooter_Sniper : ARM_Shooter
         
         if (!throwing_flashbang)
         {
-            base.Base_Update();
-            
             if (tower.upgrade_flashbangs)
             {
                 // Unlike the scout, this countdown also runs while the level is not running.

@@ -655,7 +655,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	}
 
 	/// <summary>
-	/// A robot still pointing at a trooper has that trooper unregistered before the trooper is
+	/// A robot with a trooper in its melee list has that trooper unregistered before the trooper is
 	/// destroyed.
 	/// </summary>
 	public void Remove_Troopers()
@@ -668,7 +668,7 @@ public class ARM_Tower : ARM_Spatial_Object
 
 			foreach(ARM_Robot r in gm.level.robot_list)
 			{
-				if (r.melee_target==t)
+				if (r.melee_list.Contains(t))
 				{
 					r.Remove_Melee_Trooper(t);
 				}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Satellite uplink: one shooter; logical_pos is not set here.
+/// Satellite uplink: one shooter.
 /// </summary>
 public class ARM_Tower_Satellite_Uplink : ARM_Tower
 {
@@ -11,6 +11,7 @@ public class ARM_Tower_Satellite_Uplink : ARM_Tower
 	void Start ()
 	{
 		Log.Message ("Arm_Tower_Satellite_Uplink::Start()");
+		logical_pos = transform.position;
 		range_circle = transform.FindChild ("range_circle").gameObject;
 		range_circle.SetActive (false);
 		

@@ -297,7 +297,7 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
                     }
                 }
             }
-            else {
+            else if (throwing_claymore) {
 
                 if (tower.upgrade_claymores) {
                     claymore_timer -= delta;

@@ -11,6 +11,7 @@ public class ARM_Trooper : ARM_Shooter
 	public bool ignore_melee_until_at_waypoint = false;
 	public bool no_melee = false; // fly around with no weapon
 	public bool is_drone = false;
+	float death_time; // death_timer as it starts, for each death after a resurrect
 	
 	/// <summary>
 	/// Used instead of the parent tower's deployment position whenever parent_tower is null, for
@@ -36,6 +37,7 @@ public class ARM_Trooper : ARM_Shooter
 	public void Base_Trooper_Start()
 	{
 		is_trooper = true;
+		death_time = death_timer;
 		hp = max_hp;
 		if(parent_tower)
 		{
@@ -194,6 +196,7 @@ public class ARM_Trooper : ARM_Shooter
 		GetComponent<tk2dSprite>().color = new Color(255,255,255,255);
 		sprite_shadow.color = new Color(255,255,255,255);
 		hp = max_hp;
+		death_timer = death_time;
 
 		melee_timer = 0;
 		melee_target = null;
@@ -205,7 +208,7 @@ public class ARM_Trooper : ARM_Shooter
 		float timer_scale = Game_Timer.Get_Delta();
 		if(is_dead)
 		{
-			// Unlike resurrect_timer, death_timer is not reset by Resurrect in the shown code.
+			// Resurrect sets death_timer back, so each death pauses as long.
 			death_timer -= timer_scale;
 			
 			if(death_timer <= 0)

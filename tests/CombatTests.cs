@@ -84,6 +84,19 @@ public class CombatTests : GameTest {
 		Run("click tower_barracks", "click icon_waypoint", "click BG" + At(-450f, 0f));
 		Assert.False(Gm.setting_waypoint);
 		Assert.True(Vector3.Distance(new Vector3(-450f, 0f, 0f), barracks.deployment_pos) < 2f);
+		// A fallen marine lies five seconds before it comes back, each time it falls.
+		ARM_Trooper marine = barracks.trooper_list[0];
+		marine.Take_Damage(1000f);
+		Run("wait 6");
+		Assert.False(marine.is_dead);
+		marine.Take_Damage(1000f);
+		Run("wait 1");
+		Assert.True(marine.is_dead);
+		// Sold while its marines hold a robot: the robot lets go of all of them.
+		Run("click Button_Next_Wave", "wait 10");
+		Assert.Contains(Gm.level.robot_list, r => r.melee_list.Count > 1);
+		Pick("tower_barracks", "icon_demolish");
+		Assert.All(Gm.level.robot_list, r => Assert.Empty(r.melee_list));
 	}
 
 	[Fact]
@@ -101,6 +114,24 @@ public class CombatTests : GameTest {
 		Assert.True(scout.fired);
 		Assert.True(Gm.scrap > scrap && (Gm.scrap - scrap) % 5f == 0f);
 		Assert.Contains(Gm.level.robot_list, r => r.dying);
+		// Built past the level's locks as the build menu builds: a sniper's reload runs a second a second.
+		Prefab<ARM_Shooter>("Shooters/shooter_sniper").reload = 10f;
+		GameObject.Find("Spot_2").GetComponent<ARM_Tower>().Set_Type(Building_Type.sniper_tower);
+		GameObject.Find("Spot_3").GetComponent<ARM_Tower>().Set_Type(Building_Type.spec_ops_marines);
+		Run("wait 3");
+		ARM_Shooter sniper = GameObject.Find("tower_sniper_tower").GetComponentInChildren<ARM_Shooter>();
+		float reload = sniper.reload_timer;
+		Run("wait 1");
+		Assert.InRange(reload - sniper.reload_timer, 0.9f, 1.1f);
+		// Spec ops marines given both throws with a robot near: no claymore drops in a grenade throw.
+		var spec_ops = GameObject.Find("tower_spec_ops_marines").GetComponent<ARM_Tower_Spec_Ops_Marines>();
+		ARM_Robot bot = Gm.level.Spawn_Robot("guardbot");
+		bot.logical_pos = new Vector3(450f, 0f, 0f); bot.distance_moved = 1f; bot.Stun(100f);
+		spec_ops.upgrade_claymores = spec_ops.upgrade_disruptor_grenades = true;
+		Run("wait 0.1");
+		var throwing = spec_ops.trooper_list.Cast<ARM_Trooper_Spec_Op_Marine>().Where(m => m.throwing_disruptor).ToArray();
+		Assert.NotEmpty(throwing);
+		Assert.All(throwing, m => Assert.True(m.claymore == null));
 	}
 
 	[Fact]
