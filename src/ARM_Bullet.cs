@@ -255,7 +255,7 @@ public class ARM_Bullet : ARM_Spatial_Object
 			float multi = 1f;
 			if (EMP_round && target.shields > 0f)
 			{
-				multi *= 2f;
+				multi *= EMP_mod;
 			}
 			if (instakill && !target.is_immune_to_instakill)
 			{
@@ -265,6 +265,7 @@ public class ARM_Bullet : ARM_Spatial_Object
 			{
 				float a_multi = 1f;
 				a_multi += (((target.armour + target.hp) / (target.max_armour + target.max_hp)) * 3f);
+				multi *= a_multi;
 			}
 			float dmg = Get_Damage();
 			if (is_zap)
@@ -310,13 +311,14 @@ public class ARM_Bullet : ARM_Spatial_Object
 			{
 				Game_Manager gm = Game_Manager.Get_Instance();
 				
-				// Each pass resolves one hit. When the tower can chain, it looks for the nearest
-				// enemy within half the shooter's range that is not already on chain_ignore_list.
-				// The list is shared with every spawned link, so no robot is hit twice in one
-				// chain, and the loop stops early when no new target is found.
-				for (int i=0; i<chains_left; i++)
+				// The target is hit first; each further pass is one link. When the tower can chain,
+				// it looks for the nearest enemy within half the shooter's range of the target that
+				// is not already on chain_ignore_list. The list is shared with every spawned link
+				// and takes each robot hit, so no robot is hit twice in one chain, and the loop
+				// stops early when no new target is found.
+				Instant_Handler(t, ps);
+				for (int i=1; i<chains_left; i++)
 				{
-					Instant_Handler(t, ps);
 					if (parent_tower)
 					{
 						if (parent_tower.max_chain > 1)
@@ -337,11 +339,9 @@ public class ARM_Bullet : ARM_Spatial_Object
 									next_bullet.target = next_target;
 									next_bullet.chain_ignore_list = chain_ignore_list;
 									next_bullet.parent_shooter = parent_shooter;
-									next_bullet.Instant_Handler(next_target, parent_shooter);
-									
-									// Altitude is set after Instant_Handler, so that link's beam
-									// and effects use the altitude it already had.
 									next_bullet.altitude = next_target.altitude;
+									next_bullet.Instant_Handler(next_target, parent_shooter);
+									chain_ignore_list.Add(next_target);
 								}
 							}
 							else
@@ -652,7 +652,7 @@ public class ARM_Bullet : ARM_Spatial_Object
 					// if it is also in range.
 					if (altitude <= 0)
 					{
-						if (damage_to_original_target)
+						if (damage_to_original_target && target)
 						{
 							target.Take_Damage(Get_Damage(), this);
 						}

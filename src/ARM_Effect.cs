@@ -102,8 +102,10 @@ public class ARM_Effect : ARM_Spatial_Object
 				TweenParms tween_parms = new TweenParms() ;
 				
 				tween_parms = new TweenParms() ;
-				// Only the alpha matters here; it fades to 0 after fade_delay over fade_time.
-				tween_parms.Prop("color", new Color(255.0f, 255.0f, 255.0f, 0.0f)) ;
+				// Only the alpha changes here; it fades to 0 after fade_delay over fade_time.
+				Color fade_col = GetComponent<tk2dSprite>().color ;
+				fade_col.a = 0.0f ;
+				tween_parms.Prop("color", fade_col) ;
 				tween_parms.Ease(EaseType.Linear) ;
 				tween_parms.Delay(fade_delay) ;
 				HOTween.To(GetComponent<tk2dSprite>(), fade_time, tween_parms).ApplyCallback(
@@ -118,7 +120,9 @@ public class ARM_Effect : ARM_Spatial_Object
 				if (sprite_shadow != null)
 				{
 					tween_parms = new TweenParms() ;
-					tween_parms.Prop("color", new Color(255.0f, 255.0f, 255.0f, 0.0f)) ;
+					fade_col = sprite_shadow.color ;
+					fade_col.a = 0.0f ;
+					tween_parms.Prop("color", fade_col) ;
 					tween_parms.Ease(EaseType.Linear) ;
 					tween_parms.Delay(fade_delay) ;
 					

@@ -32,6 +32,7 @@ public class ARM_Effect_Phosphor : ARM_Effect
 
 	private void Start() 
 	{
+		life_timer = lifespan ;
         Base_Start() ;
 	}
 	

@@ -203,14 +203,13 @@ public class ARM_Robot : ARM_Entity
 		
 		if (complex_animation)
 		{
-			// Angles are in degrees, 0 pointing east and growing counter-clockwise. The N band
-			// here runs 67.5 to 142, wider than the other 45-degree bands, so NW covers only 142
-			// to 157.5.
+			// Angles are in degrees, 0 pointing east and growing counter-clockwise, in 45-degree
+			// bands.
 			if (current_angle >= 22.5f && current_angle < 67.5f)
 				d = enum_dir.NE;
-			else if (current_angle >= 67.5f && current_angle < 142f)
+			else if (current_angle >= 67.5f && current_angle < 112.5f)
 				d = enum_dir.N;
-			else if (current_angle >= 142f && current_angle < 157.5f)
+			else if (current_angle >= 112.5f && current_angle < 157.5f)
 				d = enum_dir.NW;
 			else if (current_angle >= 157.5f && current_angle < 202.5f)
 				d = enum_dir.W;
@@ -312,13 +311,17 @@ public class ARM_Robot : ARM_Entity
 		parms = new TweenParms();
 		// Fades to zero alpha over the second half of death_timer, so the sprite is gone when
 		// Robot_Update removes the robot at death_timer 0.
-		parms.Prop("color", new Color(255, 255, 255, 0));
+		Color col = GetComponent<tk2dSprite>().color;
+		col.a = 0;
+		parms.Prop("color", col);
 		parms.Ease(EaseType.Linear);
 		parms.Delay(death_timer / 2);
 		HOTween.To(GetComponent<tk2dSprite>(), death_timer / 2, parms);
 		
 		parms = new TweenParms();
-		parms.Prop("color", new Color(255, 255, 255, 0));
+		col = sprite_shadow.color;
+		col.a = 0;
+		parms.Prop("color", col);
 		parms.Ease(EaseType.Linear);
 		parms.Delay(death_timer / 2);
 		HOTween.To(sprite_shadow, death_timer / 2, parms);
@@ -366,13 +369,13 @@ public class ARM_Robot : ARM_Entity
 			
 			stun_timer = 0;
 			
-			// v holds the scrap scaled by field_recovery, 3% per level (level 2 gives value 10 as
-			// 10.6), but the payout below adds the plain value.
+			// The payout v is the scrap scaled by field_recovery, 3% per level (level 2 gives value
+			// 10 as 10.6).
 			float v = value;
 			ARM_Upgrade u = ARM_Vars.Get_Instance().Get_Upgrade_By_Id("field_recovery");
 			v *= 1 + 0.03f * u.level;
 			
-			man.Set_Scrap(man.scrap + value);
+			man.Set_Scrap(man.scrap + v);
 			dying = true;
 			
 			// Read before the death clip plays so debris and the death clip keep the facing the
@@ -553,8 +556,8 @@ public class ARM_Robot : ARM_Entity
 		if (dying)
 			return;
 		
-		// While shields hold, the hit never reaches armour or hp. ignore_shields is not read here.
-		if (Take_Shield_Damage(d, source))
+		// While shields hold, the hit never reaches armour or hp, unless it ignores shields.
+		if (!ignore_shields && Take_Shield_Damage(d, source))
 			return;
 		
 		
@@ -734,13 +737,13 @@ public class ARM_Robot : ARM_Entity
 		parms = new TweenParms();
 		parms.Prop("color", base_color);
 		parms.Ease(EaseType.Linear);
-		HOTween.To(this.GetComponent<tk2dSprite>(), 1, parms);
+		HOTween.To(this.GetComponent<tk2dSprite>(), timer, parms);
 		
-		HOTween.To(sprite_shadow, 1, parms);
+		HOTween.To(sprite_shadow, timer, parms);
 		
 		if (sprite_shield)
 		{
-			HOTween.To(sprite_shield, 1, parms);
+			HOTween.To(sprite_shield, timer, parms);
 		}
 		
 		// healthbar is used unchecked here, unlike the shield sprite.

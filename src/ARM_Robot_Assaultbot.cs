@@ -32,13 +32,15 @@ public class ARM_Robot_Assaultbot : ARM_Robot
 			return;
 		
 		
-		if (clip.name == "assaultbot_N_roll_end" || clip.name == "assaultbot_S_roll_end" || clip.name == "assaultbot_E_roll_end")
+		if (clip.name == "assaultbot_N_roll_end" || clip.name == "assaultbot_S_roll_end" || clip.name == "assaultbot_E_roll_end"
+			|| clip.name == "assaultbot_NE_roll_end" || clip.name == "assaultbot_SE_roll_end")
 		{
 			ignore_melee = false;
 			Update_Animation();
 		}
 		else
-		if (clip.name == "assaultbot_N_roll_start" || clip.name == "assaultbot_S_roll_start" || clip.name == "assaultbot_E_roll_start")
+		if (clip.name == "assaultbot_N_roll_start" || clip.name == "assaultbot_S_roll_start" || clip.name == "assaultbot_E_roll_start"
+			|| clip.name == "assaultbot_NE_roll_start" || clip.name == "assaultbot_SE_roll_start")
 		{
 			Update_Animation();
 		}

@@ -32,9 +32,15 @@ public class ARM_Robot_Captainbot : ARM_Robot
 		if (!boosting)
 			Robot_Update();
 		
-		// Death, stun or a melee target cancels a boost in progress without resetting boost_timer.
+		// Death, stun or a melee target cancels a boost in progress without resetting boost_timer;
+		// the Captainbot may walk again, and its walk clip comes back once it moves.
 		if (is_dead || dying || stun_timer > 0 || melee_target != null)	// update timers
 		{
+			if (boosting)
+			{
+				stop_movement = false;
+				current_dir = enum_dir.NONE;
+			}
 			boosting = false;
 			return;
 		}

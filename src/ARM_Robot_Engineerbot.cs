@@ -31,7 +31,7 @@ public class ARM_Robot_Engineerbot : ARM_Robot
 		if (!repairing)
 			Robot_Update();
 
-		if (is_dead || stun_timer > 0.0f || melee_target != null)
+		if (is_dead || dying || stun_timer > 0.0f || melee_target != null)
 			return;
 
 		if (!repairing)

@@ -311,10 +311,10 @@ public class ARM_Robot_Vorg : ARM_Robot {
             return;
         if (!roaring) {
             roar_timer -= delta;
-            // A roar starts only when the timer has expired and stop_movement is already set.
-            // Otherwise the timer keeps running further below zero and the roar fires as soon as
-            // stop_movement becomes true.
-            if (roar_timer <= 0 && stop_movement) {
+            // A roar starts only when the timer has expired and nothing else has stopped the
+            // movement. Otherwise the timer keeps running further below zero and the roar fires
+            // as soon as stop_movement becomes false.
+            if (roar_timer <= 0 && !stop_movement) {
                 roaring = true;
                 stop_movement = true;
                 roar_timer = roar_lifespan;

@@ -33,7 +33,7 @@ public class ARM_Shockwave : ARM_Spatial_Object
 		parms.Ease(EaseType.Linear);
 		HOTween.To(sprite, animation_lifespan, parms);
 
-		transform.localScale = start_scale;
+		sprite.scale = start_scale;
 
 		parms = new TweenParms();
 		parms.Prop("scale", end_scale);

@@ -206,9 +206,11 @@ public class ARM_Spatial_Object : MonoBehaviour
             
         Holoville.HOTween.TweenParms parms = new Holoville.HOTween.TweenParms();
         parms = new Holoville.HOTween.TweenParms();
-        // Tween to alpha 0 via the sprite color; the shadow is tweened separately because it is
-        // its own sprite.
-        parms.Prop("color", new Color(255, 255, 255, 0));
+        // Tween to alpha 0 via the sprite color, keeping its tint; the shadow is tweened
+        // separately because it is its own sprite.
+        Color col = GetComponent<tk2dSprite>().color;
+        col.a = 0;
+        parms.Prop("color", col);
         parms.Ease(Holoville.HOTween.EaseType.Linear);
         parms.Delay(delay);
         Holoville.HOTween.HOTween.To(GetComponent<tk2dSprite>(), duration, parms);
@@ -216,7 +218,9 @@ public class ARM_Spatial_Object : MonoBehaviour
         if (sprite_shadow)
         {
             parms = new Holoville.HOTween.TweenParms();
-            parms.Prop("color", new Color(255, 255, 255, 0));
+            col = sprite_shadow.color;
+            col.a = 0;
+            parms.Prop("color", col);
             parms.Ease(Holoville.HOTween.EaseType.Linear);
             parms.Delay(delay);
             Holoville.HOTween.HOTween.To(sprite_shadow, duration, parms);

@@ -131,27 +131,60 @@ public class CombatTests : GameTest {
 		Assert.Null(level.Get_Closest_Enemy_Target(flyer.logical_pos, 10f, 0f, true));
 		Assert.Same(flyer, level.Get_Closest_Enemy_Target(flyer.logical_pos, 10f, 0f, false));
 		// An EMP round hits shields twice as hard; an instakill round ten times, and counts.
-		ARM_Bullet Shot(Action<ARM_Bullet> set, ARM_Robot at) {
+		ARM_Bullet Shot(Action<ARM_Bullet> set, ARM_Robot at, ARM_Shooter ps = null) {
 			ARM_Bullet b = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Projectiles/projectile_instakill"))).GetComponent<ARM_Bullet>();
 			b.is_instant = true; b.use_own_damage = true; b.own_damage = 1f;
 			set(b);
-			b.Init(at);
+			b.Init(at, ps);
 			return b;
 		}
 		ARM_Robot s = level.Spawn_Robot("probebot");
 		s.shields = 10f;
 		Shot(b => b.EMP_round = true, s);
 		Assert.Equal(8f, s.shields);
+		// A hit that ignores shields goes past them to hp.
+		s.Take_Damage(1f, null, false, true);
+		Assert.Equal(new[] { 8f, 9f }, new[] { s.shields, s.hp });
+		// Field recovery at level 5 pays 15% more scrap for a kill.
+		ARM_Vars.Get_Instance().Get_Upgrade_By_Id("field_recovery").level = 5;
+		float scrap = Gm.scrap;
 		Shot(b => b.instakill = true, flyer);
 		Assert.True(flyer.is_falling);
 		Run("wait 1");
 		Assert.Equal(1, NinjaPrefs.GetInt("stat_instakills"));
+		Assert.Equal(scrap + 5f * 1.15f, Gm.scrap, 3);
+		// An acid warhead hits a robot in full health four times as hard.
+		ARM_Robot a = level.Spawn_Robot("probebot");
+		Shot(b => b.acid_warhead = true, a);
+		Assert.Equal(6f, a.hp);
+		// A ground-burst shell with no target left still bursts over the robots around it.
+		ARM_Bullet shell = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Projectiles/projectile_missile"))).GetComponent<ARM_Bullet>();
+		shell.explode_when_ground_hit = shell.damage_to_original_target = shell.use_own_damage = true;
+		shell.splash_range = 50f; shell.logical_pos = a.logical_pos;
+		Run("wait 0.1");
+		Assert.Equal(5f, a.hp);
+		// A chain shot hits its target once and links on to the next robot near it.
+		Pick("Spot_1", "icon_depot");
+		ARM_Tower tower = GameObject.Find("tower_depot").GetComponent<ARM_Tower>();
+		ARM_Shooter scout = tower.GetComponentInChildren<ARM_Shooter>();
+		ARM_Robot c = level.Spawn_Robot("probebot");
+		a.distance_moved = c.distance_moved = 1f;
+		tower.max_chain = 2; scout.target = a;
+		Shot(b => { b.parent_tower = tower; b.chains_left = 2; }, a, scout);
+		Assert.Equal(4f - tower.mod_damage, a.hp);
+		Assert.True(c.hp < 10f);
+		// A shockwave grows from its start scale to its end scale.
+		ARM_Shockwave wave = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Effects/Shockwave_Huge"))).GetComponent<ARM_Shockwave>();
+		wave.start_scale = 2f * Vector3.one; wave.end_scale = 4f * Vector3.one; wave.lifespan = 2f;
+		Run("wait 1.5");
+		Assert.Equal(4f, wave.transform.localScale.x * wave.GetComponent<tk2dSprite>().scale.x);
 	}
 
 	[Fact]
 	public void Robots_with_their_own_classes_spawn_walk_and_act() {
 		Play_Level(3);
 		Prefab<ARM_Robot_Captainbot>("Robots/robot_captainbot").boost_reload = 1f;
+		Prefab<ARM_Robot_Vorg>("Robots/robot_vorg").roar_reload = 4f;
 		string[] ids = { "assaultbot", "captainbot", "engineerbot", "gorg", "mother_core", "vorg", "xorg", "zorg" };
 		var console = new StringWriter();
 		TextWriter was = Console.Out;
@@ -164,6 +197,25 @@ public class CombatTests : GameTest {
 			Assert.DoesNotContain("Error:", console.ToString());
 			for (int i = 0; i < robots.Length; i++)
 				Assert.True(Vector3.Distance(from[i], robots[i].logical_pos) > 50f, robots[i].name + " did not walk");
+			// The vorg roars while walking; a stun cuts the captain's boost short, and it walks on after.
+			Assert.True(((ARM_Robot_Vorg)robots[5]).roaring);
+			ARM_Robot_Captainbot captain = (ARM_Robot_Captainbot)robots[1];
+			Assert.True(captain.boosting);
+			captain.Stun(0.3f);
+			Run("wait 0.4");
+			Vector3 at = captain.logical_pos;
+			Run("wait 0.3");
+			Assert.NotEqual(at, captain.logical_pos);
+			// An assault bot facing north-east is open to melee again once its roll ends.
+			ARM_Robot_Assaultbot roller = (ARM_Robot_Assaultbot)Gm.level.Spawn_Robot("assaultbot");
+			roller.short_name = "assaultbot"; roller.complex_animation = true; roller.current_dir = enum_dir.NE;
+			roller.roll_reload = roller.roll_lifespan = 0.2f;
+			Run("wait 0.3");
+			Assert.True(roller.rolling);
+			roller.roll_reload = 10f;
+			Run("wait 0.5");
+			Assert.False(roller.ignore_melee);
+			Assert.DoesNotContain("Error:", console.ToString());
 		} finally {
 			Console.SetOut(was);
 		}
