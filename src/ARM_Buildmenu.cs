@@ -416,13 +416,13 @@ public class ARM_Buildmenu : MonoBehaviour
         for (int i = 0; i < list.Length; i++)
         {
             int index = list[i];
-            // Cells 1 and 2 mark the top row as used and cells 4 and 5 the bottom row; 0 and 3
-            // mark neither. These flags set the vertical clamp below.
-            if (index == 1 || index == 2)
+            // Cells 0 to 2 mark the top row as used and cells 3 to 5 the bottom row. These flags
+            // set the vertical clamp below.
+            if (index <= 2)
             {
                 top_row_in_use = true;
             }
-            else if (index == 4 || index == 5)
+            else
             {
                 bottom_row_in_use = true;
             }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using System.IO;
+using System.Globalization;
 using tk2dRuntime.TileMap;
 
 /// <summary>
@@ -209,20 +210,20 @@ public class ARM_Level : MonoBehaviour {
                         item.robot = values[0];
                         // If the delay does not parse it becomes 0, so the robot spawns on the
                         // first frame of its wave.
-                        float.TryParse(values[1], out item.delay);
+                        float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out item.delay);
                         item.entry_point_id = entry_point_id;
                         wave.wave_item_list.Add(item);
                     } else {
                         values = line.Split('=');
                         if (values.Length == 2) {
                             if (values[0] == "delay") {
-                                float.TryParse(values[1], out wave.delay);
+                                float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out wave.delay);
                             } else if (values[0] == "value") {
-                                float.TryParse(values[1], out wave.value);
+                                float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out wave.value);
                             } else if (values[0] == "pre_wave_timer") {
-                                float.TryParse(values[1], out wave.pre_wave_timer);
+                                float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out wave.pre_wave_timer);
                             } else if (values[0] == "wave_timer") {
-                                float.TryParse(values[1], out wave.wave_timer);
+                                float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out wave.wave_timer);
                             } else if (values[0] == "music") {
                                 wave.music = values[1];
                             } else if(values[0] == "entry_point_id") {

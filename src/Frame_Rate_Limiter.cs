@@ -5,6 +5,9 @@ public class Frame_Rate_Limiter : MonoBehaviour
 {
     public int desiredFPS = 10;
 
+    // When the previous frame's wait ended; each wait is measured from there.
+    long previousTicks = DateTime.Now.Ticks;
+
     void Awake()
     {
         // disable vsync and set target frame rate to -1 (disabled)
@@ -13,7 +16,6 @@ public class Frame_Rate_Limiter : MonoBehaviour
     }
     void Update()
     {
-        long previousTicks = DateTime.Now.Ticks;
         long currentTicks = previousTicks;
         float waitSeconds = 1.0f / (float)desiredFPS;
 
@@ -24,8 +26,8 @@ public class Frame_Rate_Limiter : MonoBehaviour
             return;
         }
 
-        // Spins the main thread inside Update until 1/desiredFPS seconds pass, so 10 gives 0.1 s
-        // per frame.
+        // Spins the main thread inside Update until 1/desiredFPS seconds have passed since the
+        // previous frame's wait ended, so 10 gives 0.1 s per frame, frame work included.
         while (true)
         {
             currentTicks = DateTime.Now.Ticks;
@@ -37,5 +39,6 @@ public class Frame_Rate_Limiter : MonoBehaviour
                 break;
             }
         }
+        previousTicks = currentTicks;
     }
 }

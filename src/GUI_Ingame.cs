@@ -529,8 +529,6 @@ public class GUI_Ingame : MonoBehaviour
 				
 				gm.target_barrage = true;
 				gm.target_deploy = false;
-				
-				gm.text_HUD.SetActive(false);
 			}
 		}
 		else
@@ -562,8 +560,6 @@ public class GUI_Ingame : MonoBehaviour
 				
 				gm.target_deploy = true;
 				gm.target_barrage = false;
-				
-				gm.text_HUD.SetActive(false);
 			}
 		}
 		else
@@ -1310,10 +1306,12 @@ public class GUI_Ingame : MonoBehaviour
 			return;
 		}
 		
-		if(tower)
+		if(!tower)
 		{
-			gm.text_details_title.GetComponent<tk2dTextMesh>().text = Translator.Instance.Get_Text("tower_" + tower.type);
+			return;
 		}
+		
+		gm.text_details_title.GetComponent<tk2dTextMesh>().text = Translator.Instance.Get_Text("tower_" + tower.type);
 		
 		if(tower.type == Building_Type.empty)
 		{

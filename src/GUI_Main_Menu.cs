@@ -67,6 +67,7 @@ public class GUI_Main_Menu : MonoBehaviour
 
     public Tweener tween_map_location_button;
     public Tweener tween_upgrade_stars;
+    public Tweener tween_tutorial_arrow;
 
     public Texture2D texture_cursor;
 
@@ -449,7 +450,7 @@ public class GUI_Main_Menu : MonoBehaviour
 			TweenParms parms = new TweenParms();
 			parms.Prop("localPosition", new Vector3(0, 20, -1)).Loops(-1, LoopType.Yoyo);
 			parms.Ease(EaseType.Linear);
-			HOTween.To(sprite_tutorial_arrow.transform, 1f, parms);
+			if (tween_tutorial_arrow == null) tween_tutorial_arrow = HOTween.To(sprite_tutorial_arrow.transform, 1f, parms);
 		}
 		else if (vars.Get_Map_Item_By_Level_Num(2).stars_normal < 1 &&  
 		         !vars.upgrades_bought)
@@ -464,7 +465,7 @@ public class GUI_Main_Menu : MonoBehaviour
 			TweenParms parms = new TweenParms();
 			parms.Prop("localPosition", new Vector3(0, 20, -1)).Loops(-1, LoopType.Yoyo);
 			parms.Ease(EaseType.Linear);
-			HOTween.To(sprite_tutorial_arrow.transform, 1f, parms);
+			if (tween_tutorial_arrow == null) tween_tutorial_arrow = HOTween.To(sprite_tutorial_arrow.transform, 1f, parms);
 			text_tutorial.text = Translator.Instance.Get_Text("upgrade_here");
 		}
 	}
@@ -478,6 +479,7 @@ public class GUI_Main_Menu : MonoBehaviour
         panel_options.SetActive(true);
 		panel_page_options_1.gameObject.SetActive(true);
 		panel_page_options_2.gameObject.SetActive(false);
+		panel_page_options_3.gameObject.SetActive(false);
 
 		AudioController.Play("UI_click");
     }
@@ -788,8 +790,8 @@ public class GUI_Main_Menu : MonoBehaviour
 
 		current_upgrade = clickedUIItem.GetComponent<ARM_Upgrade>();
         current_upgrade.Set_Status(true);
-		// The price shown is level+1, the same formula Upgrade_Buy charges.
-		text_upgrade_price.text = string.Empty + (current_upgrade.level + 1);
+		// The price shown is level+1, the same formula Upgrade_Buy charges; at level 5 it reads "-".
+		text_upgrade_price.text = current_upgrade.level > 4 ? "-" : string.Empty + (current_upgrade.level + 1);
 		Update_Upgrade_Level_Texts(current_upgrade);
 		button_upgrade_buy.SetActive(current_upgrade.is_enabled);
         sprite_upgrade_star.gameObject.SetActive(current_upgrade.is_enabled);

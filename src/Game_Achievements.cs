@@ -218,13 +218,9 @@ public class Game_Achievements : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {		
-		//Don't continue if we didn't get authenticated
-		if (false == Social.localUser.authenticated) {
-			return;
-		}
-		
 		foreach (Achievement a in list_achievements) {
-			if (a == null) {
+			//Don't unlock if we didn't get authenticated; the stats are still stored below
+			if (a == null || false == Social.localUser.authenticated) {
 				continue;
 			}
 			

@@ -12,12 +12,15 @@ public class Game_Input : MonoBehaviour {
 
 
 	void Update(){
+		// Only a frame whose touch moved sets touch_delta; every other frame leaves it at zero.
+		touch_delta = Vector2.zero;
 		if( Input.touchCount > 0 ){
 
 			Touch touch = Input.GetTouch( 0 );
 			has_touch = true;
+			mouse_delta = Vector2.zero;
 			
-			// Begin and end frames leave touch_delta at its last value.
+			// Begin and end frames leave touch_delta at zero.
 			if( touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Began ){
 				
 			}
@@ -30,7 +33,7 @@ public class Game_Input : MonoBehaviour {
 		}
 
 		// Once a touch is seen, has_touch stays true, so mouse input is never read again on this
-		// component.
+		// component; mouse_delta was cleared with that touch.
 		if( has_touch == false ){
 			last_pos = Input.mousePosition;
 			mouse_delta.x = Input.GetAxis("Mouse X");
@@ -40,7 +43,7 @@ public class Game_Input : MonoBehaviour {
 	}
 
 	public static Vector2 Get_Delta(){
-		// Both deltas are summed, so a stale touch_delta is added to mouse movement.
+		// Both deltas are summed; the one not in use is zero.
 		return touch_delta + mouse_delta;
 	}
 }

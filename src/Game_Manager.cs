@@ -1490,9 +1490,9 @@ public class Game_Manager : MonoBehaviour {
 			num_stars = 2;
 		}
 		
-		// The previous best minus this result. Update_Stars adds it to the displayed total so the
-		// menu can animate from the old count.
-		stars_offset = item.stars_normal - num_stars;
+		// The previous best minus this result, or 0 when no star is new. Update_Stars adds it to
+		// the displayed total so the menu can animate from the old count.
+		stars_offset = num_stars > item.stars_normal ? item.stars_normal - num_stars : 0;
 		
 		for(int i=0; i<num_stars; i++)
 		{

@@ -16,6 +16,9 @@ public class HudTests : GameTest {
 		Assert.Equal("03 x          Probebot\n01 x          Agribot\n", Text("Text_Details_Desc"));
 		Assert.NotNull(GameObject.Find("icon_probebot"));
 		Assert.Null(GameObject.Find("Button_Details_Mode"));
+		// With no tower chosen and no tooltip, a refresh leaves the window as it is.
+		Game_Manager.Get_Instance().GUI_ingame.Refresh_Details_Window();
+		Assert.Equal("Entry point A", Text("Text_Details_Title"));
 
 		Run("click Spot_1", "click icon_depot", "click icon_depot", "wait 1", "click tower_depot");
 		Assert.Equal("Depot", Text("Text_Details_Title"));
@@ -73,5 +76,17 @@ public class HudTests : GameTest {
 		Assert.Equal(limit, cam.position.y, 2);
 		Run("mousedrag BG 0 1000");
 		Assert.Equal(-limit, cam.position.y, 2);
+
+		// A swipe gives its movement for its frame only: a finger held still or lifted gives none.
+		EngineHost.Touches.Add(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(0f, 10f) });
+		EngineHost.Frame(1f / 30f);
+		Assert.Equal(10f, Game_Input.Get_Delta().y);
+		EngineHost.Touches.Add(new Touch { phase = TouchPhase.Stationary });
+		EngineHost.Frame(1f / 30f);
+		Assert.Equal(0f, Game_Input.Get_Delta().y);
+		EngineHost.Touches.Add(new Touch { phase = TouchPhase.Ended });
+		EngineHost.Frame(1f / 30f);
+		EngineHost.Frame(1f / 30f);
+		Assert.Equal(0f, Game_Input.Get_Delta().y);
 	}
 }

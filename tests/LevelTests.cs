@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,15 +13,35 @@ public class LevelTests : GameTest {
 	// Job 10: the level takes its map item, waves, entry points, scrap, life, wave, unlocks and prompt.
 	[Fact]
 	public void Level_start_sets_up_the_level_of_the_chosen_map_item() {
+		// The game's data from a copy whose waves have a fractional wave timer and spawn delay;
+		// the level is started under a decimal-comma culture.
+		string res = Path.Combine(prefs_folder, "Resources");
+		foreach (string f in Directory.GetFiles(EngineHost.ResourcesFolder, "*.txt", SearchOption.AllDirectories)) {
+			string to = Path.Combine(res, Path.GetRelativePath(EngineHost.ResourcesFolder, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.WriteAllText(to, File.ReadAllText(f).Replace("wave_timer=10\n", "wave_timer=10.5\n").Replace("probebot,2\n", "probebot,2.5\n"));
+		}
+		EngineHost.ResourcesFolder = res;
 		Play("wait 6");
 		ARM_Vars vars = ARM_Vars.Get_Instance();
 		vars.Get_Upgrade_By_Id("salvage_operations").level = 2;
 		vars.Save_Options();
-		Run(To_Map.Skip(1).Concat(new[] { "click Button_Start_Level", "wait 6" }).ToArray());
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try {
+			Run(To_Map.Skip(1).Concat(new[] { "click Button_Start_Level", "wait 6" }).ToArray());
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 
 		ARM_Level level = GM.level;
 		Assert.Equal("level_1", vars.current_map_item.level_id);
 		Assert.Equal(4, level.wave_list.Count);
+		Assert.Equal(10.5f, level.wave_list[0].wave_timer);
+		Assert.Equal(2.5f, level.wave_list[0].wave_item_list[1].delay);
 		// Entry point A shows with the first wave's four robots queued.
 		ARM_Entry_Point a = GameObject.Find("Entry_Point_A").GetComponent<ARM_Entry_Point>();
 		Assert.Equal(4, level.Get_Robot_List_By_Entry_Point(a).Sum(r => r.count));

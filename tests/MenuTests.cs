@@ -127,6 +127,18 @@ public class MenuTests : GameTest {
 		Assert.Equal(0, ARM_Vars.Get_Instance().Get_Map_Item_By_Level_Num(1).stars_normal);
 		Run("click Button_Start");
 		Assert.False(On("Map_Location_2"));
+
+		// Back from a level with the credits asked for (as the last level's victory does), the
+		// credits' last page shows; from there, back and options again shows the first page alone.
+		Run("click Map_Location_1", "click Button_Start_Level", "wait 2");
+		gm = Game_Manager.Get_Instance();
+		gm.Victory();
+		gm.enter_credits = true;
+		Run("wait 1", "click Button_Victory_Next", "wait 6");
+		Assert.True(On("Page Options 3"));
+		Run("click Button_Credits3_Back", "click Button_Options");
+		Assert.True(On("Page Options 1"));
+		Assert.False(On("Page Options 3"));
 	}
 
 	[Fact]

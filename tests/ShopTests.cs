@@ -95,5 +95,11 @@ public class ShopTests : GameTest {
 		Run(Level(1));
 		Assert.Equal(2, NinjaPrefs.GetInt("stat_levels_started"));
 		Assert.Equal(1, NinjaPrefs.GetInt("stat_towers_built"));
+
+		// Signed out (sign-in failed or offline), the stats are still counted and saved.
+		Social.ResetForTest();
+		Run("click Button_Skip_Tutorial", "click Spot_1", "click icon_depot", "click icon_depot", "wait 1");
+		Assert.Equal(2, NinjaPrefs.GetInt("stat_towers_built"));
+		Assert.Empty(Reported());
 	}
 }
