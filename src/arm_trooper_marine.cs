@@ -116,7 +116,7 @@ public class ARM_Trooper_Marine : ARM_Trooper
 						{
 							// Picks a random direction from 1 to 8, assuming those are the eight
 							// compass values of enum_dir.
-							current_dir = (enum_dir)(1 + (int)(UnityEngine.Random.value * 8));
+							current_dir = (enum_dir)UnityEngine.Random.Range(1, 9);
 							idle_anim_timer = 5 + (UnityEngine.Random.value * 5);
 							Update_Animation("_bazooka");
 						}
