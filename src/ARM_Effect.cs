@@ -100,8 +100,6 @@ public class ARM_Effect : ARM_Spatial_Object
 			if (fade_away == true)
 			{
 				TweenParms tween_parms = new TweenParms() ;
-				
-				tween_parms = new TweenParms() ;
 				// Only the alpha changes here; it fades to 0 after fade_delay over fade_time.
 				Color fade_col = GetComponent<tk2dSprite>().color ;
 				fade_col.a = 0.0f ;

@@ -84,7 +84,6 @@ public class ARM_Robot_Gorg : ARM_Robot
 
 			{
 				TweenParms					parms = new TweenParms();
-				parms = new TweenParms();
 				// Fades the flare to transparent over 0.1 s after a 0.2 s delay.
 				parms.Prop("color", new Color(1.0f, 1.0f, 1.0f, 0.0f));
 				parms.Ease(EaseType.Linear);

@@ -109,7 +109,6 @@ public class ARM_Robot_Mother_Core : ARM_Robot
 
 			{
 				TweenParms					parms = new TweenParms();
-				parms = new TweenParms();
 				parms.Prop("color", new Color(1.0f, 1.0f, 1.0f, 0.0f));
 				parms.Ease(EaseType.Linear);
 				parms.Delay(0.2f);

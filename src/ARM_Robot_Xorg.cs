@@ -62,7 +62,6 @@ public class ARM_Robot_Xorg : ARM_Robot {
             inst_effect.Update_Pos();
 
             TweenParms alpha_tween = new TweenParms();
-            alpha_tween = new TweenParms();
             alpha_tween.Prop("color", new Color(1,1,1,0));
             alpha_tween.Ease(EaseType.Linear);
             // The flare stays fully visible for 0.2 s, then fades to transparent in 0.1 s.
@@ -305,7 +304,6 @@ public class ARM_Robot_Xorg : ARM_Robot {
             melee_target = null;
             fly_mode = 0; //Start flying
             TweenParms alt_tween = new TweenParms();
-            alt_tween = new TweenParms();
             // The rise to altitude 50 takes 0.65 s, the same length as fly_mode_timer, so phase 0
             // ends when the rise is done.
             alt_tween.Prop("altitude", 50f);
@@ -334,7 +332,6 @@ public class ARM_Robot_Xorg : ARM_Robot {
                     fly_mode_timer = 0.55f;
                     animator.Play("xorg_fly_end");
                     TweenParms alt_tween = new TweenParms();
-                    alt_tween = new TweenParms();
                     // The descent to the ground takes 0.55 s, matching the landing timer set
                     // above.
                     alt_tween.Prop("altitude", 0f);

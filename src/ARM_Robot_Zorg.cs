@@ -58,7 +58,6 @@ public class ARM_Robot_Zorg : ARM_Robot {
             inst_effect.Update_Pos();
 
             TweenParms alpha_tween = new TweenParms();
-            alpha_tween = new TweenParms();
             alpha_tween.Prop("color", new Color(1,1,1,0));
             alpha_tween.Ease(EaseType.Linear);
             // The flare stays fully visible for 0.2 s, then fades to transparent in 0.1 s.

@@ -28,7 +28,6 @@ public class ARM_Shockwave : ARM_Spatial_Object
 		sprite.color = start_diffuse;
 
 		TweenParms parms = new TweenParms();
-		parms = new TweenParms();
 		parms.Prop("color", end_diffuse);
 		parms.Ease(EaseType.Linear);
 		HOTween.To(sprite, animation_lifespan, parms);

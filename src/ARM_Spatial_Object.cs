@@ -205,7 +205,6 @@ public class ARM_Spatial_Object : MonoBehaviour
             Log.Warning("object is already fading away");
             
         Holoville.HOTween.TweenParms parms = new Holoville.HOTween.TweenParms();
-        parms = new Holoville.HOTween.TweenParms();
         // Tween to alpha 0 via the sprite color, keeping its tint; the shadow is tweened
         // separately because it is its own sprite.
         Color col = GetComponent<tk2dSprite>().color;
