@@ -172,9 +172,7 @@ public class ARM_Spatial_Object : MonoBehaviour
     
     public void Update_Pos()
     {
-        Vector3 v = new Vector3(0, 0, 0);
-        
-        v = logical_pos + offset;
+        Vector3 v = logical_pos + offset;
         
         if (has_parent)
             v += transform.parent.position;

@@ -32,14 +32,14 @@ public class Emitter : MonoBehaviour
         { 
             if (!particleSystem.IsAlive())
             {
-                GameObject.Destroy((GameObject)gameObject);
+                GameObject.Destroy(gameObject);
             }  
         }
         else
         {
             if (!particleSystem.enableEmission && particleSystem.particleCount < 1)
             {
-                GameObject.Destroy((GameObject)gameObject);
+                GameObject.Destroy(gameObject);
             }   
         }
 	}
