@@ -110,14 +110,14 @@ public class ARM_Bullet : ARM_Spatial_Object
 		{
 			string loading_string = "Particles/" + emitter_str;
 			
-			var o = Resources.Load(loading_string);
+			var prefab = Resources.Load(loading_string);
 			
-			if (o != null)
+			if (prefab != null)
 			{
 				// Spawned far off-screen so it never shows at the origin before the emitter
 				// follows its parent.
-				GameObject o2 = Instantiate(o, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
-				Emitter e = (Emitter) o2.GetComponent("Emitter");
+				GameObject emitter_object = Instantiate(prefab, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
+				Emitter e = (Emitter) emitter_object.GetComponent("Emitter");
 				e.parent = this.gameObject;
 					
 				emitter = e;
@@ -373,9 +373,7 @@ public class ARM_Bullet : ARM_Spatial_Object
 	/// </summary>
 	public void Calculate_Delta()
 	{
-		Vector3 end_pos = this.target_pos;
-		
-		Vector3 diff = end_pos - logical_pos;
+		Vector3 diff = target_pos - logical_pos;
 	    
 		float grav = -(9.1f * mass) * 100f;
 		
@@ -412,7 +410,7 @@ public class ARM_Bullet : ARM_Spatial_Object
 			Vector3 target_pos = target.transform.position + new Vector3(0f, target.altitude, 0f) + target_offset;
 			if (no_seek)
 			{
-				target_pos = target_pos = this.target_pos;
+				target_pos = this.target_pos;
 			}
 			else if (has_target_pos)
 			{
@@ -728,11 +726,9 @@ public class ARM_Bullet : ARM_Spatial_Object
 		
 		if (shockwave)
 		{
-			var loader = shockwave.gameObject;
+			GameObject shockwave_object = Instantiate(shockwave.gameObject, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
 			
-			GameObject new_e = Instantiate(loader, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
-			
-			ARM_Shockwave e = new_e.GetComponent("ARM_Shockwave") as ARM_Shockwave;
+			ARM_Shockwave e = shockwave_object.GetComponent("ARM_Shockwave") as ARM_Shockwave;
 			
 			e.logical_pos = this.logical_pos;
 			e.altitude = this.altitude;
@@ -762,12 +758,12 @@ public class ARM_Bullet : ARM_Spatial_Object
 		{
 			string explosion_loading_string = "Effects/" + explosion_animation;
 			
-			var explosion_var = Resources.Load(explosion_loading_string);
+			var explosion_prefab = Resources.Load(explosion_loading_string);
 			
-			if (explosion_var != null)
+			if (explosion_prefab != null)
 			{
-				GameObject explosion_o2 = Instantiate(explosion_var, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
-				ARM_Effect explosion_e = (ARM_Effect) explosion_o2.GetComponent("ARM_Effect");
+				GameObject explosion_object = Instantiate(explosion_prefab, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
+				ARM_Effect explosion_e = (ARM_Effect) explosion_object.GetComponent("ARM_Effect");
 					
 				explosion_e.logical_pos = logical_pos;
 				explosion_e.Update_Pos();
@@ -786,15 +782,14 @@ public class ARM_Bullet : ARM_Spatial_Object
 		{
 			string loading_string = "Effects/" + hit_animation;
 			
-			var o = Resources.Load(loading_string);
+			var prefab = Resources.Load(loading_string);
 			
-			if (o != null)
+			if (prefab != null)
 			{
-				GameObject o2 = Instantiate(o, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
-				ARM_Effect e = (ARM_Effect) o2.GetComponent("ARM_Effect");
+				GameObject hit_object = Instantiate(prefab, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
+				ARM_Effect e = (ARM_Effect) hit_object.GetComponent("ARM_Effect");
 					
-				Vector3 r_shift; // Random shift
-				r_shift = new Vector3();
+				Vector3 r_shift = new Vector3(); // Random shift
 				if (!shields_hit)
 				{
 					if (hit_animation_random_radius > 0f)
