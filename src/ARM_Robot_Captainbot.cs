@@ -84,8 +84,8 @@ public class ARM_Robot_Captainbot : ARM_Robot
 					Object pfb = Resources.Load(p);
 					if (pfb)
 					{
-						GameObject prefab = Instantiate(pfb, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
-						ARM_Bullet b = prefab.GetComponentInChildren<ARM_Bullet>();
+						GameObject instance = Instantiate(pfb, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
+						ARM_Bullet b = instance.GetComponentInChildren<ARM_Bullet>();
 						b.altitude = altitude + height;
 						b.logical_pos = logical_pos + offset + new Vector3(10 * (animator.Sprite.FlipX ? -1 : 1), 30, 0);
 						b.Init(r);
