@@ -145,8 +145,8 @@ public class ARM_Robot : ARM_Entity
 				{
 					// Spawned far off screen; Update_Pos moves it to its logical position right
 					// away.
-					GameObject prefab = Instantiate(pfb, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
-					ARM_Effect fx = prefab.GetComponentInChildren<ARM_Effect>();
+					GameObject instance = Instantiate(pfb, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
+					ARM_Effect fx = instance.GetComponentInChildren<ARM_Effect>();
 					fx.logical_pos = logical_pos;
 					fx.offset = new Vector3(0,0,0.1f);
 					fx.altitude = height / 2;
@@ -427,8 +427,8 @@ public class ARM_Robot : ARM_Entity
 			Object pfb = Resources.Load(s);
 			if (pfb)
 			{
-				GameObject prefab = Instantiate(pfb, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
-				ARM_Effect fx = prefab.GetComponentInChildren<ARM_Effect>();
+				GameObject instance = Instantiate(pfb, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
+				ARM_Effect fx = instance.GetComponentInChildren<ARM_Effect>();
 				fx.logical_pos = logical_pos + new Vector3(0f, -1f, 0f);
 				fx.GetComponent<tk2dSprite>().scale = reference_scale;
 				fx.altitude = height / 2;
@@ -479,8 +479,8 @@ public class ARM_Robot : ARM_Entity
 				pfb = Resources.Load(s);
 				if (pfb)
 				{
-					GameObject prefab = Instantiate(pfb, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
-					ARM_Effect fx = prefab.GetComponentInChildren<ARM_Effect>();
+					GameObject instance = Instantiate(pfb, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
+					ARM_Effect fx = instance.GetComponentInChildren<ARM_Effect>();
 					fx.logical_pos = logical_pos + new Vector3(0f, 10f, 0f);
 					
 					fx.altitude = 2 + Random.value * 2;
@@ -771,10 +771,10 @@ public class ARM_Robot : ARM_Entity
 					GameObject go = Instantiate(o, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
 					if (go)
 					{
-						ARM_Effect a = go.GetComponent<ARM_Effect>();
-						a.logical_pos = logical_pos;
-						a.altitude = altitude;
-						a.parent_object = this.transform;
+						ARM_Effect fire = go.GetComponent<ARM_Effect>();
+						fire.logical_pos = logical_pos;
+						fire.altitude = altitude;
+						fire.parent_object = this.transform;
 					}
 					else
 					{
@@ -786,7 +786,7 @@ public class ARM_Robot : ARM_Entity
 				fire_spawn_timer += 0.5f;
 			}
 			
-			fire_amount -= (delta / 1);
+			fire_amount -= delta;
 			// Burn time is capped at 5 seconds and runs down one per second.
 			if (fire_amount > 5)
 				fire_amount = 5;
