@@ -68,14 +68,14 @@ public class ARM_Effect_Phosphor : ARM_Effect
 			
 			if (effect != null)
 			{
-				GameObject tower = Instantiate(effect, 
+				GameObject fire = Instantiate(effect, 
 					new Vector3(-9999.0f, -9999.0f, -9999.0f),
 					Quaternion.identity) as GameObject ;
 	
 	
-				if (tower != null)
+				if (fire != null)
 				{
-					ARM_Effect eff = tower.GetComponent<ARM_Effect>() ;
+					ARM_Effect eff = fire.GetComponent<ARM_Effect>() ;
 					// The offset is picked in a square of side 2 * fire_radius, so with 40 it
 					// ranges from -40 to +40 on each axis.
 					eff.logical_pos = logical_pos + new Vector3(-fire_radius + Random.value * (fire_radius * 2), -fire_radius + Random.value * (fire_radius * 2), 0.0f) ;
