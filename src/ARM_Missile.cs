@@ -52,11 +52,11 @@ public class ARM_Missile : ARM_Spatial_Object {
                         robot.Take_Damage(this.damage, null, false, false);
                     }
 
-                    Object a = Resources.Load(effect_name);
-                    if (a) {
+                    Object prefab = Resources.Load(effect_name);
+                    if (prefab) {
                         // Effects are created off-screen, then placed through logical_pos and
                         // Update_Pos.
-                        GameObject go = Instantiate(a, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
+                        GameObject go = Instantiate(prefab, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
                         ARM_Effect effect = go.GetComponent<ARM_Effect>();
                         effect.logical_pos = this.logical_pos;
                         effect.Update_Pos();
@@ -65,9 +65,9 @@ public class ARM_Missile : ARM_Spatial_Object {
                 } else if (target.no_aim) {
                     string eff_name = "Effects/Effect_Generic_Explosion";
 
-                    Object a = Resources.Load(eff_name);
-                    if (a) {
-                        GameObject go = Instantiate(a, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
+                    Object prefab = Resources.Load(eff_name);
+                    if (prefab) {
+                        GameObject go = Instantiate(prefab, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
                         ARM_Effect effect = go.GetComponent<ARM_Effect>();
                         effect.logical_pos = this.logical_pos;
                         effect.Update_Pos();
