@@ -295,9 +295,9 @@ public class ARM_Robot_Zorg : ARM_Robot {
                 Game_Manager.Get_Instance().Shake_Camera(16, 2, 40*60);
                 // Every trooper in every tower takes 40 damage, once per smash, at the moment the
                 // smash starts.
-                foreach (ARM_Tower t in Game_Manager.Get_Instance().level.tower_list) {
-                    foreach (ARM_Trooper rob in t.trooper_list) {
-                        rob.Take_Damage(40);
+                foreach (ARM_Tower tower in Game_Manager.Get_Instance().level.tower_list) {
+                    foreach (ARM_Trooper trooper in tower.trooper_list) {
+                        trooper.Take_Damage(40);
                     }
                 }
             }
