@@ -82,12 +82,12 @@ public class ARM_Claymore : ARM_Spatial_Object
 				{
 					string e_string = "Effects/" + effect_explode;
 					
-					var o = Resources.Load(e_string);
+					var prefab = Resources.Load(e_string);
 				
-					if (o != null)
+					if (prefab != null)
 					{
-						GameObject o2 = Instantiate(o, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
-						ARM_Effect e = (ARM_Effect) o2.GetComponent("ARM_Effect");
+						GameObject explosion_object = Instantiate(prefab, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
+						ARM_Effect e = (ARM_Effect) explosion_object.GetComponent("ARM_Effect");
 							
 						e.logical_pos = logical_pos;
 						e.Update_Pos();
