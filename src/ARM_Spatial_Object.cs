@@ -179,8 +179,8 @@ public class ARM_Spatial_Object : MonoBehaviour
         
         // Depth from screen y, assuming a range of about -768 to 768: y = -768 gives z = -1 and y
         // = 768 gives z = 0, so lower objects draw in front.
-        float itmp = v.y + 768.0F;
-        v.z = -(1.0F - itmp / 1536.0F) + offset.z;
+        float shifted_y = v.y + 768.0F;
+        v.z = -(1.0F - shifted_y / 1536.0F) + offset.z;
         
         // Depth uses the ground position only; altitude shifts the drawn y but not the draw order.
         Vector3 work_pos = logical_pos + offset +
