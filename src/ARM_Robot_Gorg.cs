@@ -407,9 +407,7 @@ public class ARM_Robot_Gorg : ARM_Robot
 			{
 				spawning = false;
 				stop_movement = false;
-				// spawn_reload is overwritten on the next line, so the gap between waves is
-				// spawn_lifespan (12.5 s), not spawn_reload.
-				spawn_timer = spawn_reload;
+				// The gap between waves is spawn_lifespan (12.5 s), not spawn_reload.
 				spawn_timer = spawn_lifespan;
 				animator.Play("gorg_spawn_end");
 				AudioController.Play("gorg_spawn_start");
