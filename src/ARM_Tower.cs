@@ -296,7 +296,6 @@ public class ARM_Tower : ARM_Spatial_Object
 			range_circle_upgrade.SetActive(true);
 
 			TweenParms parms = new TweenParms();
-			parms = new TweenParms();
 			parms.Prop("color",new Color(1,1,1,0.5f));
 			parms.Prop("scale",s);
 			parms.Ease(EaseType.EaseOutCubic);
@@ -342,7 +341,6 @@ public class ARM_Tower : ARM_Spatial_Object
 				range_circle.SetActive(true);
 
 				TweenParms parms = new TweenParms();
-				parms = new TweenParms();
 				parms.Prop("color",new Color(1,1,1,1));
 				parms.Prop("scale",s);
 				parms.Ease(EaseType.EaseOutCubic);
