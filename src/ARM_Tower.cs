@@ -226,7 +226,7 @@ public class ARM_Tower : ARM_Spatial_Object
 					// A trooper that already has a target switches only when the new robot has no
 					// attackers yet and its current robot has more than one. This spreads troopers
 					// out and never leaves an engaged robot unattended.
-					if (r!=(ARM_Robot)null)
+					if (r!=null)
 					{
 						if (t.melee_target)
 						{
@@ -401,7 +401,7 @@ public class ARM_Tower : ARM_Spatial_Object
 
 		GameObject go = Instantiate(Resources.Load("Towers/tower_"+bt.ToString()), old_pos, Quaternion.identity) as GameObject;
 		ARM_Tower art = go.GetComponent<ARM_Tower>();
-		if (art==(ARM_Tower)null)
+		if (art==null)
 		{
 			Log.Error ("Trying to add tower with no ARM_Tower (or derived) component");
 		}
@@ -596,12 +596,12 @@ public class ARM_Tower : ARM_Spatial_Object
 		// Path to deploy pos
 		Camera cam = Game_Manager.camera_world.camera;
 
-		Vector3 at_pos = (Vector3)to_pos;
+		Vector3 at_pos = to_pos;
 		if (Input.touchCount>0)
 		{
 			// use touch
 			Touch touch = Input.GetTouch(0);
-			at_pos = (Vector3)touch.position;
+			at_pos = touch.position;
 		}
 		Vector3 new_deployment = cam.ScreenToWorldPoint(at_pos);
 
@@ -624,7 +624,7 @@ public class ARM_Tower : ARM_Spatial_Object
 				if(t.melee_target)
 				{
 					t.melee_target.Remove_Melee_Trooper(t);
-					t.melee_target=(ARM_Robot)null;
+					t.melee_target=null;
 				}
 			}
 			deployment_pos = new_deployment;
@@ -718,7 +718,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		// Stat helpers read the first shooter, or fall back to the first trooper, which is used as
 		// an `ARM_Shooter`.
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -761,7 +761,7 @@ public class ARM_Tower : ARM_Spatial_Object
 
 	public bool Has_Zap_Damage()
 	{
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -793,7 +793,7 @@ public class ARM_Tower : ARM_Spatial_Object
 
 	public bool Has_Burst_Damage()
 	{
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -816,7 +816,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Damage_String()
 	{
 		string damage_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -908,7 +908,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Reload_String()
 	{
 		string reload_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -939,7 +939,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Range_String()
 	{
 		string range_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -970,7 +970,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Splash_Range_String()
 	{
 		string splash_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1026,7 +1026,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Burst_String()
 	{
 		string burst_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1056,7 +1056,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		string damage_str = "N/A";
 
-		ARM_Trooper trooper=(ARM_Trooper)null;
+		ARM_Trooper trooper=null;
 		if (trooper_list.Count>0)
 		{
 			trooper = trooper_list[0];
@@ -1084,7 +1084,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		string reload_str = "N/A";
 		
-		ARM_Trooper trooper=(ARM_Trooper)null;
+		ARM_Trooper trooper=null;
 		if (trooper_list.Count>0)
 		{
 			trooper = trooper_list[0];
@@ -1110,7 +1110,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_AP_Round_String()
 	{
 		string round_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1149,7 +1149,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_EMP_Round_String()
 	{
 		string round_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1188,7 +1188,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		string hp_str = "N/A";
 		
-		ARM_Trooper trooper=(ARM_Trooper)null;
+		ARM_Trooper trooper=null;
 		if (trooper_list.Count>0)
 		{
 			trooper = trooper_list[0];
@@ -1216,7 +1216,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		string speed_str = "N/A";
 		
-		ARM_Trooper trooper=(ARM_Trooper)null;
+		ARM_Trooper trooper=null;
 		if (trooper_list.Count>0)
 		{
 			trooper = trooper_list[0];
@@ -1252,7 +1252,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		string speed_str = "N/A";
 		
-		ARM_Trooper trooper=(ARM_Trooper)null;
+		ARM_Trooper trooper=null;
 		if (trooper_list.Count>0)
 		{
 			trooper = trooper_list[0];
@@ -1281,7 +1281,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Armour_Damage_Mod_String()
 	{
 		string round_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1320,7 +1320,7 @@ public class ARM_Tower : ARM_Spatial_Object
 
 	public bool Can_Target_Air()
 	{
-		ARM_Drone check=(ARM_Drone)null;
+		ARM_Drone check=null;
 		
 		// A tower whose first trooper is a drone never targets air, whatever its shooter flags
 		// say.
@@ -1335,7 +1335,7 @@ public class ARM_Tower : ARM_Spatial_Object
 		}
 	
 	
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1359,7 +1359,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Targeting_Speed_String()
 	{
 		string speed_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
