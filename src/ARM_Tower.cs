@@ -326,7 +326,7 @@ public class ARM_Tower : ARM_Spatial_Object
 			{
 				gm.current_tower.Clear();
 			}
-			Vector3 sc = gm.Get_Screen_Coords(transform.position);
+			Vector3 screen_pos = gm.Get_Screen_Coords(transform.position);
 
 			gm.current_tower = this;
 
@@ -363,7 +363,7 @@ public class ARM_Tower : ARM_Spatial_Object
 
 			// Move details panel left or right
 			float half_width = Screen.width/2;
-			if (sc.x>half_width)
+			if (screen_pos.x>half_width)
 			{
 				gm.panel_details.transform.position = gm.anchor_details_left_up.transform.position;
 			}
@@ -375,8 +375,8 @@ public class ARM_Tower : ARM_Spatial_Object
 			gm.panel_details.SetActive(true);
 
 			// The build menu opens 20 screen pixels above the tower.
-			Vector3 screen_coords = (Game_Manager.camera_GUI.camera.ScreenToWorldPoint(sc+new Vector3(0,20,0)));
-			gm.build_menu.Open(screen_coords);
+			Vector3 menu_pos = (Game_Manager.camera_GUI.camera.ScreenToWorldPoint(screen_pos+new Vector3(0,20,0)));
+			gm.build_menu.Open(menu_pos);
 		}
 	}
 
@@ -400,36 +400,36 @@ public class ARM_Tower : ARM_Spatial_Object
 		Destroy(gameObject);
 
 		GameObject go = Instantiate(Resources.Load("Towers/tower_"+bt.ToString()), old_pos, Quaternion.identity) as GameObject;
-		ARM_Tower art = go.GetComponent<ARM_Tower>();
-		if (art==null)
+		ARM_Tower new_tower = go.GetComponent<ARM_Tower>();
+		if (new_tower==null)
 		{
 			Log.Error ("Trying to add tower with no ARM_Tower (or derived) component");
 		}
 		// The icon is set here as well as in `Start`, so it is correct before the new tower's
 		// `Start` has run.
-		foreach (Transform child in art.transform)
+		foreach (Transform child in new_tower.transform)
 		{
 			if (child.gameObject.name=="no_barracks")
 			{
-				art.icon_no_barracks=child.gameObject;
-				art.icon_no_barracks.SetActive(art.no_barracks);
+				new_tower.icon_no_barracks=child.gameObject;
+				new_tower.icon_no_barracks.SetActive(new_tower.no_barracks);
 				break;
 			}
 			
 		}
-		gm.level.tower_list.Add(art);
+		gm.level.tower_list.Add(new_tower);
 
-		art.transform.parent = GameObject.Find("Towers").transform;
-		art.name = "tower_"+bt.ToString();
-		art.type = bt;
+		new_tower.transform.parent = GameObject.Find("Towers").transform;
+		new_tower.name = "tower_"+bt.ToString();
+		new_tower.type = bt;
 
-		art.logical_pos = old_pos;
-		art.Update_Pos();
-		art.deployment_pos = old_deploy;
+		new_tower.logical_pos = old_pos;
+		new_tower.Update_Pos();
+		new_tower.deployment_pos = old_deploy;
 
 		// The replacement becomes the selected tower, so the details panel and build menu now
 		// refer to it.
-		Game_Manager.Get_Instance().current_tower = art;
+		Game_Manager.Get_Instance().current_tower = new_tower;
 
 	}
 
@@ -455,23 +455,23 @@ public class ARM_Tower : ARM_Spatial_Object
 			{
 				string resource_name = "Shooters/"+shooter_name;
 				
-				Object o = Resources.Load(resource_name);
-				if (o)
+				Object prefab = Resources.Load(resource_name);
+				if (prefab)
 				{
-					GameObject go = Instantiate(o, child.position, Quaternion.identity) as GameObject;
-					ARM_Shooter os = go.GetComponent<ARM_Shooter>();
+					GameObject go = Instantiate(prefab, child.position, Quaternion.identity) as GameObject;
+					ARM_Shooter shooter = go.GetComponent<ARM_Shooter>();
 
-					os.logical_pos = logical_pos;
-					os.offset = new Vector3(0,0,-0.1f);
+					shooter.logical_pos = logical_pos;
+					shooter.offset = new Vector3(0,0,-0.1f);
 					// Shooters sit on the roof, so the logical y is lowered by `roof_y` and given
 					// back as altitude. Example: child local y 40 with `roof_y` 30 gives logical y
 					// +10 and altitude 30.
-					os.logical_pos = os.logical_pos+new Vector3(child.transform.localPosition.x,child.transform.localPosition.y-roof_y,0);
-					os.altitude = roof_y;
-					os.Update_Pos();
+					shooter.logical_pos = shooter.logical_pos+new Vector3(child.transform.localPosition.x,child.transform.localPosition.y-roof_y,0);
+					shooter.altitude = roof_y;
+					shooter.Update_Pos();
 					go.transform.parent = transform;
-					os.Init(this,0);
-					shooter_list.Add(os);
+					shooter.Init(this,0);
+					shooter_list.Add(shooter);
 
 					// Shooters beyond `crew` are built but start inactive. `Activate_Shooters`
 					// later turns on only the first `crew`.
@@ -499,10 +499,10 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		for (int i =0; i<shooter_list.Count;i++)
 		{
-			ARM_Shooter os = shooter_list[i];
+			ARM_Shooter shooter = shooter_list[i];
 			if (i<crew)
 			{
-				os.gameObject.SetActive(true);
+				shooter.gameObject.SetActive(true);
 			}
 			else
 			{
@@ -532,25 +532,25 @@ public class ARM_Tower : ARM_Spatial_Object
 			{
 				string resource_name = "Troopers/"+trooper_name;
 				
-				Object o = Resources.Load(resource_name);
-				if (o)
+				Object prefab = Resources.Load(resource_name);
+				if (prefab)
 				{
-					GameObject go = Instantiate(o, child.position, Quaternion.identity) as GameObject;
-					ARM_Trooper os = go.GetComponent<ARM_Trooper>();
-					os.name=string.Empty+trooper_name+" "+count;
-					os.logical_pos = logical_pos;
+					GameObject go = Instantiate(prefab, child.position, Quaternion.identity) as GameObject;
+					ARM_Trooper trooper = go.GetComponent<ARM_Trooper>();
+					trooper.name=string.Empty+trooper_name+" "+count;
+					trooper.logical_pos = logical_pos;
 					// The visual offset is read from the placeholder's own `ARM_Trooper` before
 					// the placeholder is destroyed.
-					os.offset = child.gameObject.GetComponent<ARM_Trooper>().offset;
-					os.logical_pos = os.logical_pos+new Vector3(child.transform.localPosition.x,child.transform.localPosition.y,0);
-					os.altitude = 0;
-					os.Update_Pos();
+					trooper.offset = child.gameObject.GetComponent<ARM_Trooper>().offset;
+					trooper.logical_pos = trooper.logical_pos+new Vector3(child.transform.localPosition.x,child.transform.localPosition.y,0);
+					trooper.altitude = 0;
+					trooper.Update_Pos();
 					go.transform.parent = GameObject.Find("Troopers").transform;
 					// Health comes in already boosted by the tower's `mod_hp`. Example: `max_hp`
 					// 100 with `mod_hp` 20 starts at 120.
-					os.Init(parent,os.max_hp+mod_hp);
-					trooper_list.Add(os);
-					gm.level.trooper_list.Add(os);
+					trooper.Init(parent,trooper.max_hp+mod_hp);
+					trooper_list.Add(trooper);
+					gm.level.trooper_list.Add(trooper);
 					go.SetActive(false);
 					Destroy (child.gameObject);
 					count++;
@@ -572,10 +572,10 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		for (int i =0; i<trooper_list.Count;i++)
 		{
-			ARM_Trooper os = trooper_list[i];
+			ARM_Trooper trooper = trooper_list[i];
 			if (i<crew)
 			{
-				os.gameObject.SetActive(true);
+				trooper.gameObject.SetActive(true);
 			}
 			else
 			{
@@ -1374,10 +1374,10 @@ public class ARM_Tower : ARM_Spatial_Object
 			if (type==Building_Type.microwave_caster)
 			{
 
-				ARM_Bullet mis = shooter.Get_Microwave_Proto();
-				if (mis)
+				ARM_Bullet microwave = shooter.Get_Microwave_Proto();
+				if (microwave)
 				{
-					speed_str = string.Empty+(mis.speed+mod_speed)+"m/s";
+					speed_str = string.Empty+(microwave.speed+mod_speed)+"m/s";
 				}
 				else
 				{
