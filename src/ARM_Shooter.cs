@@ -113,9 +113,7 @@ public class ARM_Shooter : ARM_Entity
 		{
 			// angle_to_enemy is the value Fire_Update sets just before calling Shoot, so the unit
 			// faces the target it is shooting.
-			enum_dir eto = Get_Dir_From_Angle(angle_to_enemy);
-
-			current_dir = eto;
+			current_dir = Get_Dir_From_Angle(angle_to_enemy);
 			Update_Animation();
 		}
 	}
@@ -353,11 +351,6 @@ public class ARM_Shooter : ARM_Entity
 		float dt = Game_Timer.Get_Delta();
 
 		// spawn bullet casings if needed
-		Vector3 lp = logical_pos;
-		if (use_offset == true)
-		{
-			lp += offset;
-		}
 		// Multi-bullet units drop a casing on every fire frame, not once per volley; single-bullet
 		// units drop one per volley below.
 		if (bullet_amount > 1 && effect_casing)
@@ -527,10 +520,7 @@ public class ARM_Shooter : ARM_Entity
 	{
 		string anim_name = short_name;
 
-		if (animator)
-		{
-		}
-		else
+		if (!animator)
 		{
 			return;
 		}
