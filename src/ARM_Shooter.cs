@@ -88,14 +88,14 @@ public class ARM_Shooter : ARM_Entity
 	/// Starts the unit at full health; the tower link also supplies the range, reload and chain
 	/// modifiers used when firing.
 	/// </summary>
-	public void Init(ARM_Tower p, float pmax_hp)
+	public void Init(ARM_Tower tower, float pmax_hp)
 	{
-		parent_tower = p;
+		parent_tower = tower;
 		max_hp = pmax_hp;
 		hp = max_hp;
 	}
 
-	protected void Shoot(ARM_Robot e)
+	protected void Shoot(ARM_Robot enemy)
 	{
 		if (sfx_fire.Length > 0)
 		{
@@ -124,7 +124,7 @@ public class ARM_Shooter : ARM_Entity
 		Base_Update();
 	}
 
-	private void Muzzle_Flash(Vector3 p, float alt)
+	private void Muzzle_Flash(Vector3 pos, float alt)
 	{
 		string resource_flash = "Effects/Effect_Muzzle_Flash";
 
@@ -134,7 +134,7 @@ public class ARM_Shooter : ARM_Entity
 			// Spawned far off-screen so nothing shows at the origin before logical_pos and
 			// Update_Pos place it.
 			GameObject effect_instance = Instantiate(resource_loaded_flash, new Vector3(-9999, -9999, -9999), Quaternion.identity) as GameObject;
-			ARM_Effect e = effect_instance.GetComponent<ARM_Effect>();
+			ARM_Effect flash = effect_instance.GetComponent<ARM_Effect>();
 
 			string muzzle_dir = "N";
 			if (current_dir == enum_dir.S)
@@ -158,23 +158,23 @@ public class ARM_Shooter : ARM_Entity
 				// West-facing flashes reuse the east-side frames mirrored, so only N, S, NE, E and
 				// SE animations need to exist.
 				muzzle_dir = "NE";
-				e.animator.Sprite.FlipX = true;
+				flash.animator.Sprite.FlipX = true;
 			}
 			else if (current_dir == enum_dir.W)
 			{
 				muzzle_dir = "E";
-				e.animator.Sprite.FlipX = true;
+				flash.animator.Sprite.FlipX = true;
 			}
 			else if (current_dir == enum_dir.SW)
 			{
 				muzzle_dir = "SE";
-				e.animator.Sprite.FlipX = true;
+				flash.animator.Sprite.FlipX = true;
 			}
 
-			e.logical_pos = p;
-			e.altitude = alt;
-			e.Update_Pos();
-			e.animator.Play("muzzle_flash_" + muzzle_dir);
+			flash.logical_pos = pos;
+			flash.altitude = alt;
+			flash.Update_Pos();
+			flash.animator.Play("muzzle_flash_" + muzzle_dir);
 		}
 	}
 
@@ -192,8 +192,7 @@ public class ARM_Shooter : ARM_Entity
 
 		if (resource_loaded_bullet)
 		{
-			ARM_Bullet bullet = resource_loaded_bullet.GetComponent<ARM_Bullet>();
-			return bullet;
+			return resource_loaded_bullet.GetComponent<ARM_Bullet>();
 		}
 		return null;
 	}
@@ -204,8 +203,7 @@ public class ARM_Shooter : ARM_Entity
 
 		if (resource_loaded_bullet)
 		{
-			ARM_Bullet bullet = resource_loaded_bullet.GetComponent<ARM_Bullet>();
-			return bullet;
+			return resource_loaded_bullet.GetComponent<ARM_Bullet>();
 		}
 		return null;
 	}
@@ -217,8 +215,7 @@ public class ARM_Shooter : ARM_Entity
 
 		if (resource_loaded_bullet)
 		{
-			ARM_Missile bullet = resource_loaded_bullet.GetComponent<ARM_Missile>();
-			return bullet;
+			return resource_loaded_bullet.GetComponent<ARM_Missile>();
 		}
 		return null;
 	}
@@ -230,14 +227,14 @@ public class ARM_Shooter : ARM_Entity
 		if (resource_loaded_bullet)
 		{
 			GameObject bullet_instance = Instantiate(resource_loaded_bullet, new Vector3(-9999, -9999, -9999), Quaternion.identity) as GameObject;
-			ARM_Bullet b = bullet_instance.GetComponentInChildren<ARM_Bullet>();
-			b.altitude = altitude;
-			b.parent_tower = parent_tower;
-			b.offset = offset;
+			ARM_Bullet bullet = bullet_instance.GetComponentInChildren<ARM_Bullet>();
+			bullet.altitude = altitude;
+			bullet.parent_tower = parent_tower;
+			bullet.offset = offset;
 			// Dereferences target with no null check, so it may only be called while a target is
 			// set.
-			b.target_pos = target.transform.position;
-			return b;
+			bullet.target_pos = target.transform.position;
+			return bullet;
 		}
 
 		return null;
@@ -263,30 +260,30 @@ public class ARM_Shooter : ARM_Entity
 		if (resource_loaded_bullet)
 		{
 			GameObject bullet_instance = Instantiate(resource_loaded_bullet, new Vector3(-9999, -9999, -9999), Quaternion.identity) as GameObject;
-			ARM_Bullet b = bullet_instance.GetComponentInChildren<ARM_Bullet>();
+			ARM_Bullet bullet = bullet_instance.GetComponentInChildren<ARM_Bullet>();
 
-			b.logical_pos = logical_pos;
+			bullet.logical_pos = logical_pos;
 			if (use_offset == true)
 			{
-				b.logical_pos += offset;
+				bullet.logical_pos += offset;
 			}
-			b.altitude = altitude;
+			bullet.altitude = altitude;
 			if (parent_tower)
 			{
-				b.parent_tower = parent_tower;
+				bullet.parent_tower = parent_tower;
 				// Tower units chain up to the tower's max_chain; a unit with no tower gets a
 				// single hit.
-				b.chains_left = parent_tower.max_chain;
+				bullet.chains_left = parent_tower.max_chain;
 			}
 			else
 			{
-				b.chains_left = 1;
+				bullet.chains_left = 1;
 			}
 			// The spawned prefab may carry serialized entries, so the chain history starts empty
 			// for each shot.
-			b.chain_ignore_list.Clear();
+			bullet.chain_ignore_list.Clear();
 
-			b.name = projectile_name;
+			bullet.name = projectile_name;
 
 			tk2dSpriteAttachPoint attach = GetComponent<tk2dSpriteAttachPoint>();
 			if (attach && attach.attachPoints.Count > 0)
@@ -297,22 +294,22 @@ public class ARM_Shooter : ARM_Entity
 				{
 					if (t.name == "fire")
 					{
-						b.logical_pos.x += t.localPosition.x;
+						bullet.logical_pos.x += t.localPosition.x;
 						// The attach point's local y is treated as a height gain, not a ground
 						// position.
-						b.altitude += t.localPosition.y;
+						bullet.altitude += t.localPosition.y;
 
 						if (no_muzzle_flash == false)
 						{
-							Muzzle_Flash(b.logical_pos, b.altitude);
+							Muzzle_Flash(bullet.logical_pos, bullet.altitude);
 						}
 
 						break;
 					}
 					else if (t.name == "fire2")
 					{
-						b.logical_pos.x += t.localPosition.x;
-						b.altitude += t.localPosition.y;
+						bullet.logical_pos.x += t.localPosition.x;
+						bullet.altitude += t.localPosition.y;
 						break;
 					}
 				}
@@ -322,21 +319,21 @@ public class ARM_Shooter : ARM_Entity
 			{
 				// With use_offset the offset is already added into logical_pos, so it is not
 				// applied a second time.
-				b.offset = offset;
+				bullet.offset = offset;
 			}
 
-			b.target_offset = target_offset;
-			b.target_pos = target.transform.position;
-			b.Init(target, this);
-			b.Update_Pos();
-			b.Update_Angle();
+			bullet.target_offset = target_offset;
+			bullet.target_pos = target.transform.position;
+			bullet.Init(target, this);
+			bullet.Update_Pos();
+			bullet.Update_Angle();
 
 			// Start values are taken after the attach-point shift so the flight begins at the
 			// muzzle.
-			b.start_pos = b.logical_pos;
-			b.start_altitude = b.altitude;
+			bullet.start_pos = bullet.logical_pos;
+			bullet.start_altitude = bullet.altitude;
 
-			return b;
+			return bullet;
 		}
 		else
 		{
@@ -356,27 +353,27 @@ public class ARM_Shooter : ARM_Entity
 		if (bullet_amount > 1 && effect_casing)
 		{
 			GameObject effect_instance = Instantiate(effect_casing.gameObject, new Vector3(-9999, -9999, -9999), Quaternion.identity) as GameObject;
-			ARM_Effect e = effect_instance.GetComponentInChildren<ARM_Effect>();
+			ARM_Effect casing = effect_instance.GetComponentInChildren<ARM_Effect>();
 
-			e.logical_pos = logical_pos;
+			casing.logical_pos = logical_pos;
 			if (use_offset == true)
 			{
-				e.offset = offset;
+				casing.offset = offset;
 			}
-			e.altitude = altitude + height;
+			casing.altitude = altitude + height;
 			// random casing spawn rotation
 			{
-				Vector3 r = e.transform.rotation.eulerAngles;
+				Vector3 r = casing.transform.rotation.eulerAngles;
 				r.z = Random.value * 360.0f;
-				e.transform.eulerAngles = r;
+				casing.transform.eulerAngles = r;
 			}
 
 			// random casing movement
 			{
-				Vector3 r = e.delta;
+				Vector3 r = casing.delta;
 				// Casings drift 0 to 25 on x and y and from -25 to 25 on z.
 				r += new Vector3(Random.value * 25, Random.value * 25, -25 + (Random.value * 50));
-				e.delta = r;
+				casing.delta = r;
 			}
 		}
 
@@ -401,22 +398,22 @@ public class ARM_Shooter : ARM_Entity
 			if (bullet_amount <= 1 && effect_casing)
 			{
 				GameObject effect_instance = Instantiate(effect_casing.gameObject, new Vector3(-9999, -9999, -9999), Quaternion.identity) as GameObject;
-				ARM_Effect e = effect_instance.GetComponentInChildren<ARM_Effect>();
+				ARM_Effect casing = effect_instance.GetComponentInChildren<ARM_Effect>();
 
-				e.logical_pos = logical_pos;
-				e.altitude = altitude + height;
+				casing.logical_pos = logical_pos;
+				casing.altitude = altitude + height;
 				// random casing spawn rotation
 				{
-					Vector3 r = e.transform.rotation.eulerAngles;
+					Vector3 r = casing.transform.rotation.eulerAngles;
 					r.z = Random.value * 360.0f;
-					e.transform.eulerAngles = r;
+					casing.transform.eulerAngles = r;
 				}
 
 				// random casing movement
 				{
-					Vector3 r = e.delta;
+					Vector3 r = casing.delta;
 					r += new Vector3(Random.value * 25, Random.value * 25, -25 + (Random.value * 50));
-					e.delta = r;
+					casing.delta = r;
 				}
 			}
 
@@ -453,11 +450,11 @@ public class ARM_Shooter : ARM_Entity
 			{
 				if (static_dir == false)
 				{
-					enum_dir eto = Get_Dir_From_Angle(angle_to_enemy);
+					enum_dir dir = Get_Dir_From_Angle(angle_to_enemy);
 
-					if (eto != current_dir)
+					if (dir != current_dir)
 					{
-						current_dir = eto;
+						current_dir = dir;
 						Update_Animation();
 					}
 				}
@@ -689,69 +686,69 @@ public class ARM_Shooter : ARM_Entity
 	/// </summary>
 	public enum_dir Get_Dir_From_Angle(float ang)
 	{
-		enum_dir eto;
+		enum_dir dir;
 
 		if (ang >= 22.5f && ang < 67.5f)
 		{
-			eto = enum_dir.NE;
+			dir = enum_dir.NE;
 		}
 		else if (ang >= 67.5f && ang < 112.5f) // ^
 		{
-			eto = enum_dir.N;
+			dir = enum_dir.N;
 		}
 		else if (ang >= 112.5f && ang < 157.5f)
 		{
-			eto = enum_dir.NW;
+			dir = enum_dir.NW;
 		}
 		else if (ang >= 157.5f && ang < 202.5f) // <--
 		{
-			eto = enum_dir.W;
+			dir = enum_dir.W;
 		}
 		else if (ang >= 202.5f && ang < 247.5f)
 		{
-			eto = enum_dir.SW;
+			dir = enum_dir.SW;
 		}
 		else if (ang >= 247.5f && ang < 292.5f)
 		{
-			eto = enum_dir.S;
+			dir = enum_dir.S;
 		}
 		else if (ang >= 292.5f && ang < 337.5f)
 		{
-			eto = enum_dir.SE;
+			dir = enum_dir.SE;
 		}
 		else
 		{
 			// Also catches negative angles and values of 360 or more, so inputs outside [0, 360)
 			// map to E.
-			eto = enum_dir.E;
+			dir = enum_dir.E;
 		}
 
-		return eto;
+		return dir;
 	}
 
 	public enum_dir Get_Dir_From_Movement(Vector3 old_pos)
 	{
-		enum_dir eto;
+		enum_dir dir;
 		// Only four sectors, matching the four walk animations.
 		float ang = Game_Funcs.Angle(old_pos, logical_pos);
 
 		if (ang >= 45.0f && ang < 135.0f) // ^
 		{
-			eto = enum_dir.N;
+			dir = enum_dir.N;
 		}
 		else if (ang >= 135.0f && ang < 225.0f) // <--
 		{
-			eto = enum_dir.W;
+			dir = enum_dir.W;
 		}
 		else if (ang >= 225.0f && ang < 315.0f) // v
 		{
-			eto = enum_dir.S;
+			dir = enum_dir.S;
 		}
 		else
 		{
-			eto = enum_dir.E;
+			dir = enum_dir.E;
 		}
-		return eto;
+		return dir;
 	}
 
 	public ARM_Robot Get_Closest_Enemy_Target(List<ARM_Robot> ignore_list = null)
@@ -788,7 +785,7 @@ public class ARM_Shooter : ARM_Entity
 
 			if (reload_timer <= 0.0f)
 			{
-				float r = 0.0f;
+				float random_delay = 0.0f;
 				if (parent_tower)
 				{
 					if (parent_tower.fire_cooloff_timer <= 0.0f)
@@ -798,9 +795,9 @@ public class ARM_Shooter : ARM_Entity
 						reload_timer = reload + parent_tower.mod_reload;
 						if (reload_time_random != 0.0f)
 						{
-							r = Random.value * reload_time_random;
+							random_delay = Random.value * reload_time_random;
 						}
-						reload_timer += r;
+						reload_timer += random_delay;
 
 						Shoot(target);
 
@@ -809,7 +806,7 @@ public class ARM_Shooter : ARM_Entity
 							// Cooloff timer is shared by the tower's units; each shot pushes it by
 							// up to fire_cooloff plus this unit's random delay, which keeps
 							// siblings from firing together.
-							parent_tower.fire_cooloff_timer += parent_tower.fire_cooloff * (Random.value * 1.0f) + r;
+							parent_tower.fire_cooloff_timer += parent_tower.fire_cooloff * (Random.value * 1.0f) + random_delay;
 						}
 					}
 				}
@@ -818,9 +815,9 @@ public class ARM_Shooter : ARM_Entity
 					reload_timer = reload;
 					if (reload_time_random != 0.0f)
 					{
-						r = Random.value * reload_time_random;
+						random_delay = Random.value * reload_time_random;
 					}
-					reload_timer += r;
+					reload_timer += random_delay;
 
 					Shoot(target);
 				}
