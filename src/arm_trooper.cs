@@ -111,7 +111,6 @@ public class ARM_Trooper : ARM_Shooter
 		// tween to invisible instead of instantly disappearing
 		Holoville.HOTween.TweenParms parms = new Holoville.HOTween.TweenParms();
 		// The colour components are above 1, and only the alpha of 0 matters for the fade.
-		parms = new Holoville.HOTween.TweenParms();
 		parms.Prop("color", new Color(255, 255, 255, 0));
 		parms.Ease(Holoville.HOTween.EaseType.Linear);
 		parms.Delay(death_timer/2);
@@ -321,8 +320,7 @@ public class ARM_Trooper : ARM_Shooter
 			}
 			else
 			{
-				enum_dir new_dir = Get_Dir_From_Movement(last_pos);
-				current_dir = new_dir;
+				current_dir = Get_Dir_From_Movement(last_pos);
 				Update_Animation();	
 			}
 		}
