@@ -64,12 +64,12 @@ public class ARM_Trooper : ARM_Shooter
 			if(melee_hit_effect.Length > 0)
 			{
 				string path = "Effects/" + melee_hit_effect;
-				UnityEngine.Object obj = Resources.Load(path);
-				if(obj)
+				UnityEngine.Object effect_prefab = Resources.Load(path);
+				if(effect_prefab)
 				{
 					// Spawned off screen and then moved to the sprite's first attach point, so it
 					// never shows at the origin for a frame.
-					GameObject created = GameObject.Instantiate(obj,new Vector3(-9999,-9999,-9999),Quaternion.identity) as GameObject;
+					GameObject created = GameObject.Instantiate(effect_prefab,new Vector3(-9999,-9999,-9999),Quaternion.identity) as GameObject;
 					ARM_Effect effect = created.GetComponentInChildren<ARM_Effect>();
 					effect.offset = new Vector3(0,0,0.1f);
 					tk2dSpriteAttachPoint sprite_attach = GetComponent<tk2dSpriteAttachPoint>();

@@ -78,13 +78,13 @@ public class ARM_Trooper_Heavy_Marine : ARM_Trooper
 								parent_tower.special_cooloff_timer = 1;
 								
 								string path = "Projectiles/projectile_gl";
-								UnityEngine.Object obj = Resources.Load(path);
+								UnityEngine.Object grenade_prefab = Resources.Load(path);
 								
-								if(obj) 
+								if(grenade_prefab) 
 								{
 									// Spawned off screen; its real position is set through
 									// logical_pos before Update_Pos.
-									GameObject created = GameObject.Instantiate(obj, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
+									GameObject created = GameObject.Instantiate(grenade_prefab, new Vector3(-9999,-9999,-9999), Quaternion.identity) as GameObject;
 									ARM_Bullet bullet = created.GetComponent<ARM_Bullet>();
 									bullet.logical_pos = logical_pos;
 									bullet.offset = offset;

@@ -82,10 +82,10 @@ public class ARM_Trooper_Reinforcement : ARM_Trooper
                     for (int i = 0; i < Game_Manager.Get_Instance().deploy_amount; ++i)
                     {
                         string path = "Troopers/trooper_reinforcement";
-                        UnityEngine.Object obj = Resources.Load(path);
-                        if (obj)
+                        UnityEngine.Object trooper_prefab = Resources.Load(path);
+                        if (trooper_prefab)
                         {
-                            GameObject created = GameObject.Instantiate(obj, logical_pos, Quaternion.identity) as GameObject;
+                            GameObject created = GameObject.Instantiate(trooper_prefab, logical_pos, Quaternion.identity) as GameObject;
                             ARM_Trooper_Reinforcement trooper = created.GetComponentInChildren<ARM_Trooper_Reinforcement>();
                             trooper.short_name = "marine";
                             trooper.static_dir = false;
