@@ -69,8 +69,7 @@ public class ARM_Trooper_Heavy_Marine : ARM_Trooper
 							{    
 								animator.AnimationCompleted = GL_Delegate;
 								
-								enum_dir new_dir = Get_Dir_From_Angle(Game_Funcs.Angle(transform.position,gl_target.transform.position));
-								current_dir = new_dir;
+								current_dir = Get_Dir_From_Angle(Game_Funcs.Angle(transform.position,gl_target.transform.position));
 								Update_Animation("_grenade_fire");
 								
 								// Sets the shared tower cooldown so other troopers of the same

@@ -135,8 +135,7 @@ public class ARM_Trooper_Marine : ARM_Trooper
 					
                         if(static_dir == false)
                         {
-                            enum_dir new_dir = Get_Dir_From_Angle(Game_Funcs.Angle(transform.position,bazooka_target.transform.position));
-                            current_dir = new_dir;
+                            current_dir = Get_Dir_From_Angle(Game_Funcs.Angle(transform.position,bazooka_target.transform.position));
 						    Update_Animation("_bazooka");
                         }
 						
