@@ -38,16 +38,16 @@ public class ARM_Trooper_Marine : ARM_Trooper
 			{
 				// The reload only counts down while no other marine of the tower holds the bazooka
 				// and the level is running.
-				if(bazooka_timer > 0 && !((ARM_Tower_Barracks)parent_tower).bazooka_in_use && Game_Manager.Get_Instance().level.running)
+				if(bazooka_timer > 0 && !tower_ref.bazooka_in_use && Game_Manager.Get_Instance().level.running)
 				{
 					bazooka_timer -= timer_scale;
 				}
 				
 				// bazooka_in_use works as a lock on the tower, so only one marine at a time can be
 				// in bazooka mode.
-				if(bazooka_timer <= 0 && fire == false && moving == false && ((ARM_Tower_Barracks)parent_tower).bazooka_in_use == false)
+				if(bazooka_timer <= 0 && fire == false && moving == false && tower_ref.bazooka_in_use == false)
 				{
-					((ARM_Tower_Barracks)parent_tower).bazooka_in_use = true;
+					tower_ref.bazooka_in_use = true;
 					
 					bazooka_mode = true;
 					bazooka_fired = false;
@@ -83,9 +83,9 @@ public class ARM_Trooper_Marine : ARM_Trooper
 					{
 						// This releases the tower's bazooka lock, restarts the reload and applies
 						// a 6 second shared special cooldown.
-						bazooka_timer = ((ARM_Tower_Barracks)parent_tower).bazooka_reload;
+						bazooka_timer = tower_ref.bazooka_reload;
 						bazooka_mode = false;
-						((ARM_Tower_Barracks)parent_tower).bazooka_in_use = false;
+						tower_ref.bazooka_in_use = false;
 						parent_tower.special_cooloff_timer = 6;
 						bazooka_target = null;
 					}
