@@ -132,26 +132,26 @@ public class ARM_Trooper_Reinforcement : ARM_Trooper
 		{
 			float melee_range = marine.melee_range;
 			List<ARM_Robot> robots = game.level.Get_Robots_In_Range(force_deployment_pos,melee_range,true);
-			ARM_Robot target = game.level.Get_Least_In_Melee(robots);
-			if(target != null)
+			ARM_Robot robot = game.level.Get_Least_In_Melee(robots);
+			if(robot != null)
 			{
 				if(marine.melee_target)
 				{
 					// The marine only switches target when the new robot has no melee troopers and
 					// the current one has more than one, which spreads troopers across enemies.
-					if(target.melee_list.Count < 1 && marine.melee_target.melee_list.Count > 1)
+					if(robot.melee_list.Count < 1 && marine.melee_target.melee_list.Count > 1)
 					{
 				        marine.melee_target.Remove_Melee_Trooper(marine);
-						marine.melee_target = target;
-						marine.melee_location = target.Get_Melee_Pos_By_Count(target.melee_range, marine.logical_pos);
-						target.Add_Melee_Trooper(marine);
+						marine.melee_target = robot;
+						marine.melee_location = robot.Get_Melee_Pos_By_Count(robot.melee_range, marine.logical_pos);
+						robot.Add_Melee_Trooper(marine);
 					}
 				}
 				else
 				{
-					marine.melee_target = target;
-					marine.melee_location = target.Get_Melee_Pos_By_Count(target.melee_range, marine.logical_pos);
-					target.Add_Melee_Trooper(marine);
+					marine.melee_target = robot;
+					marine.melee_location = robot.Get_Melee_Pos_By_Count(robot.melee_range, marine.logical_pos);
+					robot.Add_Melee_Trooper(marine);
 				}
 			}
 		}
