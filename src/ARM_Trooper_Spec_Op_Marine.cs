@@ -84,8 +84,6 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
                         throwing_disruptor = true;
                         disruptor_threw = false;
 
-                        string short_name = this.short_name;
-
                         // West-facing directions reuse the east clips mirrored with FlipX, so only
                         // N, S, E, NE and SE throw clips are needed.
                         switch (current_dir) {
@@ -193,8 +191,7 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
                         bullet.Update_Angle();
                         bullet.Update_Shadow();
 
-                        Game_Achievements achievements = Game_Achievements.Get_Instance();
-						achievements.Increase_Grenades_Used();
+                        Game_Achievements.Get_Instance().Increase_Grenades_Used();
 
                     }
                 }
@@ -237,8 +234,6 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
 
                         throwing_claymore = true;
                         claymore_threw = false;
-
-                        string short_name = this.short_name;
 
                         switch (current_dir) {
 
