@@ -180,9 +180,9 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
                         bullet.Init(target, this);
 
                         // Random spin on z gives each grenade a different starting orientation.
-                        Vector3 e = bullet.transform.eulerAngles;
-                        e.z = UnityEngine.Random.value * 360;
-                        bullet.transform.eulerAngles = e;
+                        Vector3 angles = bullet.transform.eulerAngles;
+                        angles.z = UnityEngine.Random.value * 360;
+                        bullet.transform.eulerAngles = angles;
 
 
                         // Position, angle and shadow are set immediately so the first rendered
@@ -307,9 +307,9 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
 
                     if (prefab) {
 
-                        GameObject c = Object.Instantiate(prefab, new Vector3(-9999.0f, -9999.0f, -9999.0f), Quaternion.identity) as GameObject;
+                        GameObject claymore_object = Object.Instantiate(prefab, new Vector3(-9999.0f, -9999.0f, -9999.0f), Quaternion.identity) as GameObject;
 
-                        ARM_Claymore claymore = c.GetComponent<ARM_Claymore>();
+                        ARM_Claymore claymore = claymore_object.GetComponent<ARM_Claymore>();
                         claymore.logical_pos = logical_pos;
                         claymore.offset = offset;
                         claymore.altitude = altitude;
@@ -319,9 +319,9 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
                         claymore.target_pos = claymore_target_pos + new Vector3(Random.Range(-2, 2), Random.Range(-2, 2), 0.0f);
                         claymore.target_pos.z = 0.0f;
 
-                        Vector3 e = claymore.transform.eulerAngles;
-                        e.z = UnityEngine.Random.value * 360;
-                        claymore.transform.eulerAngles = e;
+                        Vector3 angles = claymore.transform.eulerAngles;
+                        angles.z = UnityEngine.Random.value * 360;
+                        claymore.transform.eulerAngles = angles;
 
                         claymore.start_altitude = 10;
 
