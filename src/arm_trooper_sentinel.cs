@@ -16,8 +16,8 @@ public class ARM_Trooper_Sentinel : ARM_Trooper
 
 		animator.AnimationCompleted = null;
 		is_resurrecting = true;
-		// This sets up a respawn wait when the clip finishes, but nothing in the shown code
-		// assigns this handler.
+		// This sets up a respawn wait when the clip finishes, but nothing in the game assigns
+		// this handler.
 		resurrect_timer = parent_tower.reinforce_time;
 		
 	}
