@@ -59,31 +59,31 @@ public class ARM_Tower_Armoury : ARM_Tower
 					mortar_timer = mortar_timer_value;
 					
 					// required effect
-					string prefab2 = "Projectiles/projectile_chaff_mortar_shell";
+					string shell_name = "Projectiles/projectile_chaff_mortar_shell";
 					
 					// save it from the garbage collector
-					UnityEngine.Object obj_prefab2 = Resources.Load (prefab2);
-					if (obj_prefab2)
+					UnityEngine.Object shell_prefab = Resources.Load (shell_name);
+					if (shell_prefab)
 					{
 						// instantiate the effect
-						GameObject obj = GameObject.Instantiate (obj_prefab2, new Vector3 (-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
-						ARM_Bullet component2 = obj.GetComponent<ARM_Bullet> ();
+						GameObject shell_object = GameObject.Instantiate (shell_prefab, new Vector3 (-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
+						ARM_Bullet shell = shell_object.GetComponent<ARM_Bullet> ();
 						
 						// set the position and passthru values
-						component2.logical_pos = logical_pos;
-						component2.offset = offset;
-						component2.altitude = altitude;
-						component2.has_target_pos = true;
-						component2.target_pos = robot.logical_pos;
-						component2.start_pos = logical_pos;
-						component2.start_altitude = altitude;
-						component2.Init (robot);
-						Vector3 euler = component2.transform.eulerAngles;
+						shell.logical_pos = logical_pos;
+						shell.offset = offset;
+						shell.altitude = altitude;
+						shell.has_target_pos = true;
+						shell.target_pos = robot.logical_pos;
+						shell.start_pos = logical_pos;
+						shell.start_altitude = altitude;
+						shell.Init (robot);
+						Vector3 euler = shell.transform.eulerAngles;
 						euler.z = Random.value * 360;
-						component2.transform.eulerAngles = euler;
-						component2.Update_Pos ();
-						component2.Update_Angle ();
-						component2.Update_Shadow ();
+						shell.transform.eulerAngles = euler;
+						shell.Update_Pos ();
+						shell.Update_Angle ();
+						shell.Update_Shadow ();
 						
 						AudioController.Play ("mortar");
 						Game_Achievements.Get_Instance ().Increase_Grenades_Used ();
