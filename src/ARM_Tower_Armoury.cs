@@ -32,8 +32,7 @@ public class ARM_Tower_Armoury : ARM_Tower
 			crew = 2;
 		}
 		// Looks up the tower from this object's hierarchy to pass as the troopers' owner.
-		ARM_Tower_Armoury component = this.gameObject.GetComponentInParent<ARM_Tower_Armoury> ();
-		Create_Troopers (component, "trooper_sentinel");
+		Create_Troopers (this.gameObject.GetComponentInParent<ARM_Tower_Armoury> (), "trooper_sentinel");
 		Activate_Troopers ();
 	}
 

@@ -27,8 +27,7 @@ public class ARM_Tower_Barracks : ARM_Tower
 		{
 			crew = 2;
 		}
-		ARM_Tower_Barracks component = this.gameObject.GetComponentInParent<ARM_Tower_Barracks> ();
-		Create_Troopers (component, "trooper_marine");
+		Create_Troopers (this.gameObject.GetComponentInParent<ARM_Tower_Barracks> (), "trooper_marine");
 		Activate_Troopers ();
 	}
 

@@ -24,8 +24,7 @@ public class ARM_Tower_Drone_Host : ARM_Tower
 		Base_Start ();
 		
 		crew = 6;
-		ARM_Tower_Drone_Host component = this.gameObject.GetComponentInParent<ARM_Tower_Drone_Host> ();
-		Create_Troopers (component, "drone");
+		Create_Troopers (this.gameObject.GetComponentInParent<ARM_Tower_Drone_Host> (), "drone");
 		Activate_Troopers ();
 	}
 

@@ -22,8 +22,7 @@ public class ARM_Tower_Exo_Factory : ARM_Tower
 		Base_Start ();
 		
 		crew = 2;
-		ARM_Tower_Exo_Factory component = this.gameObject.GetComponentInParent<ARM_Tower_Exo_Factory> ();
-		Create_Troopers (component, "trooper_exo_marine");
+		Create_Troopers (this.gameObject.GetComponentInParent<ARM_Tower_Exo_Factory> (), "trooper_exo_marine");
 		Activate_Troopers ();
 	}
 

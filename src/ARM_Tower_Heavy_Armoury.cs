@@ -25,8 +25,7 @@ public class ARM_Tower_Heavy_Armoury : ARM_Tower
 			crew = 2;
 		}
 		
-		ARM_Tower_Heavy_Armoury component = this.gameObject.GetComponentInParent<ARM_Tower_Heavy_Armoury> ();
-		Create_Troopers (component, "trooper_heavy");
+		Create_Troopers (this.gameObject.GetComponentInParent<ARM_Tower_Heavy_Armoury> (), "trooper_heavy");
 		Activate_Troopers ();
 	}
 

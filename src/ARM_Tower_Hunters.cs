@@ -19,8 +19,7 @@ public class ARM_Tower_Hunters : ARM_Tower
 		logical_pos = transform.position;
 		
 		crew = 6;
-		ARM_Tower_Hunters component = this.gameObject.GetComponentInParent<ARM_Tower_Hunters> ();
-		Create_Troopers (component, "drone_hunter");
+		Create_Troopers (this.gameObject.GetComponentInParent<ARM_Tower_Hunters> (), "drone_hunter");
 		Activate_Troopers ();
 	}
 

@@ -24,8 +24,7 @@ public class ARM_Tower_Scavengers : ARM_Tower
 		Base_Start ();
 		
 		crew = 6;
-		ARM_Tower_Scavengers component = this.gameObject.GetComponentInParent<ARM_Tower_Scavengers> ();
-		Create_Troopers (component, "drone_scavenger");
+		Create_Troopers (this.gameObject.GetComponentInParent<ARM_Tower_Scavengers> (), "drone_scavenger");
 		Activate_Troopers ();
 	}
 

@@ -25,8 +25,7 @@ public class ARM_Tower_Spec_Ops_Marines : ARM_Tower
 			crew = 2;
 		}
 
-		ARM_Tower_Spec_Ops_Marines component = this.gameObject.GetComponentInParent<ARM_Tower_Spec_Ops_Marines> ();
-		Create_Troopers (component, "trooper_spec_op");
+		Create_Troopers (this.gameObject.GetComponentInParent<ARM_Tower_Spec_Ops_Marines> (), "trooper_spec_op");
 		Activate_Troopers ();
 	}
 
