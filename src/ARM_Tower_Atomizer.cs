@@ -70,19 +70,19 @@ public class ARM_Tower_Atomizer : ARM_Tower
 
 						// play a particle shockwave 
 						instakill_mode++;
-						Object obj_prefab = Resources.Load ("Effects/Shockwave_Inverse");
-						if (obj_prefab)
+						Object shockwave_prefab = Resources.Load ("Effects/Shockwave_Inverse");
+						if (shockwave_prefab)
 						{
-							GameObject eff_effect = GameObject.Instantiate (
-								obj_prefab, 
+							GameObject shockwave_object = GameObject.Instantiate (
+								shockwave_prefab, 
 								new Vector3 (-9999, -9999, -9999), 
 								Quaternion.identity) as GameObject;
-							if (eff_effect)
+							if (shockwave_object)
 							{
-								ARM_Shockwave comp = eff_effect.GetComponent<ARM_Shockwave> ();
-								comp.logical_pos = logical_pos;
-								comp.altitude = 100;
-								comp.Update_Pos ();
+								ARM_Shockwave shockwave = shockwave_object.GetComponent<ARM_Shockwave> ();
+								shockwave.logical_pos = logical_pos;
+								shockwave.altitude = 100;
+								shockwave.Update_Pos ();
 							}
 							else
 							{
@@ -107,24 +107,24 @@ public class ARM_Tower_Atomizer : ARM_Tower
 							instakill_target = GM.level.Get_Closest_Enemy_Target (logical_pos, special_max_range, special_min_range, !upgrade_targeting_sensors);
 							if (instakill_target)
 							{
-								string eff = "Projectiles/projectile_instakill";
+								string projectile_name = "Projectiles/projectile_instakill";
 								
 								// save it from the garbage collector
-								Object obj_prefab = Resources.Load (eff);
-								if (obj_prefab)
+								Object projectile_prefab = Resources.Load (projectile_name);
+								if (projectile_prefab)
 								{
 									// instantiate the effect
-									GameObject eff_effect = GameObject.Instantiate (obj_prefab, new Vector3 (-9999, -9999, -9999), Quaternion.identity) as GameObject;
-									ARM_Bullet comp = eff_effect.GetComponentInChildren<ARM_Bullet> ();
-									comp.parent_tower = this;
-									comp.altitude = 100f;
-									comp.logical_pos = logical_pos;
-									comp.Init (instakill_target);
-									comp.offset = offset;
+									GameObject projectile_object = GameObject.Instantiate (projectile_prefab, new Vector3 (-9999, -9999, -9999), Quaternion.identity) as GameObject;
+									ARM_Bullet projectile = projectile_object.GetComponentInChildren<ARM_Bullet> ();
+									projectile.parent_tower = this;
+									projectile.altitude = 100f;
+									projectile.logical_pos = logical_pos;
+									projectile.Init (instakill_target);
+									projectile.offset = offset;
 									// This aims at the world position, not logical_pos like the
 									// mortars.
-									comp.target_pos = instakill_target.transform.position;
-									comp.Update_Pos ();
+									projectile.target_pos = instakill_target.transform.position;
+									projectile.Update_Pos ();
 								}
 								else
 								{

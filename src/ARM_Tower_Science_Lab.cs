@@ -52,20 +52,20 @@ public class ARM_Tower_Science_Lab : ARM_Tower
 						t.Take_Damage (dmg);
 						
 						// play effect on each target
-						string eff = "Effects/Effect_Spark";
+						string spark_name = "Effects/Effect_Spark";
 						
 						// always keep this shit, always!
-						UnityEngine.Object obj_eff = Resources.Load (eff);
-						if (obj_eff)
+						UnityEngine.Object spark_prefab = Resources.Load (spark_name);
+						if (spark_prefab)
 						{
-							GameObject prefab = GameObject.Instantiate (obj_eff, new Vector3 (-9999, -9999, -9999), Quaternion.identity) as GameObject;
-							if (prefab)
+							GameObject spark_object = GameObject.Instantiate (spark_prefab, new Vector3 (-9999, -9999, -9999), Quaternion.identity) as GameObject;
+							if (spark_object)
 							{
-								ARM_Effect eff_component = prefab.GetComponent<ARM_Effect> ();
-								eff_component.logical_pos = t.logical_pos;
-								eff_component.offset = t.offset;
-								eff_component.altitude = t.height;
-								eff_component.Update_Pos ();
+								ARM_Effect spark = spark_object.GetComponent<ARM_Effect> ();
+								spark.logical_pos = t.logical_pos;
+								spark.offset = t.offset;
+								spark.altitude = t.height;
+								spark.Update_Pos ();
 							}
 							else
 							{
@@ -74,18 +74,18 @@ public class ARM_Tower_Science_Lab : ARM_Tower
 						}
 					}
 					
-					Object obj_prefab = Resources.Load ("Effects/Shockwave_Bad_Insulation");
-					if (obj_prefab)
+					Object shockwave_prefab = Resources.Load ("Effects/Shockwave_Bad_Insulation");
+					if (shockwave_prefab)
 					{
-						GameObject eff_effect = GameObject.Instantiate (
-							obj_prefab, 
+						GameObject shockwave_object = GameObject.Instantiate (
+							shockwave_prefab, 
 							new Vector3 (-9999, -9999, -9999), 
 							Quaternion.identity) as GameObject;
-						if (eff_effect)
+						if (shockwave_object)
 						{
-							ARM_Shockwave comp = eff_effect.GetComponent<ARM_Shockwave> ();
-							comp.logical_pos = logical_pos;
-							comp.Update_Pos ();
+							ARM_Shockwave shockwave = shockwave_object.GetComponent<ARM_Shockwave> ();
+							shockwave.logical_pos = logical_pos;
+							shockwave.Update_Pos ();
 						}
 						else
 						{
