@@ -204,8 +204,7 @@ public class ARM_Tower_Atomizer : ARM_Tower
 						// Keeps the angle in 0..315 in steps of 45, eight headings.
 						s.current_angle -= 360;
 					}
-					enum_dir dir = s.Get_Dir_From_Angle (s.current_angle);
-					s.current_dir = dir;
+					s.current_dir = s.Get_Dir_From_Angle (s.current_angle);
 					s.Update_Animation ();
 				}
 			}
