@@ -128,27 +128,27 @@ public class ARM_Drone_Hunter : ARM_Trooper
 						
 						string loading_string = "Projectiles/projectile_hunter_zap";
 						
-						var o = Resources.Load(loading_string);
+						var zap_prefab = Resources.Load(loading_string);
 						
-						if (o != null)
+						if (zap_prefab != null)
 						{
-							GameObject o2 = Instantiate(o, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
-							ARM_Bullet e = o2.GetComponentInChildren<ARM_Bullet>();
+							GameObject zap_object = Instantiate(zap_prefab, new Vector3(-9999f, -9999f, -9999f), Quaternion.identity) as GameObject;
+							ARM_Bullet zap = zap_object.GetComponentInChildren<ARM_Bullet>();
 								
-							e.parent_tower = dh;
+							zap.parent_tower = dh;
 							
-							e.altitude = altitude;
-							e.logical_pos = logical_pos + offset;
+							zap.altitude = altitude;
+							zap.logical_pos = logical_pos + offset;
 							// Init runs with no shooter, so a zap deals own_damage only if
 							// use_own_damage is set; otherwise its damage comes from the tower
 							// bonus alone.
-							e.Init(target);
+							zap.Init(target);
 					
 							// Overrides the aim point that Init chose, before aiming the sprite.
-							e.target_pos = target.logical_pos + target.offset;
-							e.Update_Angle();
+							zap.target_pos = target.logical_pos + target.offset;
+							zap.Update_Angle();
 							
-							e.Update_Pos();
+							zap.Update_Pos();
 							
 							emp_timer = emp_reload;
 						}

@@ -147,20 +147,20 @@ public class ARM_Drone_Scavenger : ARM_Trooper {
 						{
 							// Spawned far off-screen so nothing shows at the origin before
 							// Update_Pos places it.
-							GameObject obj = Instantiate(charge_prefab, 
+							GameObject charge_object = Instantiate(charge_prefab, 
 								new Vector3(-9999.0f, -9999.0f, -9999.0f),
 								Quaternion.identity) as GameObject ;
 	
-							ARM_Bullet bullet_source = obj.GetComponentInChildren<ARM_Bullet>() ;
-							bullet_source.parent_tower = drone_tower ;
-							bullet_source.altitude = altitude ;
-							bullet_source.logical_pos = logical_pos + offset ;
+							ARM_Bullet charge = charge_object.GetComponentInChildren<ARM_Bullet>() ;
+							charge.parent_tower = drone_tower ;
+							charge.altitude = altitude ;
+							charge.logical_pos = logical_pos + offset ;
 							
-							bullet_source.Init(target, null) ;
-							bullet_source.target_pos = target.logical_pos + target.offset ;
-							bullet_source.Update_Angle() ;
+							charge.Init(target, null) ;
+							charge.target_pos = target.logical_pos + target.offset ;
+							charge.Update_Angle() ;
 							
-							bullet_source.Update_Pos() ;
+							charge.Update_Pos() ;
 
 							// The charge timer resets only when the prefab loads, so a missing
 							// prefab is retried on the next frame.
