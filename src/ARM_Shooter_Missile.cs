@@ -35,13 +35,13 @@ public class ARM_Shooter_Missile : ARM_Shooter
         {
             ARM_Level level = Game_Manager.Get_Instance().level;
             
-            ARM_Robot t = level.Get_Closest_Enemy_Target(
+            ARM_Robot robot = level.Get_Closest_Enemy_Target(
                 logical_pos,
                 range,
                 parent_tower.special_min_range,
                 no_target_air);
             
-            if (t)
+            if (robot)
             {
                 // Reload is reset only when a target was found, so no reload is spent on empty
                 // frames.
@@ -62,20 +62,20 @@ public class ARM_Shooter_Missile : ARM_Shooter
                         prefab,
                         new Vector3(-9999, -9999, -9999),
                         Quaternion.identity);
-                    ARM_Missile new_ele = go.GetComponent<ARM_Missile>();
+                    ARM_Missile missile = go.GetComponent<ARM_Missile>();
                                 
-                    new_ele.logical_pos = logical_pos;
-                    new_ele.offset = offset;
-                    new_ele.altitude = altitude;
+                    missile.logical_pos = logical_pos;
+                    missile.offset = offset;
+                    missile.altitude = altitude;
                                 
-                    Vector3 angs = new_ele.transform.eulerAngles;
+                    Vector3 angs = missile.transform.eulerAngles;
                     // Random initial rotation so missiles launched from the same spot do not look
                     // identical.
                     angs.z = Random.value * 360.0F;
-                    new_ele.transform.eulerAngles = angs;
-                    new_ele.Update_Pos();
-                    new_ele.Update_Shadow();
-                    new_ele.target = t;
+                    missile.transform.eulerAngles = angs;
+                    missile.Update_Pos();
+                    missile.Update_Shadow();
+                    missile.target = robot;
                     
                     AudioController.Play("missile");
                 }
@@ -96,13 +96,13 @@ public class ARM_Shooter_Missile : ARM_Shooter
                 {
                     // Uses the special max range with no minimum range and includes air targets,
                     // unlike the missile search above.
-                    ARM_Robot t = level.Get_Closest_Enemy_Target(
+                    ARM_Robot robot = level.Get_Closest_Enemy_Target(
                         logical_pos,
                         parent_tower.special_max_range,
                         0,
                         true);
                     
-                    if (t)
+                    if (robot)
                     {
                         string res_name = "Projectiles/projectile_rocket";
                 
@@ -114,33 +114,33 @@ public class ARM_Shooter_Missile : ARM_Shooter
                                 prefab,
                                 new Vector3(-9999, -9999, -9999),
                                 Quaternion.identity);
-                            ARM_Bullet new_ele = go.GetComponent<ARM_Bullet>();
+                            ARM_Bullet rocket = go.GetComponent<ARM_Bullet>();
                                         
-                            new_ele.logical_pos = logical_pos;
-                            new_ele.offset = offset;
-                            new_ele.altitude = altitude;
+                            rocket.logical_pos = logical_pos;
+                            rocket.offset = offset;
+                            rocket.altitude = altitude;
                             
-                            new_ele.has_target_pos = true;
+                            rocket.has_target_pos = true;
                             // Scatter: x offset is in [-8, 0) and y in [-4, 4), so the spread is
                             // not centred on the target in x.
-                            new_ele.target_pos =
-                                t.logical_pos +
+                            rocket.target_pos =
+                                robot.logical_pos +
                                 new Vector3(
                                     -8.0F + Random.value * 8.0F,
                                     -4.0F + Random.value * 8.0F,
                                     0.0F);
                                         
-                            new_ele.start_pos = logical_pos;
-                            new_ele.start_altitude = altitude;
+                            rocket.start_pos = logical_pos;
+                            rocket.start_altitude = altitude;
                                         
-                            new_ele.Init(t, this);
+                            rocket.Init(robot, this);
                                         
-                            Vector3 angs = new_ele.transform.eulerAngles;
+                            Vector3 angs = rocket.transform.eulerAngles;
                             angs.z = Random.value * 360.0F;
-                            new_ele.transform.eulerAngles = angs;
-                            new_ele.Update_Pos();
-                            new_ele.Update_Angle();
-                            new_ele.Update_Shadow();
+                            rocket.transform.eulerAngles = angs;
+                            rocket.Update_Pos();
+                            rocket.Update_Angle();
+                            rocket.Update_Shadow();
                         }
                 
                         // Counted even if the prefab failed to load, so a missing resource still

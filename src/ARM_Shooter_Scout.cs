@@ -47,11 +47,11 @@ public class ARM_Shooter_Scout : ARM_Shooter
                 if (grenade_timer <= 0 && target && !fire && parent_tower.special_cooloff_timer <= 0)
                 {
                     ARM_Level level = Game_Manager.Get_Instance().level;
-                    ARM_Upgrade level_min = ARM_Vars.Get_Instance().Get_Upgrade_By_Id("grenadier_training");
+                    ARM_Upgrade grenadier_training = ARM_Vars.Get_Instance().Get_Upgrade_By_Id("grenadier_training");
                         
                     grenade_target = level.Get_Closest_Enemy_Target(
                         logical_pos,
-                        tower.special_max_range + level_min.level * 10.0F,
+                        tower.special_max_range + grenadier_training.level * 10.0F,
                         tower.special_min_range,
                         true
                         );
@@ -129,28 +129,28 @@ public class ARM_Shooter_Scout : ARM_Shooter
                         prefab,
                         new Vector3(-9999, -9999, -9999),
                         Quaternion.identity);
-                    ARM_Bullet new_ele = go.GetComponent<ARM_Bullet>();
+                    ARM_Bullet grenade = go.GetComponent<ARM_Bullet>();
                                 
-                    new_ele.logical_pos = logical_pos;
-                    new_ele.offset = offset;
-                    new_ele.altitude = altitude;
+                    grenade.logical_pos = logical_pos;
+                    grenade.offset = offset;
+                    grenade.altitude = altitude;
                     
-                    new_ele.has_target_pos = true;
+                    grenade.has_target_pos = true;
                     // Aimed at where the grenade target stood at release, not tracked afterwards.
-                    new_ele.target_pos = grenade_target.logical_pos;
+                    grenade.target_pos = grenade_target.logical_pos;
                                 
-                    new_ele.start_pos = logical_pos;
-                    new_ele.start_altitude = altitude;
+                    grenade.start_pos = logical_pos;
+                    grenade.start_altitude = altitude;
                                 
                     // Initialised with the regular target, which may differ from grenade_target.
-                    new_ele.Init(target, this);
+                    grenade.Init(target, this);
                                 
-                    Vector3 angs = new_ele.transform.eulerAngles;
+                    Vector3 angs = grenade.transform.eulerAngles;
                     angs.z = Random.value * 360.0F;
-                    new_ele.transform.eulerAngles = angs;
-                    new_ele.Update_Pos();
-                    new_ele.Update_Angle();
-                    new_ele.Update_Shadow();
+                    grenade.transform.eulerAngles = angs;
+                    grenade.Update_Pos();
+                    grenade.Update_Angle();
+                    grenade.Update_Shadow();
                     
                     Game_Achievements.Get_Instance().Increase_Grenades_Used();
                 }

@@ -40,13 +40,13 @@ public class ARM_Shooter_Sniper : ARM_Shooter
                 if (flashbang_timer <= 0 && target && !fire && parent_tower.special_cooloff_timer <= 0)
                 {
                     ARM_Level level = Game_Manager.Get_Instance().level;
-                    ARM_Upgrade level_min = ARM_Vars.Get_Instance().Get_Upgrade_By_Id("grenadier_training");
+                    ARM_Upgrade grenadier_training = ARM_Vars.Get_Instance().Get_Upgrade_By_Id("grenadier_training");
                         
                     // Range bonus comes from the grenadier training upgrade, the same one the
                     // scout uses.
                     flashbang_target = level.Get_Closest_Enemy_Target(
                         logical_pos,
-                        tower.special_max_range + level_min.level * 10.0F,
+                        tower.special_max_range + grenadier_training.level * 10.0F,
                         tower.special_min_range,
                         true
                         );
@@ -83,27 +83,27 @@ public class ARM_Shooter_Sniper : ARM_Shooter
                         prefab,
                         new Vector3(-9999, -9999, -9999),
                         Quaternion.identity);
-                    ARM_Bullet new_ele = go.GetComponent<ARM_Bullet>();
+                    ARM_Bullet flashbang = go.GetComponent<ARM_Bullet>();
                                 
-                    new_ele.logical_pos = logical_pos;
-                    new_ele.offset = offset;
-                    new_ele.altitude = altitude;
+                    flashbang.logical_pos = logical_pos;
+                    flashbang.offset = offset;
+                    flashbang.altitude = altitude;
                     
-                    new_ele.has_target_pos = true;
+                    flashbang.has_target_pos = true;
                     // Position captured at release; the flashbang does not follow the target.
-                    new_ele.target_pos = flashbang_target.logical_pos;
+                    flashbang.target_pos = flashbang_target.logical_pos;
                                 
-                    new_ele.start_pos = logical_pos;
-                    new_ele.start_altitude = altitude;
+                    flashbang.start_pos = logical_pos;
+                    flashbang.start_altitude = altitude;
                                 
-                    new_ele.Init(target, this);
+                    flashbang.Init(target, this);
                                 
-                    Vector3 angs = new_ele.transform.eulerAngles;
+                    Vector3 angs = flashbang.transform.eulerAngles;
                     angs.z = Random.value * 360.0F;
-                    new_ele.transform.eulerAngles = angs;
-                    new_ele.Update_Pos();
-                    new_ele.Update_Angle();
-                    new_ele.Update_Shadow();
+                    flashbang.transform.eulerAngles = angs;
+                    flashbang.Update_Pos();
+                    flashbang.Update_Angle();
+                    flashbang.Update_Shadow();
                     
                     Game_Achievements.Get_Instance().Increase_Grenades_Used();
                 }
