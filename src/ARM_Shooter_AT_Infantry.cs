@@ -30,11 +30,11 @@ public class ARM_Shooter_AT_Infantry : ARM_Shooter
 			{
 				ARM_Level level = Game_Manager.Get_Instance().level;
 				// Uses the special min and max range, and always skips air targets.
-				ARM_Robot tar = level.Get_Closest_Enemy_Target(logical_pos, at.special_max_range, at.special_min_range, true, null);
+				ARM_Robot acid_target = level.Get_Closest_Enemy_Target(logical_pos, at.special_max_range, at.special_min_range, true, null);
 
 				// Gated by both this unit's acid timer and the tower's shared special cooloff, so
 				// one acid warhead fires per tower cooloff.
-				if (tar && parent_tower.special_cooloff_timer <= 0.0f)
+				if (acid_target && parent_tower.special_cooloff_timer <= 0.0f)
 				{
 					acid_timer = acid_timer_reload;
 
@@ -44,28 +44,28 @@ public class ARM_Shooter_AT_Infantry : ARM_Shooter
 					if (resource_loaded_bullet)
 					{
 						GameObject bullet_instance = Instantiate(resource_loaded_bullet, new Vector3(-9999, -9999, -9999), Quaternion.identity) as GameObject;
-						ARM_Bullet b = bullet_instance.GetComponent<ARM_Bullet>();
+						ARM_Bullet warhead = bullet_instance.GetComponent<ARM_Bullet>();
 
-						b.logical_pos = logical_pos;
-						b.offset = offset;
-						b.altitude = altitude;
+						warhead.logical_pos = logical_pos;
+						warhead.offset = offset;
+						warhead.altitude = altitude;
 
 						// Fired at the target's position at launch rather than the moving robot.
-						b.has_target_pos = true;
-						b.target_pos = tar.logical_pos;
-						b.start_pos = logical_pos;
-						b.start_altitude = altitude;
+						warhead.has_target_pos = true;
+						warhead.target_pos = acid_target.logical_pos;
+						warhead.start_pos = logical_pos;
+						warhead.start_altitude = altitude;
 
 						// Passes no shooter, so the projectile has no link back to this unit.
-						b.Init(tar, null);
+						warhead.Init(acid_target, null);
 
-						Vector3 r = b.transform.eulerAngles;
-						r.z = Random.value * 360.0f;
-						b.transform.eulerAngles = r;
+						Vector3 angles = warhead.transform.eulerAngles;
+						angles.z = Random.value * 360.0f;
+						warhead.transform.eulerAngles = angles;
 
-						b.Update_Pos();
-						b.Update_Angle();
-						b.Update_Shadow();
+						warhead.Update_Pos();
+						warhead.Update_Angle();
+						warhead.Update_Shadow();
 
 						AudioController.Play("acid_warhead_fire");
 

@@ -71,35 +71,35 @@ public class ARM_Shooter_Microwave : ARM_Shooter
 			// Cast speed is capped by speed times dt, so the beam trails a moving target instead
 			// of snapping to it.
 			microwave_cast.logical_pos = Vector3.MoveTowards(microwave_cast.logical_pos, target.logical_pos + target.offset, speed * dt);
-			float d = Game_Funcs.Range(microwave_cast.transform.position, target.logical_pos + target.offset);
+			float distance = Game_Funcs.Range(microwave_cast.transform.position, target.logical_pos + target.offset);
 			// Alpha rises to 0.75 within 12 units of the target and goes back to 0 when the cast
 			// is home again.
-			if (d < 12.0f)
+			if (distance < 12.0f)
 			{
 				// Causing damage
 				sprite_cast.color = new Color(1.0f, 1.0f, 1.0f, 0.75f);
 			}
-			if (d < microwave_cast.splash_range)
+			if (distance < microwave_cast.splash_range)
 			{
-				List<ARM_Robot> rs = Game_Manager.Get_Instance().level.Get_Robots_In_Range(microwave_cast.logical_pos + microwave_cast.offset, microwave_cast.splash_range, false);
-				foreach (ARM_Robot r in rs)
+				List<ARM_Robot> robots = Game_Manager.Get_Instance().level.Get_Robots_In_Range(microwave_cast.logical_pos + microwave_cast.offset, microwave_cast.splash_range, false);
+				foreach (ARM_Robot robot in robots)
 				{
 					float amount = damage + parent_tower.mod_damage;
-					if (r.shields > 0.0f)
+					if (robot.shields > 0.0f)
 					{
 						// Shields cut the beam to a quarter; it is scaled by dt, so damage is per
 						// second.
 						amount /= 4.0f;
 					}
-					r.Take_Damage(amount * dt, null, true, false);
+					robot.Take_Damage(amount * dt, null, true, false);
 				}
 			}
 		}
 		else if (microwave_cast.logical_pos != parent_tower.logical_pos)
 		{
 			microwave_cast.logical_pos = Vector3.MoveTowards(microwave_cast.logical_pos, parent_tower.logical_pos, speed * dt);
-			float d = Game_Funcs.Range(microwave_cast.transform.position, parent_tower.logical_pos);
-			if (d < 12.0f)
+			float distance = Game_Funcs.Range(microwave_cast.transform.position, parent_tower.logical_pos);
+			if (distance < 12.0f)
 			{
 				sprite_cast.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
 			}
