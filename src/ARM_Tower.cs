@@ -226,7 +226,7 @@ public class ARM_Tower : ARM_Spatial_Object
 					// A trooper that already has a target switches only when the new robot has no
 					// attackers yet and its current robot has more than one. This spreads troopers
 					// out and never leaves an engaged robot unattended.
-					if (r!=(ARM_Robot)null)
+					if (r!=null)
 					{
 						if (t.melee_target)
 						{
@@ -296,7 +296,6 @@ public class ARM_Tower : ARM_Spatial_Object
 			range_circle_upgrade.SetActive(true);
 
 			TweenParms parms = new TweenParms();
-			parms = new TweenParms();
 			parms.Prop("color",new Color(1,1,1,0.5f));
 			parms.Prop("scale",s);
 			parms.Ease(EaseType.EaseOutCubic);
@@ -327,7 +326,7 @@ public class ARM_Tower : ARM_Spatial_Object
 			{
 				gm.current_tower.Clear();
 			}
-			Vector3 sc = gm.Get_Screen_Coords(transform.position);
+			Vector3 screen_pos = gm.Get_Screen_Coords(transform.position);
 
 			gm.current_tower = this;
 
@@ -342,7 +341,6 @@ public class ARM_Tower : ARM_Spatial_Object
 				range_circle.SetActive(true);
 
 				TweenParms parms = new TweenParms();
-				parms = new TweenParms();
 				parms.Prop("color",new Color(1,1,1,1));
 				parms.Prop("scale",s);
 				parms.Ease(EaseType.EaseOutCubic);
@@ -365,7 +363,7 @@ public class ARM_Tower : ARM_Spatial_Object
 
 			// Move details panel left or right
 			float half_width = Screen.width/2;
-			if (sc.x>half_width)
+			if (screen_pos.x>half_width)
 			{
 				gm.panel_details.transform.position = gm.anchor_details_left_up.transform.position;
 			}
@@ -377,8 +375,8 @@ public class ARM_Tower : ARM_Spatial_Object
 			gm.panel_details.SetActive(true);
 
 			// The build menu opens 20 screen pixels above the tower.
-			Vector3 screen_coords = (Game_Manager.camera_GUI.camera.ScreenToWorldPoint(sc+new Vector3(0,20,0)));
-			gm.build_menu.Open(screen_coords);
+			Vector3 menu_pos = (Game_Manager.camera_GUI.camera.ScreenToWorldPoint(screen_pos+new Vector3(0,20,0)));
+			gm.build_menu.Open(menu_pos);
 		}
 	}
 
@@ -402,36 +400,36 @@ public class ARM_Tower : ARM_Spatial_Object
 		Destroy(gameObject);
 
 		GameObject go = Instantiate(Resources.Load("Towers/tower_"+bt.ToString()), old_pos, Quaternion.identity) as GameObject;
-		ARM_Tower art = go.GetComponent<ARM_Tower>();
-		if (art==(ARM_Tower)null)
+		ARM_Tower new_tower = go.GetComponent<ARM_Tower>();
+		if (new_tower==null)
 		{
 			Log.Error ("Trying to add tower with no ARM_Tower (or derived) component");
 		}
 		// The icon is set here as well as in `Start`, so it is correct before the new tower's
 		// `Start` has run.
-		foreach (Transform child in art.transform)
+		foreach (Transform child in new_tower.transform)
 		{
 			if (child.gameObject.name=="no_barracks")
 			{
-				art.icon_no_barracks=child.gameObject;
-				art.icon_no_barracks.SetActive(art.no_barracks);
+				new_tower.icon_no_barracks=child.gameObject;
+				new_tower.icon_no_barracks.SetActive(new_tower.no_barracks);
 				break;
 			}
 			
 		}
-		gm.level.tower_list.Add(art);
+		gm.level.tower_list.Add(new_tower);
 
-		art.transform.parent = GameObject.Find("Towers").transform;
-		art.name = "tower_"+bt.ToString();
-		art.type = bt;
+		new_tower.transform.parent = GameObject.Find("Towers").transform;
+		new_tower.name = "tower_"+bt.ToString();
+		new_tower.type = bt;
 
-		art.logical_pos = old_pos;
-		art.Update_Pos();
-		art.deployment_pos = old_deploy;
+		new_tower.logical_pos = old_pos;
+		new_tower.Update_Pos();
+		new_tower.deployment_pos = old_deploy;
 
 		// The replacement becomes the selected tower, so the details panel and build menu now
 		// refer to it.
-		Game_Manager.Get_Instance().current_tower = art;
+		Game_Manager.Get_Instance().current_tower = new_tower;
 
 	}
 
@@ -457,23 +455,23 @@ public class ARM_Tower : ARM_Spatial_Object
 			{
 				string resource_name = "Shooters/"+shooter_name;
 				
-				Object o = Resources.Load(resource_name);
-				if (o)
+				Object prefab = Resources.Load(resource_name);
+				if (prefab)
 				{
-					GameObject go = Instantiate(o, child.position, Quaternion.identity) as GameObject;
-					ARM_Shooter os = go.GetComponent<ARM_Shooter>();
+					GameObject go = Instantiate(prefab, child.position, Quaternion.identity) as GameObject;
+					ARM_Shooter shooter = go.GetComponent<ARM_Shooter>();
 
-					os.logical_pos = logical_pos;
-					os.offset = new Vector3(0,0,-0.1f);
+					shooter.logical_pos = logical_pos;
+					shooter.offset = new Vector3(0,0,-0.1f);
 					// Shooters sit on the roof, so the logical y is lowered by `roof_y` and given
 					// back as altitude. Example: child local y 40 with `roof_y` 30 gives logical y
 					// +10 and altitude 30.
-					os.logical_pos = os.logical_pos+new Vector3(child.transform.localPosition.x,child.transform.localPosition.y-roof_y,0);
-					os.altitude = roof_y;
-					os.Update_Pos();
+					shooter.logical_pos = shooter.logical_pos+new Vector3(child.transform.localPosition.x,child.transform.localPosition.y-roof_y,0);
+					shooter.altitude = roof_y;
+					shooter.Update_Pos();
 					go.transform.parent = transform;
-					os.Init(this,0);
-					shooter_list.Add(os);
+					shooter.Init(this,0);
+					shooter_list.Add(shooter);
 
 					// Shooters beyond `crew` are built but start inactive. `Activate_Shooters`
 					// later turns on only the first `crew`.
@@ -501,10 +499,10 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		for (int i =0; i<shooter_list.Count;i++)
 		{
-			ARM_Shooter os = shooter_list[i];
+			ARM_Shooter shooter = shooter_list[i];
 			if (i<crew)
 			{
-				os.gameObject.SetActive(true);
+				shooter.gameObject.SetActive(true);
 			}
 			else
 			{
@@ -534,25 +532,25 @@ public class ARM_Tower : ARM_Spatial_Object
 			{
 				string resource_name = "Troopers/"+trooper_name;
 				
-				Object o = Resources.Load(resource_name);
-				if (o)
+				Object prefab = Resources.Load(resource_name);
+				if (prefab)
 				{
-					GameObject go = Instantiate(o, child.position, Quaternion.identity) as GameObject;
-					ARM_Trooper os = go.GetComponent<ARM_Trooper>();
-					os.name=string.Empty+trooper_name+" "+count;
-					os.logical_pos = logical_pos;
+					GameObject go = Instantiate(prefab, child.position, Quaternion.identity) as GameObject;
+					ARM_Trooper trooper = go.GetComponent<ARM_Trooper>();
+					trooper.name=string.Empty+trooper_name+" "+count;
+					trooper.logical_pos = logical_pos;
 					// The visual offset is read from the placeholder's own `ARM_Trooper` before
 					// the placeholder is destroyed.
-					os.offset = child.gameObject.GetComponent<ARM_Trooper>().offset;
-					os.logical_pos = os.logical_pos+new Vector3(child.transform.localPosition.x,child.transform.localPosition.y,0);
-					os.altitude = 0;
-					os.Update_Pos();
+					trooper.offset = child.gameObject.GetComponent<ARM_Trooper>().offset;
+					trooper.logical_pos = trooper.logical_pos+new Vector3(child.transform.localPosition.x,child.transform.localPosition.y,0);
+					trooper.altitude = 0;
+					trooper.Update_Pos();
 					go.transform.parent = GameObject.Find("Troopers").transform;
 					// Health comes in already boosted by the tower's `mod_hp`. Example: `max_hp`
 					// 100 with `mod_hp` 20 starts at 120.
-					os.Init(parent,os.max_hp+mod_hp);
-					trooper_list.Add(os);
-					gm.level.trooper_list.Add(os);
+					trooper.Init(parent,trooper.max_hp+mod_hp);
+					trooper_list.Add(trooper);
+					gm.level.trooper_list.Add(trooper);
 					go.SetActive(false);
 					Destroy (child.gameObject);
 					count++;
@@ -574,10 +572,10 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		for (int i =0; i<trooper_list.Count;i++)
 		{
-			ARM_Trooper os = trooper_list[i];
+			ARM_Trooper trooper = trooper_list[i];
 			if (i<crew)
 			{
-				os.gameObject.SetActive(true);
+				trooper.gameObject.SetActive(true);
 			}
 			else
 			{
@@ -598,12 +596,12 @@ public class ARM_Tower : ARM_Spatial_Object
 		// Path to deploy pos
 		Camera cam = Game_Manager.camera_world.camera;
 
-		Vector3 at_pos = (Vector3)to_pos;
+		Vector3 at_pos = to_pos;
 		if (Input.touchCount>0)
 		{
 			// use touch
 			Touch touch = Input.GetTouch(0);
-			at_pos = (Vector3)touch.position;
+			at_pos = touch.position;
 		}
 		Vector3 new_deployment = cam.ScreenToWorldPoint(at_pos);
 
@@ -626,7 +624,7 @@ public class ARM_Tower : ARM_Spatial_Object
 				if(t.melee_target)
 				{
 					t.melee_target.Remove_Melee_Trooper(t);
-					t.melee_target=(ARM_Robot)null;
+					t.melee_target=null;
 				}
 			}
 			deployment_pos = new_deployment;
@@ -720,7 +718,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		// Stat helpers read the first shooter, or fall back to the first trooper, which is used as
 		// an `ARM_Shooter`.
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -763,7 +761,7 @@ public class ARM_Tower : ARM_Spatial_Object
 
 	public bool Has_Zap_Damage()
 	{
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -795,7 +793,7 @@ public class ARM_Tower : ARM_Spatial_Object
 
 	public bool Has_Burst_Damage()
 	{
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -818,7 +816,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Damage_String()
 	{
 		string damage_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -910,7 +908,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Reload_String()
 	{
 		string reload_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -941,7 +939,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Range_String()
 	{
 		string range_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -972,7 +970,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Splash_Range_String()
 	{
 		string splash_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1028,7 +1026,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Burst_String()
 	{
 		string burst_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1058,7 +1056,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		string damage_str = "N/A";
 
-		ARM_Trooper trooper=(ARM_Trooper)null;
+		ARM_Trooper trooper=null;
 		if (trooper_list.Count>0)
 		{
 			trooper = trooper_list[0];
@@ -1086,7 +1084,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		string reload_str = "N/A";
 		
-		ARM_Trooper trooper=(ARM_Trooper)null;
+		ARM_Trooper trooper=null;
 		if (trooper_list.Count>0)
 		{
 			trooper = trooper_list[0];
@@ -1112,7 +1110,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_AP_Round_String()
 	{
 		string round_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1151,7 +1149,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_EMP_Round_String()
 	{
 		string round_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1190,7 +1188,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		string hp_str = "N/A";
 		
-		ARM_Trooper trooper=(ARM_Trooper)null;
+		ARM_Trooper trooper=null;
 		if (trooper_list.Count>0)
 		{
 			trooper = trooper_list[0];
@@ -1218,7 +1216,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		string speed_str = "N/A";
 		
-		ARM_Trooper trooper=(ARM_Trooper)null;
+		ARM_Trooper trooper=null;
 		if (trooper_list.Count>0)
 		{
 			trooper = trooper_list[0];
@@ -1254,7 +1252,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	{
 		string speed_str = "N/A";
 		
-		ARM_Trooper trooper=(ARM_Trooper)null;
+		ARM_Trooper trooper=null;
 		if (trooper_list.Count>0)
 		{
 			trooper = trooper_list[0];
@@ -1283,7 +1281,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Armour_Damage_Mod_String()
 	{
 		string round_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1322,7 +1320,7 @@ public class ARM_Tower : ARM_Spatial_Object
 
 	public bool Can_Target_Air()
 	{
-		ARM_Drone check=(ARM_Drone)null;
+		ARM_Drone check=null;
 		
 		// A tower whose first trooper is a drone never targets air, whatever its shooter flags
 		// say.
@@ -1337,7 +1335,7 @@ public class ARM_Tower : ARM_Spatial_Object
 		}
 	
 	
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1361,7 +1359,7 @@ public class ARM_Tower : ARM_Spatial_Object
 	public string Get_Targeting_Speed_String()
 	{
 		string speed_str = "N/A";
-		ARM_Shooter shooter=(ARM_Shooter)null;
+		ARM_Shooter shooter=null;
 		if (shooter_list.Count>0)
 		{
 			shooter = shooter_list[0];
@@ -1376,10 +1374,10 @@ public class ARM_Tower : ARM_Spatial_Object
 			if (type==Building_Type.microwave_caster)
 			{
 
-				ARM_Bullet mis = shooter.Get_Microwave_Proto();
-				if (mis)
+				ARM_Bullet microwave = shooter.Get_Microwave_Proto();
+				if (microwave)
 				{
-					speed_str = string.Empty+(mis.speed+mod_speed)+"m/s";
+					speed_str = string.Empty+(microwave.speed+mod_speed)+"m/s";
 				}
 				else
 				{

@@ -84,8 +84,6 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
                         throwing_disruptor = true;
                         disruptor_threw = false;
 
-                        string short_name = this.short_name;
-
                         // West-facing directions reuse the east clips mirrored with FlipX, so only
                         // N, S, E, NE and SE throw clips are needed.
                         switch (current_dir) {
@@ -182,9 +180,9 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
                         bullet.Init(target, this);
 
                         // Random spin on z gives each grenade a different starting orientation.
-                        Vector3 e = bullet.transform.eulerAngles;
-                        e.z = UnityEngine.Random.value * 360;
-                        bullet.transform.eulerAngles = e;
+                        Vector3 angles = bullet.transform.eulerAngles;
+                        angles.z = UnityEngine.Random.value * 360;
+                        bullet.transform.eulerAngles = angles;
 
 
                         // Position, angle and shadow are set immediately so the first rendered
@@ -193,8 +191,7 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
                         bullet.Update_Angle();
                         bullet.Update_Shadow();
 
-                        Game_Achievements achievements = Game_Achievements.Get_Instance();
-						achievements.Increase_Grenades_Used();
+                        Game_Achievements.Get_Instance().Increase_Grenades_Used();
 
                     }
                 }
@@ -237,8 +234,6 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
 
                         throwing_claymore = true;
                         claymore_threw = false;
-
-                        string short_name = this.short_name;
 
                         switch (current_dir) {
 
@@ -312,9 +307,9 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
 
                     if (prefab) {
 
-                        GameObject c = Object.Instantiate(prefab, new Vector3(-9999.0f, -9999.0f, -9999.0f), Quaternion.identity) as GameObject;
+                        GameObject claymore_object = Object.Instantiate(prefab, new Vector3(-9999.0f, -9999.0f, -9999.0f), Quaternion.identity) as GameObject;
 
-                        ARM_Claymore claymore = c.GetComponent<ARM_Claymore>();
+                        ARM_Claymore claymore = claymore_object.GetComponent<ARM_Claymore>();
                         claymore.logical_pos = logical_pos;
                         claymore.offset = offset;
                         claymore.altitude = altitude;
@@ -324,9 +319,9 @@ public class ARM_Trooper_Spec_Op_Marine : ARM_Trooper {
                         claymore.target_pos = claymore_target_pos + new Vector3(Random.Range(-2, 2), Random.Range(-2, 2), 0.0f);
                         claymore.target_pos.z = 0.0f;
 
-                        Vector3 e = claymore.transform.eulerAngles;
-                        e.z = UnityEngine.Random.value * 360;
-                        claymore.transform.eulerAngles = e;
+                        Vector3 angles = claymore.transform.eulerAngles;
+                        angles.z = UnityEngine.Random.value * 360;
+                        claymore.transform.eulerAngles = angles;
 
                         claymore.start_altitude = 10;
 

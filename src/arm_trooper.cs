@@ -64,12 +64,12 @@ public class ARM_Trooper : ARM_Shooter
 			if(melee_hit_effect.Length > 0)
 			{
 				string path = "Effects/" + melee_hit_effect;
-				UnityEngine.Object obj = Resources.Load(path);
-				if(obj)
+				UnityEngine.Object effect_prefab = Resources.Load(path);
+				if(effect_prefab)
 				{
 					// Spawned off screen and then moved to the sprite's first attach point, so it
 					// never shows at the origin for a frame.
-					GameObject created = GameObject.Instantiate(obj,new Vector3(-9999,-9999,-9999),Quaternion.identity) as GameObject;
+					GameObject created = GameObject.Instantiate(effect_prefab,new Vector3(-9999,-9999,-9999),Quaternion.identity) as GameObject;
 					ARM_Effect effect = created.GetComponentInChildren<ARM_Effect>();
 					effect.offset = new Vector3(0,0,0.1f);
 					tk2dSpriteAttachPoint sprite_attach = GetComponent<tk2dSpriteAttachPoint>();
@@ -111,7 +111,6 @@ public class ARM_Trooper : ARM_Shooter
 		// tween to invisible instead of instantly disappearing
 		Holoville.HOTween.TweenParms parms = new Holoville.HOTween.TweenParms();
 		// The colour components are above 1, and only the alpha of 0 matters for the fade.
-		parms = new Holoville.HOTween.TweenParms();
 		parms.Prop("color", new Color(255, 255, 255, 0));
 		parms.Ease(Holoville.HOTween.EaseType.Linear);
 		parms.Delay(death_timer/2);
@@ -321,8 +320,7 @@ public class ARM_Trooper : ARM_Shooter
 			}
 			else
 			{
-				enum_dir new_dir = Get_Dir_From_Movement(last_pos);
-				current_dir = new_dir;
+				current_dir = Get_Dir_From_Movement(last_pos);
 				Update_Animation();	
 			}
 		}
