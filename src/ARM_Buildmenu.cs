@@ -409,13 +409,13 @@ public class ARM_Buildmenu : MonoBehaviour
     4 5 6
     */
 
-    protected void Activate_Cells(int[] list)
+    protected void Activate_Cells(int[] cells)
     {
         bool bottom_row_in_use = false;
         bool top_row_in_use = false;
-        for (int i = 0; i < list.Length; i++)
+        for (int i = 0; i < cells.Length; i++)
         {
-            int index = list[i];
+            int index = cells[i];
             // Cells 0 to 2 mark the top row as used and cells 3 to 5 the bottom row. These flags
             // set the vertical clamp below.
             if (index <= 2)
@@ -463,7 +463,7 @@ public class ARM_Buildmenu : MonoBehaviour
         if (on_screen.y < limit_high) wanted_pos.y = camera_gui.camera.ScreenToWorldPoint(new Vector3(0f, limit_high, 0f)).y;
         else if (on_screen.y > limit_low) wanted_pos.y = camera_gui.camera.ScreenToWorldPoint(new Vector3(0f, limit_low, 0f)).y;
 
-        bool active = false;
+        bool hide_ability_buttons = false;
 
         if (!bottom_row_in_use) 
         {
@@ -474,14 +474,14 @@ public class ARM_Buildmenu : MonoBehaviour
 
         // are we inside the button bar?
         if (menu_start_pos.y < ability_pos.y && menu_start_pos.x < ability_pos.x) 
-           active = true;
+           hide_ability_buttons = true;
 
         // try to find a hole in the buttonbar to hide this in so we can still see the damn tower
         if (on_screen.x < ability_pos.x + 170.0f && on_screen.y < limit_high + 25.0f) 
-           active = true;
+           hide_ability_buttons = true;
 
         // The ability buttons are only hidden here; Close is what shows them again.
-        if (active) 
+        if (hide_ability_buttons) 
         {
             Game_Manager.Get_Instance().GUI_ingame.Hide_Ability_Buttons();
         }
