@@ -450,18 +450,18 @@ public class ARM_Buildmenu : MonoBehaviour
 
         // Upper screen limit: 50 pixels below the top anchor leaves room for one row above the
         // centre. With the top anchor at y = 700, the menu centre may rise to 650.
-        float limit_low = top_right.y - 50.0f; // one row
+        float limit_top = top_right.y - 50.0f; // one row
         // Lower screen limit: 115 pixels leaves room for a bottom row, or 45 pixels when no
         // bottom-row cell is shown.
-        float limit_high = 115.0f; // top row
-        if (!bottom_row_in_use) limit_high = 45.0f;
+        float limit_bottom = 115.0f; // top row
+        if (!bottom_row_in_use) limit_bottom = 45.0f;
         // With the top row in use the upper limit drops to 95 pixels below the anchor. With the
         // anchor at 700, the centre may rise only to 605.
-        if (top_row_in_use) limit_low = top_right.y - 95.0f; // two rows
+        if (top_row_in_use) limit_top = top_right.y - 95.0f; // two rows
 
         // limit the height of screen
-        if (on_screen.y < limit_high) wanted_pos.y = camera_gui.camera.ScreenToWorldPoint(new Vector3(0f, limit_high, 0f)).y;
-        else if (on_screen.y > limit_low) wanted_pos.y = camera_gui.camera.ScreenToWorldPoint(new Vector3(0f, limit_low, 0f)).y;
+        if (on_screen.y < limit_bottom) wanted_pos.y = camera_gui.camera.ScreenToWorldPoint(new Vector3(0f, limit_bottom, 0f)).y;
+        else if (on_screen.y > limit_top) wanted_pos.y = camera_gui.camera.ScreenToWorldPoint(new Vector3(0f, limit_top, 0f)).y;
 
         bool hide_ability_buttons = false;
 
@@ -477,7 +477,7 @@ public class ARM_Buildmenu : MonoBehaviour
            hide_ability_buttons = true;
 
         // try to find a hole in the buttonbar to hide this in so we can still see the damn tower
-        if (on_screen.x < ability_pos.x + 170.0f && on_screen.y < limit_high + 25.0f) 
+        if (on_screen.x < ability_pos.x + 170.0f && on_screen.y < limit_bottom + 25.0f) 
            hide_ability_buttons = true;
 
         // The ability buttons are only hidden here; Close is what shows them again.
