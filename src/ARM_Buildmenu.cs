@@ -346,11 +346,11 @@ public class ARM_Buildmenu : MonoBehaviour
     /// Finds an icon by name and registers it in icon_list so Hide_Icons covers it. It returns null
     /// when the object is missing or inactive, and callers keep that null.
     /// </summary>
-    private GameObject Set_Icon(string str)
+    private GameObject Set_Icon(string icon_name)
     {
-        GameObject temp_go = GameObject.Find(str);
+        GameObject temp_go = GameObject.Find(icon_name);
         if (!temp_go)
-            Log.Error("error terror, cannot find icon " + str);
+            Log.Error("error terror, cannot find icon " + icon_name);
         icon_list.Add(temp_go);
         return temp_go;
     }
