@@ -3215,9 +3215,9 @@ public class ARM_Buildmenu : MonoBehaviour
                 // type.
                 for (int i = 0; i < tower.trooper_list.Count; i++)
                 {
-                    ARM_Trooper_Marine tm = (tower.trooper_list[i] as ARM_Trooper_Marine);
-                    tm.hp += 25.0f;
-                    tm.max_hp += 25.0f;
+                    ARM_Trooper_Marine marine = tower.trooper_list[i] as ARM_Trooper_Marine;
+                    marine.hp += 25.0f;
+                    marine.max_hp += 25.0f;
                 }
 
                 tower.upgrade_reinforced_armour = true;
@@ -5053,9 +5053,9 @@ public class ARM_Buildmenu : MonoBehaviour
 
                 // Troopers still attached to the new tower are destroyed so the spec ops troopers
                 // replace them.
-                foreach (ARM_Trooper ar in man.current_tower.trooper_list)
+                foreach (ARM_Trooper trooper in man.current_tower.trooper_list)
                 {
-                    Destroy(ar.gameObject);
+                    Destroy(trooper.gameObject);
                 }
 
                 man.current_tower.Create_Troopers(man.current_tower, "trooper_spec_op");
