@@ -398,7 +398,7 @@ public class ARM_Buildmenu : MonoBehaviour
         // menu.
         foreach (GameObject go in Game_Manager.Get_Instance().GUI_ingame.robot_icon_list)
         {
-            go.gameObject.SetActive(false);
+            go.SetActive(false);
         }
     }
 
