@@ -4054,9 +4054,9 @@ public class ARM_Buildmenu : MonoBehaviour
                 {
                     // Only shooters carrying an ARM_Shooter_Microwave component get the larger
                     // cast scale.
-                    ARM_Shooter_Microwave m = s.GetComponent<ARM_Shooter_Microwave>();
-                    if (m)
-                        m.Set_Cast_Scale(1.5f);
+                    ARM_Shooter_Microwave microwave = s.GetComponent<ARM_Shooter_Microwave>();
+                    if (microwave)
+                        microwave.Set_Cast_Scale(1.5f);
                 }
                 Close();
                 tower.Play_Sfx("microwave_caster_upgrade_enhanced_refractor", true);
