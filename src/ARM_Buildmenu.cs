@@ -154,11 +154,11 @@ public class ARM_Buildmenu : MonoBehaviour
 
     private GameObject icon_science_lab_modulator;
     private GameObject icon_science_lab_bad_insulation;
-    private GameObject icon_science_ultra_capacitor;
+    private GameObject icon_science_lab_ultra_capacitor;
 
     private GameObject icon_pulse_cannon_magnetic_condenser;
     private GameObject icon_pulse_cannon_transfusor;
-    private GameObject icon_pulse_particle_matrix;
+    private GameObject icon_pulse_cannon_particle_matrix;
 
     private GameObject icon_EMP_generator_pulse_aligner;
     private GameObject icon_EMP_generator_auxiliary_generator;
@@ -327,10 +327,10 @@ public class ARM_Buildmenu : MonoBehaviour
         icon_hunters_EMP_detonators = Set_Icon("icon_EMP_detonators");
         icon_science_lab_modulator = Set_Icon("icon_modulator");
         icon_science_lab_bad_insulation = Set_Icon("icon_bad_insulation");
-        icon_science_ultra_capacitor = Set_Icon("icon_ultra_capacitor");
+        icon_science_lab_ultra_capacitor = Set_Icon("icon_ultra_capacitor");
         icon_pulse_cannon_magnetic_condenser = Set_Icon("icon_magnetic_condenser");
         icon_pulse_cannon_transfusor = Set_Icon("icon_transfusor");
-        icon_pulse_particle_matrix = Set_Icon("icon_particle_matrix");
+        icon_pulse_cannon_particle_matrix = Set_Icon("icon_particle_matrix");
         icon_EMP_generator_pulse_aligner = Set_Icon("icon_pulse_aligner");
         icon_EMP_generator_auxiliary_generator = Set_Icon("icon_auxiliary_generator");
         icon_EMP_generator_overcharge = Set_Icon("icon_overcharge");
@@ -2120,8 +2120,8 @@ public class ARM_Buildmenu : MonoBehaviour
             {
                 if (arm_vars.current_map_item.locked_science_lab_ultra_capacitor == false)
                 {
-                    icon_science_ultra_capacitor.transform.position = go_cell[active_cell].transform.position;
-                    icon_science_ultra_capacitor.SetActive(true);
+                    icon_science_lab_ultra_capacitor.transform.position = go_cell[active_cell].transform.position;
+                    icon_science_lab_ultra_capacitor.SetActive(true);
                     text_cell[active_cell].text = string.Empty + arm_vars.uc_ultra_capacitor;
                 }
                 else
@@ -2215,8 +2215,8 @@ public class ARM_Buildmenu : MonoBehaviour
             {
                 if (arm_vars.current_map_item.locked_pulse_cannon_particle_matrix == false)
                 {
-                    icon_pulse_particle_matrix.transform.position = go_cell[active_cell].transform.position;
-                    icon_pulse_particle_matrix.SetActive(true);
+                    icon_pulse_cannon_particle_matrix.transform.position = go_cell[active_cell].transform.position;
+                    icon_pulse_cannon_particle_matrix.SetActive(true);
                     text_cell[active_cell].text = string.Empty + arm_vars.uc_particle_matrix;
                 }
                 else
