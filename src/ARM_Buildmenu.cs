@@ -154,11 +154,11 @@ public class ARM_Buildmenu : MonoBehaviour
 
     private GameObject icon_science_lab_modulator;
     private GameObject icon_science_lab_bad_insulation;
-    private GameObject icon_science_ultra_capacitor;
+    private GameObject icon_science_lab_ultra_capacitor;
 
     private GameObject icon_pulse_cannon_magnetic_condenser;
     private GameObject icon_pulse_cannon_transfusor;
-    private GameObject icon_pulse_particle_matrix;
+    private GameObject icon_pulse_cannon_particle_matrix;
 
     private GameObject icon_EMP_generator_pulse_aligner;
     private GameObject icon_EMP_generator_auxiliary_generator;
@@ -327,10 +327,10 @@ public class ARM_Buildmenu : MonoBehaviour
         icon_hunters_EMP_detonators = Set_Icon("icon_EMP_detonators");
         icon_science_lab_modulator = Set_Icon("icon_modulator");
         icon_science_lab_bad_insulation = Set_Icon("icon_bad_insulation");
-        icon_science_ultra_capacitor = Set_Icon("icon_ultra_capacitor");
+        icon_science_lab_ultra_capacitor = Set_Icon("icon_ultra_capacitor");
         icon_pulse_cannon_magnetic_condenser = Set_Icon("icon_magnetic_condenser");
         icon_pulse_cannon_transfusor = Set_Icon("icon_transfusor");
-        icon_pulse_particle_matrix = Set_Icon("icon_particle_matrix");
+        icon_pulse_cannon_particle_matrix = Set_Icon("icon_particle_matrix");
         icon_EMP_generator_pulse_aligner = Set_Icon("icon_pulse_aligner");
         icon_EMP_generator_auxiliary_generator = Set_Icon("icon_auxiliary_generator");
         icon_EMP_generator_overcharge = Set_Icon("icon_overcharge");
@@ -346,11 +346,11 @@ public class ARM_Buildmenu : MonoBehaviour
     /// Finds an icon by name and registers it in icon_list so Hide_Icons covers it. It returns null
     /// when the object is missing or inactive, and callers keep that null.
     /// </summary>
-    private GameObject Set_Icon(string str)
+    private GameObject Set_Icon(string icon_name)
     {
-        GameObject temp_go = GameObject.Find(str);
+        GameObject temp_go = GameObject.Find(icon_name);
         if (!temp_go)
-            Log.Error("error terror, cannot find icon " + str);
+            Log.Error("error terror, cannot find icon " + icon_name);
         icon_list.Add(temp_go);
         return temp_go;
     }
@@ -398,7 +398,7 @@ public class ARM_Buildmenu : MonoBehaviour
         // menu.
         foreach (GameObject go in Game_Manager.Get_Instance().GUI_ingame.robot_icon_list)
         {
-            go.gameObject.SetActive(false);
+            go.SetActive(false);
         }
     }
 
@@ -409,13 +409,13 @@ public class ARM_Buildmenu : MonoBehaviour
     4 5 6
     */
 
-    protected void Activate_Cells(int[] list)
+    protected void Activate_Cells(int[] cells)
     {
         bool bottom_row_in_use = false;
         bool top_row_in_use = false;
-        for (int i = 0; i < list.Length; i++)
+        for (int i = 0; i < cells.Length; i++)
         {
-            int index = list[i];
+            int index = cells[i];
             // Cells 0 to 2 mark the top row as used and cells 3 to 5 the bottom row. These flags
             // set the vertical clamp below.
             if (index <= 2)
@@ -450,20 +450,20 @@ public class ARM_Buildmenu : MonoBehaviour
 
         // Upper screen limit: 50 pixels below the top anchor leaves room for one row above the
         // centre. With the top anchor at y = 700, the menu centre may rise to 650.
-        float limit_low = top_right.y - 50.0f; // one row
+        float limit_top = top_right.y - 50.0f; // one row
         // Lower screen limit: 115 pixels leaves room for a bottom row, or 45 pixels when no
         // bottom-row cell is shown.
-        float limit_high = 115.0f; // top row
-        if (!bottom_row_in_use) limit_high = 45.0f;
+        float limit_bottom = 115.0f; // top row
+        if (!bottom_row_in_use) limit_bottom = 45.0f;
         // With the top row in use the upper limit drops to 95 pixels below the anchor. With the
         // anchor at 700, the centre may rise only to 605.
-        if (top_row_in_use) limit_low = top_right.y - 95.0f; // two rows
+        if (top_row_in_use) limit_top = top_right.y - 95.0f; // two rows
 
         // limit the height of screen
-        if (on_screen.y < limit_high) wanted_pos.y = camera_gui.camera.ScreenToWorldPoint(new Vector3(0f, limit_high, 0f)).y;
-        else if (on_screen.y > limit_low) wanted_pos.y = camera_gui.camera.ScreenToWorldPoint(new Vector3(0f, limit_low, 0f)).y;
+        if (on_screen.y < limit_bottom) wanted_pos.y = camera_gui.camera.ScreenToWorldPoint(new Vector3(0f, limit_bottom, 0f)).y;
+        else if (on_screen.y > limit_top) wanted_pos.y = camera_gui.camera.ScreenToWorldPoint(new Vector3(0f, limit_top, 0f)).y;
 
-        bool active = false;
+        bool hide_ability_buttons = false;
 
         if (!bottom_row_in_use) 
         {
@@ -474,14 +474,14 @@ public class ARM_Buildmenu : MonoBehaviour
 
         // are we inside the button bar?
         if (menu_start_pos.y < ability_pos.y && menu_start_pos.x < ability_pos.x) 
-           active = true;
+           hide_ability_buttons = true;
 
         // try to find a hole in the buttonbar to hide this in so we can still see the damn tower
-        if (on_screen.x < ability_pos.x + 170.0f && on_screen.y < limit_high + 25.0f) 
-           active = true;
+        if (on_screen.x < ability_pos.x + 170.0f && on_screen.y < limit_bottom + 25.0f) 
+           hide_ability_buttons = true;
 
         // The ability buttons are only hidden here; Close is what shows them again.
-        if (active) 
+        if (hide_ability_buttons) 
         {
             Game_Manager.Get_Instance().GUI_ingame.Hide_Ability_Buttons();
         }
@@ -2120,8 +2120,8 @@ public class ARM_Buildmenu : MonoBehaviour
             {
                 if (arm_vars.current_map_item.locked_science_lab_ultra_capacitor == false)
                 {
-                    icon_science_ultra_capacitor.transform.position = go_cell[active_cell].transform.position;
-                    icon_science_ultra_capacitor.SetActive(true);
+                    icon_science_lab_ultra_capacitor.transform.position = go_cell[active_cell].transform.position;
+                    icon_science_lab_ultra_capacitor.SetActive(true);
                     text_cell[active_cell].text = string.Empty + arm_vars.uc_ultra_capacitor;
                 }
                 else
@@ -2215,8 +2215,8 @@ public class ARM_Buildmenu : MonoBehaviour
             {
                 if (arm_vars.current_map_item.locked_pulse_cannon_particle_matrix == false)
                 {
-                    icon_pulse_particle_matrix.transform.position = go_cell[active_cell].transform.position;
-                    icon_pulse_particle_matrix.SetActive(true);
+                    icon_pulse_cannon_particle_matrix.transform.position = go_cell[active_cell].transform.position;
+                    icon_pulse_cannon_particle_matrix.SetActive(true);
                     text_cell[active_cell].text = string.Empty + arm_vars.uc_particle_matrix;
                 }
                 else
@@ -3215,9 +3215,9 @@ public class ARM_Buildmenu : MonoBehaviour
                 // type.
                 for (int i = 0; i < tower.trooper_list.Count; i++)
                 {
-                    ARM_Trooper_Marine tm = (tower.trooper_list[i] as ARM_Trooper_Marine);
-                    tm.hp += 25.0f;
-                    tm.max_hp += 25.0f;
+                    ARM_Trooper_Marine marine = tower.trooper_list[i] as ARM_Trooper_Marine;
+                    marine.hp += 25.0f;
+                    marine.max_hp += 25.0f;
                 }
 
                 tower.upgrade_reinforced_armour = true;
@@ -4054,9 +4054,9 @@ public class ARM_Buildmenu : MonoBehaviour
                 {
                     // Only shooters carrying an ARM_Shooter_Microwave component get the larger
                     // cast scale.
-                    ARM_Shooter_Microwave m = s.GetComponent<ARM_Shooter_Microwave>();
-                    if (m)
-                        m.Set_Cast_Scale(1.5f);
+                    ARM_Shooter_Microwave microwave = s.GetComponent<ARM_Shooter_Microwave>();
+                    if (microwave)
+                        microwave.Set_Cast_Scale(1.5f);
                 }
                 Close();
                 tower.Play_Sfx("microwave_caster_upgrade_enhanced_refractor", true);
@@ -5053,9 +5053,9 @@ public class ARM_Buildmenu : MonoBehaviour
 
                 // Troopers still attached to the new tower are destroyed so the spec ops troopers
                 // replace them.
-                foreach (ARM_Trooper ar in man.current_tower.trooper_list)
+                foreach (ARM_Trooper trooper in man.current_tower.trooper_list)
                 {
-                    Destroy(ar.gameObject);
+                    Destroy(trooper.gameObject);
                 }
 
                 man.current_tower.Create_Troopers(man.current_tower, "trooper_spec_op");
