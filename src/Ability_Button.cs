@@ -33,7 +33,7 @@ public class Ability_Button
         {
             Log.Error("Ability_Button::Init Error finding " + over_name, null);
         }
-        slcsprite_button_hover = (tk2dSlicedSprite)hover_go.GetComponent<tk2dSlicedSprite>();
+        slcsprite_button_hover = hover_go.GetComponent<tk2dSlicedSprite>();
         slcsprite_button_hover.gameObject.SetActive(false);
         sprite_active = GameObject.Find("Sprite_" + id + "_Active").GetComponent<tk2dSprite>();
         sprite_active.gameObject.SetActive(false);
@@ -73,16 +73,13 @@ public class Ability_Button
     /// </summary>
     public void Flash()
     {
-        TweenParms parms = new TweenParms();
-
         // Fade in
-        parms = new TweenParms();
+        TweenParms parms = new TweenParms();
         parms.Prop("color", new Color(1.0f, 1.0f, 1.0f, 1.0f));
         parms.Ease(EaseType.EaseInExpo);
         HOTween.To(sprite_flash, 0.25f, parms);
         
         // Fade out
-        parms = new TweenParms();
         parms = new TweenParms();
         parms.Prop("color", new Color(1.0f, 1.0f, 1.0f, 0.0f));
         parms.Ease(EaseType.EaseOutExpo);
