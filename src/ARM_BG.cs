@@ -39,7 +39,7 @@ public class ARM_BG : MonoBehaviour
 			Vector2 delta = Game_Input.Get_Delta ();
 			// Dragging up lowers the camera's y; the factor 8 scales the input delta into world
 			// units.
-			camera_pos.y -= delta.y * (float)8;
+			camera_pos.y -= delta.y * 8f;
 			// Half the gap between the native height and the visible height, so the camera centre
 			// can move that far either way without showing past the map edge. Example: native
 			// 1136, visible 960 gives a limit of 88.

@@ -17,7 +17,7 @@ public class Frame_Rate_Limiter : MonoBehaviour
     void Update()
     {
         long currentTicks = previousTicks;
-        float waitSeconds = 1.0f / (float)desiredFPS;
+        float waitSeconds = 1.0f / desiredFPS;
 
         // Zero or less turns the cap off. The float division above gives infinity or a negative
         // value rather than throwing, and that value goes unused.
