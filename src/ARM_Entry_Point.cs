@@ -42,7 +42,7 @@ public class ARM_Entry_Point
         Game_Manager gm = Game_Manager.Get_Instance();
         if (gm) {
             
-            Vector3 vpos = gm.Get_Screen_Coords(transform.position);
+            Vector3 screen_pos = gm.Get_Screen_Coords(transform.position);
             string name_string = string.Empty;
             // The leading space keeps the name apart from the translated label. An empty name
             // leaves only the label.
@@ -63,18 +63,18 @@ public class ARM_Entry_Point
                 go.gameObject.SetActive(false);
             }
 
-            tk2dTextMesh ttm2 = gm.text_details_desc.GetComponent<tk2dTextMesh>();
-            ttm2.text = string.Empty;
+            tk2dTextMesh text_desc = gm.text_details_desc.GetComponent<tk2dTextMesh>();
+            text_desc.text = string.Empty;
             float y_offset = -130f;
             foreach (Robot_Wave_Item r in robot_list) {
 
                 // count
-                string sc = string.Empty;
+                string count_text = string.Empty;
                 // Counts below 10 get a leading zero so rows line up: 7 shows as "07" and 12 stays
                 // "12".
-                if (r.count < 10) { sc = "0"; }
-                    sc += string.Empty + r.count;
-                    ttm2.text += sc + " x          " + Translator.Instance.Get_Text(r.robot_type, string.Empty) + "\n";
+                if (r.count < 10) { count_text = "0"; }
+                    count_text += string.Empty + r.count;
+                    text_desc.text += count_text + " x          " + Translator.Instance.Get_Text(r.robot_type, string.Empty) + "\n";
 
                 // preview icon
                 foreach (GameObject go in gm.GUI_ingame.robot_icon_list) {
@@ -93,7 +93,7 @@ public class ARM_Entry_Point
             // the panel on the left anchor, and any other click puts it on the right, so the panel
             // opens away from the point.
             float half_of_screen = Screen.width / 2;
-            if (vpos.x > half_of_screen) {
+            if (screen_pos.x > half_of_screen) {
                 gm.panel_details.transform.position = gm.anchor_details_left_up.transform.position;
             } else {
                 gm.panel_details.transform.position = gm.anchor_details_right_up.transform.position;
