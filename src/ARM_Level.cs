@@ -164,12 +164,12 @@ public class ARM_Level : MonoBehaviour {
 
         ARM_Vars vars = ARM_Vars.Get_Instance();
         string wave_resource_name = "wave_data/wave_data_" + vars.current_map_item.level_id;
-        TextAsset tmp = (TextAsset)Resources.Load(wave_resource_name, typeof(TextAsset));
-        if (tmp == null) {
+        TextAsset wave_asset = (TextAsset)Resources.Load(wave_resource_name, typeof(TextAsset));
+        if (wave_asset == null) {
             Log.Error("Unable to read " + wave_resource_name + ".txt");
             return false;
         } else {
-            reader = new StringReader(tmp.text);
+            reader = new StringReader(wave_asset.text);
             if (reader == null) {
                 Log.Error("Unable to read " + wave_resource_name + ".txt");
                 return false;
@@ -293,11 +293,11 @@ public class ARM_Level : MonoBehaviour {
                 }
             }
             Log.Message("Ignoring " + removed + " nodes for path " + path_id + " iteration");
-            string tmp = string.Empty;
+            string node_names = string.Empty;
             foreach (Waypoint wp in working_list) {
-                tmp += string.Empty + wp.name + ",";
+                node_names += string.Empty + wp.name + ",";
             }
-            Log.Message("Route nodes for " + path_id + " is: " + tmp);
+            Log.Message("Route nodes for " + path_id + " is: " + node_names);
 
 
 
@@ -430,10 +430,10 @@ public class ARM_Level : MonoBehaviour {
     public void Spawn_Robot(string robot_name, string entry_point_id) {
         
         string file_path = "Robots/robot_" + robot_name;
-        Object a = Resources.Load(file_path);
-        if (a) {
+        Object prefab = Resources.Load(file_path);
+        if (prefab) {
             Waypoint wp = Get_Start_Point_By_Id(entry_point_id);
-            GameObject go = Instantiate(a, wp.transform.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(prefab, wp.transform.position, Quaternion.identity) as GameObject;
             ARM_Robot robot = go.GetComponent<ARM_Robot>();
             robot.Init(robot_name);
             // The integer overload of Random.Range excludes its upper bound, so each offset is
@@ -507,9 +507,9 @@ public class ARM_Level : MonoBehaviour {
     /// </summary>
     public ARM_Robot Spawn_Robot(string robot_name) {
         string file_path = "Robots/robot_" + robot_name;
-        Object a = Resources.Load(file_path);
-        if (a) {
-            GameObject go = Instantiate(a, new Vector3(9999f, 9999f, 9999f), Quaternion.identity) as GameObject;
+        Object prefab = Resources.Load(file_path);
+        if (prefab) {
+            GameObject go = Instantiate(prefab, new Vector3(9999f, 9999f, 9999f), Quaternion.identity) as GameObject;
             ARM_Robot robot = go.GetComponent<ARM_Robot>();
             robot.Init(robot_name);
             robot.offset.x = Random.Range(-16, 16);
@@ -606,7 +606,7 @@ public class ARM_Level : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-        Game_Manager level_man = Game_Manager.Get_Instance();
+        Game_Manager game_manager = Game_Manager.Get_Instance();
         float dt = Game_Timer.Get_Delta();
         if (running) {
             level_timer += dt;
@@ -646,7 +646,7 @@ public class ARM_Level : MonoBehaviour {
                         current_delay -= dt;
                         if (current_delay <= 0f && current_wave < wave_list.Count) {
                             Log.Message("activating next wave");
-                            level_man.GUI_ingame.Activate_Wave_Bar();
+                            game_manager.GUI_ingame.Activate_Wave_Bar();
 
                             Show_Entry_Points();
                             
@@ -656,10 +656,10 @@ public class ARM_Level : MonoBehaviour {
                             if (current_pre_wave_timer > 0f) {
                                 current_pre_wave_timer -= dt;
                             } else {
-                                level_man.GUI_ingame.Update_Wave_Bar(current_wave_timer, wave_timer);
+                                game_manager.GUI_ingame.Update_Wave_Bar(current_wave_timer, wave_timer);
                                 if (current_wave_timer <= 0f) {
                                     Log.Message("wave timer done, next wave triggered");
-                                    level_man.GUI_ingame.Ingame_Next_Wave();
+                                    game_manager.GUI_ingame.Ingame_Next_Wave();
                                 } else {
                                     // Example: with 6 of 10 seconds left and a max_value of 50,
                                     // current_value is 30.
@@ -677,14 +677,14 @@ public class ARM_Level : MonoBehaviour {
             // only after the final wave, and only while life is above 0.
             if (wave_list[current_wave - 1].wave_item_list.Count < 1 && Robots_Alive() < 1) {
                 
-                if (!wave_done && level_man.life > 0) {
+                if (!wave_done && game_manager.life > 0) {
                     Log.Message("Wave done");
                     wave_done = true;
                     if (current_wave >= wave_list.Count) {
                         level_complete = true;
                     }
                     if (level_complete) {
-                        level_man.Victory();
+                        game_manager.Victory();
                     }
                     
                 }
@@ -695,14 +695,14 @@ public class ARM_Level : MonoBehaviour {
     }
 
 
-    public List<ARM_Tower> Get_Tower_List_By_Type(Building_Type bt) {
-        List<ARM_Tower> tower_list = new List<ARM_Tower>();
-        foreach(ARM_Tower tower in this.tower_list) {
-            if(tower.type == bt) {
-                tower_list.Add(tower);
+    public List<ARM_Tower> Get_Tower_List_By_Type(Building_Type type) {
+        List<ARM_Tower> match_list = new List<ARM_Tower>();
+        foreach(ARM_Tower tower in tower_list) {
+            if(tower.type == type) {
+                match_list.Add(tower);
             }
         }
-        return tower_list;
+        return match_list;
     }
 
 
@@ -711,14 +711,14 @@ public class ARM_Level : MonoBehaviour {
     /// counts robots by type for this entry point, and an entry point with an empty id counts
     /// robots from every entry point.
     /// </summary>
-    public List<Robot_Wave_Item> Get_Robot_List_By_Entry_Point(ARM_Entry_Point aep) {
+    public List<Robot_Wave_Item> Get_Robot_List_By_Entry_Point(ARM_Entry_Point entry_point) {
         List<Robot_Wave_Item> info_list = new List<Robot_Wave_Item>();
         int current_wave_index = current_wave;
         if (current_wave_index >= 0 && current_wave_index < wave_list.Count) {
             ARM_Wave wave = wave_list[current_wave_index];
             foreach (Wave_Item wave_item in wave.wave_item_list) {
-                if(aep.id != string.Empty) {
-                    if(aep.id != wave_item.entry_point_id) {
+                if(entry_point.id != string.Empty) {
+                    if(entry_point.id != wave_item.entry_point_id) {
                         continue;
                     }
                 }
@@ -755,8 +755,8 @@ public class ARM_Level : MonoBehaviour {
             ARM_Robot robot = level.robot_list[i];
             if (ignore_list != null) {
                 bool found = false;
-                foreach(ARM_Robot tmp in ignore_list) {
-                    if(tmp == robot) {
+                foreach(ARM_Robot ignored in ignore_list) {
+                    if(ignored == robot) {
                         found = true;
                         break;
                     }
@@ -797,16 +797,16 @@ public class ARM_Level : MonoBehaviour {
     /// Returns Vector3.zero when no waypoint lies within max_range.
     /// </summary>
     public Vector3 Get_Nearest_Waypoint_Location(Vector3 pos, float max_range) {
-        Vector3 l = Vector3.zero;
+        Vector3 location = Vector3.zero;
         float dist = 9999f;
         foreach(Waypoint wp in waypoint_list) {
             float range = Game_Funcs.Range(pos, wp.transform.position);
             if(range < dist && range <= max_range) {
                 dist = range;
-                l = wp.transform.position;
+                location = wp.transform.position;
             }
         }
-        return l;
+        return location;
     }
 
 
