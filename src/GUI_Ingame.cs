@@ -166,11 +166,11 @@ public class GUI_Ingame : MonoBehaviour
 			// Each star is accepted only in order. Star_2 is taken only after Star_1 was found, so
 			// the list index matches the star number even if the children are ordered differently.
 			if(child.gameObject.name == "Star_1" && star_list.Count == 0)
-				star_list.Add(child.gameObject.GetComponent<tk2dSprite>() as tk2dSprite);				
+				star_list.Add(child.gameObject.GetComponent<tk2dSprite>());				
 			if(child.gameObject.name == "Star_2" && star_list.Count == 1)
-				star_list.Add(child.gameObject.GetComponent<tk2dSprite>() as tk2dSprite);				
+				star_list.Add(child.gameObject.GetComponent<tk2dSprite>());				
 			if(child.gameObject.name == "Star_3" && star_list.Count == 2)
-				star_list.Add(child.gameObject.GetComponent<tk2dSprite>() as tk2dSprite);				
+				star_list.Add(child.gameObject.GetComponent<tk2dSprite>());				
 		}
 		
 		foreach(tk2dSprite s in star_list)
@@ -646,7 +646,6 @@ public class GUI_Ingame : MonoBehaviour
 			// This is basically the fade out and down effect.
 			Transform source_transform = clicked_item.gameObject.transform;
 			TweenParms parms = new TweenParms();
-			parms = new TweenParms();
 			parms.Prop("localScale", new Vector3 (0, 0, 1)); 
 			parms.Prop("localPosition", source_transform.localPosition + new Vector3 (150, 0, 0)); 
 			parms.Ease(EaseType.Linear);	
@@ -690,7 +689,6 @@ public class GUI_Ingame : MonoBehaviour
 			// This is basically the fade out and down effect.
 			Transform source_transform = clicked_item.gameObject.transform;
 			TweenParms parms = new TweenParms();
-			parms = new TweenParms();
 			parms.Prop("localScale", new Vector3 (0, 0, 1)); 
 			parms.Prop("localPosition", source_transform.localPosition + new Vector3 (-150, 0, 0)); 
 			parms.Ease(EaseType.Linear);	
@@ -719,7 +717,6 @@ public class GUI_Ingame : MonoBehaviour
 	public void Hide_Ability_Buttons()
 	{
 		TweenParms parms = new TweenParms();
-		parms = new TweenParms();
 		parms.Prop("localPosition", new Vector3 (0, -90, 0)); 
 		parms.Ease(EaseType.EaseOutExpo);	
 		HOTween.To (ability_button_container.transform, 0.4f, parms);
@@ -728,7 +725,6 @@ public class GUI_Ingame : MonoBehaviour
 	public void Show_Ability_Buttons()
 	{
 		TweenParms parms = new TweenParms();
-		parms = new TweenParms();
 		parms.Prop("localPosition", new Vector3 (0, 0, 0)); 
 		parms.Ease(EaseType.EaseOutExpo);	
 		HOTween.To (ability_button_container.transform, 0.4f, parms);
