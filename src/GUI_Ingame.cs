@@ -82,8 +82,8 @@ public class GUI_Ingame : MonoBehaviour
 		
 		Game_Manager gm = Game_Manager.Get_Instance();
 		
-		GameObject[] temp = GameObject.FindGameObjectsWithTag("UI_Text");
-		text_mesh_list = Game_Funcs.Advanced_List_Add(temp, "GUI");
+		GameObject[] ui_texts = GameObject.FindGameObjectsWithTag("UI_Text");
+		text_mesh_list = Game_Funcs.Advanced_List_Add(ui_texts, "GUI");
 		// Text meshes tagged UI_Text are added to the game manager's shared list.
 		gm.text_mesh_list = Game_Funcs.Merge_List(
 				gm.text_mesh_list, text_mesh_list);
@@ -245,8 +245,8 @@ public class GUI_Ingame : MonoBehaviour
 				TweenParms parms = new TweenParms();
 				parms.Prop("localScale", new Vector3(0.75f,   0,   1)); 
 				parms.Ease (EaseType.Linear);		
-				Tweener arg_menu_close = HOTween.To(panel_menu.transform, 0.2f, parms);
-				((ABSTweenComponent) arg_menu_close).ApplyCallback(CallbackType.OnComplete, delegate
+				Tweener tween_menu_close = HOTween.To(panel_menu.transform, 0.2f, parms);
+				tween_menu_close.ApplyCallback(CallbackType.OnComplete, delegate
 				{
 					panel_menu.SetActive(false);
 					
@@ -294,8 +294,8 @@ public class GUI_Ingame : MonoBehaviour
 				panel_menu.transform.localScale = new Vector3(0.75f,  0, 1);
 				parms.Prop("localScale", new Vector3(1,   1,   1)); 
 				parms.Ease (EaseType.Linear);		
-				Tweener arg_menu_open = HOTween.To(panel_menu.transform, 0.2f, parms);
-				((ABSTweenComponent) arg_menu_open).ApplyCallback(CallbackType.OnComplete, delegate
+				Tweener tween_menu_open = HOTween.To(panel_menu.transform, 0.2f, parms);
+				tween_menu_open.ApplyCallback(CallbackType.OnComplete, delegate
 				{
 					gm.Pause();
 				});
@@ -479,8 +479,8 @@ public class GUI_Ingame : MonoBehaviour
 		TweenParms parms = new TweenParms();
 			parms.Prop("localScale", new Vector3(0.75f,   0,   1)); 
 			parms.Ease (EaseType.Linear);		
-			Tweener arg_menu_close = HOTween.To(panel_menu.transform, 0.2f, parms);
-			((ABSTweenComponent) arg_menu_close).ApplyCallback(CallbackType.OnComplete, delegate
+			Tweener tween_menu_close = HOTween.To(panel_menu.transform, 0.2f, parms);
+			tween_menu_close.ApplyCallback(CallbackType.OnComplete, delegate
 			{
 				panel_menu.SetActive(false);
 				
@@ -649,8 +649,8 @@ public class GUI_Ingame : MonoBehaviour
 			parms.Prop("localScale", new Vector3 (0, 0, 1)); 
 			parms.Prop("localPosition", source_transform.localPosition + new Vector3 (150, 0, 0)); 
 			parms.Ease(EaseType.Linear);	
-			Tweener arg = HOTween.To (clicked_item.gameObject.transform, 0.5f, parms);
-			((ABSTweenComponent) arg).ApplyCallback(CallbackType.OnComplete, delegate
+			Tweener tween = HOTween.To (clicked_item.gameObject.transform, 0.5f, parms);
+			tween.ApplyCallback(CallbackType.OnComplete, delegate
 			{
 				// The icon leaves the list only when its shrink tween finishes. During the loop
 				// below it is still in the list, but its own y is not below itself, so it is never
@@ -669,7 +669,7 @@ public class GUI_Ingame : MonoBehaviour
 					parms = new TweenParms();
 					parms.Prop("localPosition", t.localPosition + new Vector3 (0, 150, 0)); 
 					parms.Ease(EaseType.Linear);	
-					arg = HOTween.To (t, 0.5f, parms);
+					HOTween.To (t, 0.5f, parms);
 				}
 			}
 	}
@@ -692,8 +692,8 @@ public class GUI_Ingame : MonoBehaviour
 			parms.Prop("localScale", new Vector3 (0, 0, 1)); 
 			parms.Prop("localPosition", source_transform.localPosition + new Vector3 (-150, 0, 0)); 
 			parms.Ease(EaseType.Linear);	
-			Tweener arg = HOTween.To (clicked_item.gameObject.transform, 0.5f, parms);
-			((ABSTweenComponent) arg).ApplyCallback(CallbackType.OnComplete, delegate
+			Tweener tween = HOTween.To (clicked_item.gameObject.transform, 0.5f, parms);
+			tween.ApplyCallback(CallbackType.OnComplete, delegate
 			{
 				// Removed only when the shrink tween completes, as with tower icons.
 				new_robots_icon_list.Remove(clicked_item.gameObject);
@@ -709,7 +709,7 @@ public class GUI_Ingame : MonoBehaviour
 					parms = new TweenParms();
 					parms.Prop("localPosition", t.localPosition + new Vector3 (0, 150, 0)); 
 					parms.Ease(EaseType.Linear);	
-					arg = HOTween.To (t, 0.5f, parms);
+					HOTween.To (t, 0.5f, parms);
 				}
 			}
 	}
