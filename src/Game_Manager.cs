@@ -917,8 +917,6 @@ public class Game_Manager : MonoBehaviour {
 					go.transform.localScale = new Vector3(0, 0, 1);
 						
 					TweenParms parms = new TweenParms();
-			
-					parms = new TweenParms();
 				
 					parms.Prop("localScale", new Vector3(1, 1, 1));
 			
@@ -1280,8 +1278,6 @@ public class Game_Manager : MonoBehaviour {
 		}
 				
 		TweenParms parms = new TweenParms();
-					
-		parms = new TweenParms();
 			
 		parms.Prop("color", new Color(255f, 0f, 0f, 255f));
 		parms.Prop("scale", new Vector3(2f, 2f, 2f));
@@ -1372,8 +1368,6 @@ public class Game_Manager : MonoBehaviour {
 			}
 				
 			TweenParms parms = new TweenParms();
-					
-			parms = new TweenParms();
 			
 			parms.Prop("color", new Color(255f, 0f, 0f, 255f));
 			parms.Prop("scale", new Vector3(2f, 2f, 2f));
@@ -1501,7 +1495,6 @@ public class Game_Manager : MonoBehaviour {
 			star.gameObject.SetActive(true);
 			star.color = new Color(1, 1, 1, 0f);
 			star.scale = new Vector3(0, 0, 0);
-			parms = new TweenParms();
 			
 			// Stars appear 0.5 s apart. With three stars they appear at 1.5, 2.0 and 2.5 s, and
 			// the next and restart buttons follow at 2.5 and 2.7 s.
@@ -1654,8 +1647,6 @@ public class Game_Manager : MonoBehaviour {
 			gui.panel_defeat.transform.localScale = Vector3.zero;
 		
 			TweenParms parms = new TweenParms();
-					
-			parms = new TweenParms();
 		
 			parms.Prop("color", new Color(1, 1, 1, 1));
 			parms.Ease(EaseType.EaseOutElastic);
