@@ -241,7 +241,7 @@ public class Game_Manager : MonoBehaviour {
 	/// target, 24 / 32 gives a shake of about 0.75 s, and 2400 / 360 gives about 6.7 swings per
 	/// second. A new call overwrites a running shake instead of adding to it.
 	/// </summary>
-	public void Shake_Camera(float insensity = 24f, float decay = 32f, float steps = 2400f)
+	public void Shake_Camera(float intensity = 24f, float decay = 32f, float steps = 2400f)
 	{
 		tk2dCamera camera = camera_world;
 		
@@ -250,7 +250,7 @@ public class Game_Manager : MonoBehaviour {
 		// 12.
 		float res_scale = (camera.TargetResolution.y / 1536f);
 		
-		cam_shake_intensity = insensity * res_scale;
+		cam_shake_intensity = intensity * res_scale;
 		cam_shake_decay = decay;
 		cam_shake_steps = steps;
 	}
@@ -757,7 +757,7 @@ public class Game_Manager : MonoBehaviour {
 
 			// Start scrap gets 8 per salvage_operations level. A level starting at 100 with
 			// upgrade level 3 begins with 124.
-			Set_Scrap(level.start_scrap + (float)(upgrade.level * 8));
+			Set_Scrap(level.start_scrap + upgrade.level * 8);
 			Set_Life(level.start_life);
 			Set_Wave(1);
 			
@@ -896,7 +896,7 @@ public class Game_Manager : MonoBehaviour {
 		{			
 			GUI_Shop.Get_Instance().Init();
 			
-			GUI_main_menu = FindObjectOfType<GUI_Main_Menu>() as GUI_Main_Menu;
+			GUI_main_menu = FindObjectOfType<GUI_Main_Menu>();
 			GUI_main_menu.Init();
 			
 			GUI_Planetopedia.Get_Instance().planetopedia.SetActive(false);
@@ -993,7 +993,7 @@ public class Game_Manager : MonoBehaviour {
 						
 			GUI_ingame.new_towers_icon_list.Add(go);
 					
-			GameObject go2 = go.transform.Find("Button_Base/Text_New").gameObject;
+			GameObject text_new = go.transform.Find("Button_Base/Text_New").gameObject;
 					
 			tk2dSprite sprite = go.transform.Find("Button_Base/Sprite_Tower").gameObject.GetComponent<tk2dSprite>();
 				
@@ -1003,9 +1003,9 @@ public class Game_Manager : MonoBehaviour {
 			
 			parms.Prop("localScale", new Vector3(0.9f, 0.9f, 1f)).Loops(-1, LoopType.Yoyo);
 			parms.Ease(EaseType.Linear);			
-			HOTween.To(go2.transform, 1f, parms);
+			HOTween.To(text_new.transform, 1f, parms);
 							
-			tk2dTextMesh mesh = go2.GetComponent<tk2dTextMesh>();
+			tk2dTextMesh mesh = text_new.GetComponent<tk2dTextMesh>();
 			
 			if (update == true)
 			{
@@ -1051,7 +1051,7 @@ public class Game_Manager : MonoBehaviour {
 						
 			GUI_ingame.new_robots_icon_list.Add(go);
 					
-			GameObject go2 = go.transform.Find("Button_Base/Text_New").gameObject;
+			GameObject text_new = go.transform.Find("Button_Base/Text_New").gameObject;
 					
 			tk2dSprite sprite = go.transform.Find("Button_Base/Sprite_Robot").gameObject.GetComponent<tk2dSprite>();
 				
@@ -1061,9 +1061,9 @@ public class Game_Manager : MonoBehaviour {
 			
 			parms.Prop("localScale", new Vector3(0.9f, 0.9f, 1f)).Loops(-1, LoopType.Yoyo);
 			parms.Ease(EaseType.Linear);			
-			HOTween.To(go2.transform, 1f, parms);
+			HOTween.To(text_new.transform, 1f, parms);
 							
-			tk2dTextMesh mesh = go2.GetComponent<tk2dTextMesh>();
+			tk2dTextMesh mesh = text_new.GetComponent<tk2dTextMesh>();
 		
 			mesh.text = Translator.Instance.Get_Text("ingame_new");	
 		}
@@ -1591,9 +1591,9 @@ public class Game_Manager : MonoBehaviour {
 			
 			if (current_level_num == 101)
 			{
-				Map_Item item5 = vars.Get_Map_Item_By_Level_Num(101);
+				Map_Item natives_item = vars.Get_Map_Item_By_Level_Num(101);
 				
-				if (item5.stars_normal > 0 || item5.unlocked_step > 0)
+				if (natives_item.stars_normal > 0 || natives_item.unlocked_step > 0)
 				{
 					achievements.Increase_Natives_Saved();	
 				}
