@@ -38,7 +38,7 @@ public class Game_Funcs : MonoBehaviour {
 
 	//will only add from a certain heirarchy
 	public static List<GameObject> Advanced_List_Add( GameObject[] list, string needs_parent="" ){//super simple one right here
-		List<GameObject> tmp = new List<GameObject>();
+		List<GameObject> result = new List<GameObject>();
 
 		foreach( GameObject t in list ){
 			// An empty needs_parent keeps every object; otherwise an object is kept only if some
@@ -49,7 +49,7 @@ public class Game_Funcs : MonoBehaviour {
 
 				while( tr != null ){//while it's not the global parent
 					if( tr.gameObject.name == needs_parent ){
-						tmp.Add( t );
+						result.Add( t );
 						break;
 					}
 					else
@@ -57,21 +57,21 @@ public class Game_Funcs : MonoBehaviour {
 				}
 			}
 			else
-				tmp.Add(t);
+				result.Add(t);
 
 		}
-		return tmp;
+		return result;
 	}
 
 	public static List<GameObject> Merge_List( List<GameObject> list1, List<GameObject> list2 ){//super simple one right here
 		// list1 is changed in place and returned, so the caller's first list also gains the items.
-		List<GameObject> tmp = list1;
+		List<GameObject> merged = list1;
 		foreach( GameObject t in list2 ){
 			// Contains makes each merge linear per item, and duplicates already inside list1 are
 			// kept.
-			if( !tmp.Contains( t ) )
-				tmp.Add( t );
+			if( !merged.Contains( t ) )
+				merged.Add( t );
 		}
-		return tmp;
+		return merged;
 	}
 }
