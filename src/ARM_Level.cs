@@ -414,9 +414,9 @@ public class ARM_Level : MonoBehaviour {
     public Waypoint Get_Start_Point_By_Id(string id = "") {
         Waypoint wp = path[0];
         if (id.Length > 0) {
-            foreach (Waypoint wp_tmp in waypoint_list) {
-                if (wp_tmp.start && wp_tmp.id == id) {
-                    return wp_tmp;
+            foreach (Waypoint candidate in waypoint_list) {
+                if (candidate.start && candidate.id == id) {
+                    return candidate;
                 }
             }
         }
@@ -731,10 +731,10 @@ public class ARM_Level : MonoBehaviour {
                     }
                 }
                 if (!found) {
-                    Robot_Wave_Item info_tmp = new Robot_Wave_Item();
-                    info_tmp.robot_type = wave_item.robot;
-                    info_tmp.count = 1;
-                    info_list.Add(info_tmp);
+                    Robot_Wave_Item new_info = new Robot_Wave_Item();
+                    new_info.robot_type = wave_item.robot;
+                    new_info.count = 1;
+                    info_list.Add(new_info);
                 }
             }
         }
