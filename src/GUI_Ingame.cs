@@ -82,8 +82,8 @@ public class GUI_Ingame : MonoBehaviour
 		
 		Game_Manager gm = Game_Manager.Get_Instance();
 		
-		GameObject[] temp = GameObject.FindGameObjectsWithTag("UI_Text");
-		text_mesh_list = Game_Funcs.Advanced_List_Add(temp, "GUI");
+		GameObject[] ui_texts = GameObject.FindGameObjectsWithTag("UI_Text");
+		text_mesh_list = Game_Funcs.Advanced_List_Add(ui_texts, "GUI");
 		// Text meshes tagged UI_Text are added to the game manager's shared list.
 		gm.text_mesh_list = Game_Funcs.Merge_List(
 				gm.text_mesh_list, text_mesh_list);
@@ -166,11 +166,11 @@ public class GUI_Ingame : MonoBehaviour
 			// Each star is accepted only in order. Star_2 is taken only after Star_1 was found, so
 			// the list index matches the star number even if the children are ordered differently.
 			if(child.gameObject.name == "Star_1" && star_list.Count == 0)
-				star_list.Add(child.gameObject.GetComponent<tk2dSprite>() as tk2dSprite);				
+				star_list.Add(child.gameObject.GetComponent<tk2dSprite>());				
 			if(child.gameObject.name == "Star_2" && star_list.Count == 1)
-				star_list.Add(child.gameObject.GetComponent<tk2dSprite>() as tk2dSprite);				
+				star_list.Add(child.gameObject.GetComponent<tk2dSprite>());				
 			if(child.gameObject.name == "Star_3" && star_list.Count == 2)
-				star_list.Add(child.gameObject.GetComponent<tk2dSprite>() as tk2dSprite);				
+				star_list.Add(child.gameObject.GetComponent<tk2dSprite>());				
 		}
 		
 		foreach(tk2dSprite s in star_list)
@@ -245,8 +245,8 @@ public class GUI_Ingame : MonoBehaviour
 				TweenParms parms = new TweenParms();
 				parms.Prop("localScale", new Vector3(0.75f,   0,   1)); 
 				parms.Ease (EaseType.Linear);		
-				Tweener arg_menu_close = HOTween.To(panel_menu.transform, 0.2f, parms);
-				((ABSTweenComponent) arg_menu_close).ApplyCallback(CallbackType.OnComplete, delegate
+				Tweener tween_menu_close = HOTween.To(panel_menu.transform, 0.2f, parms);
+				tween_menu_close.ApplyCallback(CallbackType.OnComplete, delegate
 				{
 					panel_menu.SetActive(false);
 					
@@ -294,8 +294,8 @@ public class GUI_Ingame : MonoBehaviour
 				panel_menu.transform.localScale = new Vector3(0.75f,  0, 1);
 				parms.Prop("localScale", new Vector3(1,   1,   1)); 
 				parms.Ease (EaseType.Linear);		
-				Tweener arg_menu_open = HOTween.To(panel_menu.transform, 0.2f, parms);
-				((ABSTweenComponent) arg_menu_open).ApplyCallback(CallbackType.OnComplete, delegate
+				Tweener tween_menu_open = HOTween.To(panel_menu.transform, 0.2f, parms);
+				tween_menu_open.ApplyCallback(CallbackType.OnComplete, delegate
 				{
 					gm.Pause();
 				});
@@ -479,8 +479,8 @@ public class GUI_Ingame : MonoBehaviour
 		TweenParms parms = new TweenParms();
 			parms.Prop("localScale", new Vector3(0.75f,   0,   1)); 
 			parms.Ease (EaseType.Linear);		
-			Tweener arg_menu_close = HOTween.To(panel_menu.transform, 0.2f, parms);
-			((ABSTweenComponent) arg_menu_close).ApplyCallback(CallbackType.OnComplete, delegate
+			Tweener tween_menu_close = HOTween.To(panel_menu.transform, 0.2f, parms);
+			tween_menu_close.ApplyCallback(CallbackType.OnComplete, delegate
 			{
 				panel_menu.SetActive(false);
 				
@@ -646,12 +646,11 @@ public class GUI_Ingame : MonoBehaviour
 			// This is basically the fade out and down effect.
 			Transform source_transform = clicked_item.gameObject.transform;
 			TweenParms parms = new TweenParms();
-			parms = new TweenParms();
 			parms.Prop("localScale", new Vector3 (0, 0, 1)); 
 			parms.Prop("localPosition", source_transform.localPosition + new Vector3 (150, 0, 0)); 
 			parms.Ease(EaseType.Linear);	
-			Tweener arg = HOTween.To (clicked_item.gameObject.transform, 0.5f, parms);
-			((ABSTweenComponent) arg).ApplyCallback(CallbackType.OnComplete, delegate
+			Tweener tween = HOTween.To (clicked_item.gameObject.transform, 0.5f, parms);
+			tween.ApplyCallback(CallbackType.OnComplete, delegate
 			{
 				// The icon leaves the list only when its shrink tween finishes. During the loop
 				// below it is still in the list, but its own y is not below itself, so it is never
@@ -670,7 +669,7 @@ public class GUI_Ingame : MonoBehaviour
 					parms = new TweenParms();
 					parms.Prop("localPosition", t.localPosition + new Vector3 (0, 150, 0)); 
 					parms.Ease(EaseType.Linear);	
-					arg = HOTween.To (t, 0.5f, parms);
+					HOTween.To (t, 0.5f, parms);
 				}
 			}
 	}
@@ -690,12 +689,11 @@ public class GUI_Ingame : MonoBehaviour
 			// This is basically the fade out and down effect.
 			Transform source_transform = clicked_item.gameObject.transform;
 			TweenParms parms = new TweenParms();
-			parms = new TweenParms();
 			parms.Prop("localScale", new Vector3 (0, 0, 1)); 
 			parms.Prop("localPosition", source_transform.localPosition + new Vector3 (-150, 0, 0)); 
 			parms.Ease(EaseType.Linear);	
-			Tweener arg = HOTween.To (clicked_item.gameObject.transform, 0.5f, parms);
-			((ABSTweenComponent) arg).ApplyCallback(CallbackType.OnComplete, delegate
+			Tweener tween = HOTween.To (clicked_item.gameObject.transform, 0.5f, parms);
+			tween.ApplyCallback(CallbackType.OnComplete, delegate
 			{
 				// Removed only when the shrink tween completes, as with tower icons.
 				new_robots_icon_list.Remove(clicked_item.gameObject);
@@ -711,7 +709,7 @@ public class GUI_Ingame : MonoBehaviour
 					parms = new TweenParms();
 					parms.Prop("localPosition", t.localPosition + new Vector3 (0, 150, 0)); 
 					parms.Ease(EaseType.Linear);	
-					arg = HOTween.To (t, 0.5f, parms);
+					HOTween.To (t, 0.5f, parms);
 				}
 			}
 	}
@@ -719,7 +717,6 @@ public class GUI_Ingame : MonoBehaviour
 	public void Hide_Ability_Buttons()
 	{
 		TweenParms parms = new TweenParms();
-		parms = new TweenParms();
 		parms.Prop("localPosition", new Vector3 (0, -90, 0)); 
 		parms.Ease(EaseType.EaseOutExpo);	
 		HOTween.To (ability_button_container.transform, 0.4f, parms);
@@ -728,7 +725,6 @@ public class GUI_Ingame : MonoBehaviour
 	public void Show_Ability_Buttons()
 	{
 		TweenParms parms = new TweenParms();
-		parms = new TweenParms();
 		parms.Prop("localPosition", new Vector3 (0, 0, 0)); 
 		parms.Ease(EaseType.EaseOutExpo);	
 		HOTween.To (ability_button_container.transform, 0.4f, parms);
