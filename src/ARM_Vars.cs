@@ -201,7 +201,7 @@ public class ARM_Vars : MonoBehaviour {
 	/// </summary>
 	public static ARM_Vars Get_Instance()
 	{
-		if((singleton_instance != null)) {
+		if(singleton_instance != null) {
 			return singleton_instance;
 		}
 
@@ -654,7 +654,7 @@ public class ARM_Vars : MonoBehaviour {
 					GameObject[] upgrades = GameObject.FindGameObjectsWithTag("Upgrade");
 					upgrade_list.Clear();
 					foreach(GameObject gameobj in upgrades) {
-						ARM_Upgrade upgrade = gameobj.GetComponent<ARM_Upgrade>() as ARM_Upgrade;
+						ARM_Upgrade upgrade = gameobj.GetComponent<ARM_Upgrade>();
 						upgrade_list.Add(upgrade);
 					}
 					GUI_Main_Menu.Get_Instance().panel_upgrades.SetActive(false);
@@ -824,8 +824,8 @@ public class ARM_Vars : MonoBehaviour {
 	}
 	
 	public void Load_Robot_Lock_Status() {
-		foreach(Robot_Lock_Status rls_list in robot_lock_list) {
-			rls_list.open = NinjaPrefs.GetBool("rls_" + rls_list.id, false);
+		foreach(Robot_Lock_Status rls in robot_lock_list) {
+			rls.open = NinjaPrefs.GetBool("rls_" + rls.id, false);
 		}
 	}
 	
@@ -975,7 +975,7 @@ public class ARM_Vars : MonoBehaviour {
 		StringReader text_reader = null;
 		string file_name = "map_data";
 		
-		string tmpStr;
+		string line;
 		Map_Item mi = null;
 		
 		string lastTower = string.Empty;
@@ -994,10 +994,10 @@ public class ARM_Vars : MonoBehaviour {
 			} else {
 				
 				bool comment_mode = false;
-				while((tmpStr = text_reader.ReadLine()) != null) {
-					if(tmpStr == "/*") {
+				while((line = text_reader.ReadLine()) != null) {
+					if(line == "/*") {
 						comment_mode = true;
-					} else if(tmpStr == "*/") {
+					} else if(line == "*/") {
 						comment_mode = false;
 					}
 
@@ -1006,12 +1006,11 @@ public class ARM_Vars : MonoBehaviour {
 						// writes into that entry. A key line that appears before the first
 						// "[MAP_ITEM]" has no entry to write into, so the file must open with a
 						// marker.
-						if(tmpStr == "[MAP_ITEM]") {
+						if(line == "[MAP_ITEM]") {
 							mi = new Map_Item();
 							map_list.Add(mi);
-						} else if(tmpStr.Length > 3) {
-							string[] key_value_pair = tmpStr.Split(',');
-							key_value_pair = tmpStr.Split('=');
+						} else if(line.Length > 3) {
+							string[] key_value_pair = line.Split('=');
 							// Only lines with exactly one '=' are used. A value that itself
 							// contains '=' splits into three parts, and the whole line is ignored.
 							if(key_value_pair.Length == 2) {
