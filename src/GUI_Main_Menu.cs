@@ -129,8 +129,7 @@ public class GUI_Main_Menu : MonoBehaviour
     public void Init()
     {
         Game_Manager gm = Game_Manager.Get_Instance();
-        GameObject[] array = GameObject.FindGameObjectsWithTag("UI_Text");
-        text_mesh_list = Game_Funcs.Advanced_List_Add(array, string.Empty);
+        text_mesh_list = Game_Funcs.Advanced_List_Add(GameObject.FindGameObjectsWithTag("UI_Text"), string.Empty);
 
         gm.text_mesh_list = Game_Funcs.Merge_List(gm.text_mesh_list, text_mesh_list);
     }
@@ -865,8 +864,6 @@ public class GUI_Main_Menu : MonoBehaviour
 					text_upgrade_stars.text = string.Empty + vars.stars;
 					text_stars.text = string.Empty + vars.stars;
 					TweenParms p = new TweenParms();
-
-					p					= new TweenParms();
 					p.Prop("color",	 		new Color(255,255,255,0));
 					p.Prop("scale",			new Vector3(2, 2, 1));
 					p.Ease(EaseType.Linear);
@@ -933,10 +930,10 @@ public class GUI_Main_Menu : MonoBehaviour
 		AudioController.Play("UI_click");
 		AudioController.Play("menu_start");
 		Game_Manager gm		= Game_Manager.Get_Instance();
-		int uid				= gm.current_level_num;
-		Map_Item mi			= ARM_Vars.Get_Instance().Get_Map_Item_By_Level_Num(uid);
+		int level_num		= gm.current_level_num;
+		Map_Item mi			= ARM_Vars.Get_Instance().Get_Map_Item_By_Level_Num(level_num);
 		Log.Message("Start normal mode for level scene_" + mi.level_id);
-		Game_Analytics.Start_Level(mi.level_name, uid);
+		Game_Analytics.Start_Level(mi.level_name, level_num);
 		gm.loader.scene_to_load	= "scene_" + mi.level_id;
 		gm.loader.Set_State(Loader_State.Start_Loading);
 	}
