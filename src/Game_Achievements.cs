@@ -463,10 +463,8 @@ public class Game_Achievements : MonoBehaviour {
 		// achievement at most once per session, unless ProcessLoadedAchievements clears the flag.
 		achievement.is_achieved = true;
 		
-		string str_id = achievement.ID.ToString();
-		// The enum name is replaced by the service ID, which is what ReportProgress receives; the
-		// enum name is kept only for the log line.
-		str_id = achievement.google_ID;
+		// ReportProgress receives the service ID; the enum name goes only into the log line.
+		string str_id = achievement.google_ID;
 		Log.Message("Reporting achievement id " + achievement.ID.ToString() + " (using string: " + str_id + ")");
 		
 		// Progress is reported as 100 percent, so every achievement is treated as all-or-nothing;
@@ -503,11 +501,9 @@ public class Game_Achievements : MonoBehaviour {
 			Log.Message("Got " + achievements.Length + " achievements");
 			
 			foreach (IAchievement a in achievements) {
-				var found = Get_Achievement_By_Id(a.id);
-				// The lookup by enum name is overwritten at once, so matching depends only on the
-				// service ID; a loaded achievement whose ID is not in list_achievements is logged
-				// as an error and ignored.
-				found = Get_Achievement_By_Google_Id(a.id);
+				// Matching depends only on the service ID; a loaded achievement whose ID is not in
+				// list_achievements is logged as an error and ignored.
+				var found = Get_Achievement_By_Google_Id(a.id);
 				
 				Log.Message("Achievement: " + found);
 				
@@ -550,7 +546,7 @@ public class Game_Achievements : MonoBehaviour {
 	{
 		foreach (Achievement a in list_achievements)
 		{
-			if (a.google_ID.ToString() == id)
+			if (a.google_ID == id)
 			{
 				return a;
 			}
@@ -659,9 +655,9 @@ public class Game_Achievements : MonoBehaviour {
 	/// <summary>
 	/// Overwrites rather than increments; the caller supplies the full star total.
 	/// </summary>
-	public void Set_Total_Stars(int v)
+	public void Set_Total_Stars(int total)
 	{
-		total_stars = v;
+		total_stars = total;
 		store_stats = true;
 	}
 	
