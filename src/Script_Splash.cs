@@ -11,8 +11,8 @@ public class Script_Splash : MonoBehaviour {
 		// First company logo fade in and out
 		GameObject go_splash = GameObject.Find ("Sprite_Splash");
 		
-		tk2dBaseSprite obj = go_splash.GetComponent <tk2dBaseSprite>();
-		obj.color = new Color (1.0f, 1.0f, 1.0f, 0.0f);
+		tk2dBaseSprite splash_sprite = go_splash.GetComponent <tk2dBaseSprite>();
+		splash_sprite.color = new Color (1.0f, 1.0f, 1.0f, 0.0f);
 		
 		TweenParms parms = new TweenParms ();
 		
@@ -22,7 +22,7 @@ public class Script_Splash : MonoBehaviour {
 		
 		// Timeline: the first logo fades in from 0.4 to 0.9 s and out from 3.0 to 3.5 s. The
 		// second logo fades in from 3.5 to 3.75 s, then the menu loads.
-		HOTween.To (obj, 0.5f, parms);
+		HOTween.To (splash_sprite, 0.5f, parms);
 		
 		// A fresh TweenParms is built for every tween so the previous property and delay don't
 		// carry over.
@@ -32,13 +32,13 @@ public class Script_Splash : MonoBehaviour {
 		parms.Ease(EaseType.Linear);
 		parms.Delay(3.0f);
 		
-		HOTween.To (obj, 0.5f, parms);
+		HOTween.To (splash_sprite, 0.5f, parms);
 
 		// Second logo fade in and out
 		GameObject go_splash2 = GameObject.Find ("Sprite_Main");
 		
-		tk2dBaseSprite obj2 = go_splash2.GetComponent <tk2dBaseSprite>();
-		obj2.color = new Color (1.0f, 1.0f, 1.0f, 0.0f);
+		tk2dBaseSprite main_sprite = go_splash2.GetComponent <tk2dBaseSprite>();
+		main_sprite.color = new Color (1.0f, 1.0f, 1.0f, 0.0f);
 		
 		parms = new TweenParms ();
 		parms.Prop("color", new Color(1.0f, 1.0f, 1.0f, 1.0f));
@@ -46,7 +46,7 @@ public class Script_Splash : MonoBehaviour {
 		parms.Delay(3.5f);
 		parms.OnComplete(Splash_Fades_Done);
 		
-		HOTween.To (obj2, 0.25f, parms);
+		HOTween.To (main_sprite, 0.25f, parms);
 	}
 	
 	// Update is called once per frame
