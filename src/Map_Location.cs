@@ -83,19 +83,19 @@ public class Map_Location : MonoBehaviour {
 		// With no map item for level_num, the stars keep their current state.
 		if (item != null) {
 			for(int i=0; i<star_list.Count; i++) {
-				GameObject missing_star = star_list[i].gameObject;
+				GameObject star = star_list[i].gameObject;
 
 				// The level in level_to_animate shows all stars hidden. Otherwise stars_normal 2
 				// shows star_list[0] and [1] and hides [2].
 				if(item.level_num != Game_Manager.Get_Instance().level_to_animate)
 				{
 					if(item.stars_normal > i) {
-						missing_star.SetActive(true);
+						star.SetActive(true);
 					}else{
-						missing_star.SetActive(false);
+						star.SetActive(false);
 					}
 				}else{
-					missing_star.SetActive(false);
+					star.SetActive(false);
 				}
 			}		
 		}
