@@ -102,9 +102,9 @@ public class ARM_Upgrade : MonoBehaviour {
 	/// </summary>
 	public void Activate(int levels = -1) {
 	
-		int l = levels;
+		int star_count = levels;
 		if (levels < 0) {
-			l = level;
+			star_count = level;
 		}
 		
 		// Hides all five stars first so lowering the level removes the extra stars.
@@ -113,7 +113,7 @@ public class ARM_Upgrade : MonoBehaviour {
 			sprite_level_star[i].gameObject.SetActive(false);
 		}
 		
-		for (int i = 0; i < l; ++i) {
+		for (int i = 0; i < star_count; ++i) {
 			sprite_level_star[i].gameObject.SetActive(true);
 		}
 		
