@@ -46,10 +46,10 @@ public class ARM_Loader : MonoBehaviour {
             gfx_loader_left = GameObject.Find("loader_overlay_left").GetComponent<tk2dSprite>();
         }
         if (!gfx_loader_right) {
-            gfx_loader_right = GameObject.Find("loader_overlay_right").GetComponent<tk2dSprite>(); ;
+            gfx_loader_right = GameObject.Find("loader_overlay_right").GetComponent<tk2dSprite>();
         }
         if (!gfx_spinner) {
-            gfx_spinner = GameObject.Find("loader_spinner").GetComponent<tk2dSprite>(); ;
+            gfx_spinner = GameObject.Find("loader_spinner").GetComponent<tk2dSprite>();
         }
         
 
