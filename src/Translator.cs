@@ -45,10 +45,10 @@ public class Translator {
 		return current_language;
 	}
 
-	public void Set_Current_Language(string cl) {
-		current_language = cl;
+	public void Set_Current_Language(string language) {
+		current_language = language;
 		// Any string is saved. An unknown code makes Get_Text return ids.
-		PlayerPrefs.SetString ("language", cl);
+		PlayerPrefs.SetString ("language", language);
 	}
 
 	/*
