@@ -23,10 +23,10 @@ namespace Google2u
 		{
 			// Every argument must be non-null or Trim throws; __STRING_ID is accepted but not
 			// stored.
-			_COMMENT = (string)(__COMMENT.Trim());
-			_ENG = (string)(__ENG.Trim());
-			_FIN = (string)(__FIN.Trim());
-			_CHN = (string)(__CHN.Trim());
+			_COMMENT = __COMMENT.Trim();
+			_ENG = __ENG.Trim();
+			_FIN = __FIN.Trim();
+			_CHN = __CHN.Trim();
 		}
 		public int Length { get { return 4; } }
 		public string this[int i]
