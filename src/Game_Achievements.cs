@@ -527,20 +527,6 @@ public class Game_Achievements : MonoBehaviour {
 		}
 	}
 	
-	//This function grabs an achievement by using the achievements string ID
-	private Achievement Get_Achievement_By_Id(string id)
-	{
-		foreach (Achievement a in list_achievements)
-		{
-			if (a.ID.ToString() == id)
-			{
-				return a;
-			}
-		}
-		
-		return null;
-	}
-	
 	//This function grabs an achievement by using the achievements service ID
 	private Achievement Get_Achievement_By_Google_Id(string id)
 	{
